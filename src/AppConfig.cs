@@ -8,9 +8,9 @@ public class AppConfig {
 	public const string WEB_SOCKET_SERVER = "ws://gameserver.example:8181/websocket";
 	public const string ANDROID_PACKAGE = "com.danhbai.tienlenmiennam";
 	public const int GENERATION = 2;
-	public const string SERVER_IP = "gameserver.example";
-	public const int SERVER_PORT = 6668;
-	public const string SERVER_URL_HTTP = "http://gameserver.example:8181/webhandler?";
+	public static string SERVER_IP = "gameserver.example";
+	public static int SERVER_PORT = 6668;
+	public static string SERVER_URL_HTTP = "http://gameserver.example:8181/webhandler?";
 
 
 	[SerializeField]	public bool BackGroundSound;

@@ -40,7 +40,7 @@ public class AsynchronousClient  {
 		// Connect to a remote device.
 		try {
 			// Establish the remote endpoint for the socket.
-			IPHostEntry ipHostInfo = Dns.GetHostEntry("test.example");
+			IPHostEntry ipHostInfo = Dns.GetHostEntry(AppConfig.SERVER_IP);
 			IPAddress ipAddress = ipHostInfo.AddressList[0];
 			IPEndPoint remoteEP = new IPEndPoint(ipAddress,port);
 

@@ -588,7 +588,7 @@ public class BaseGameController : MonoBehaviour {
 		{
 				string _request = RequestDataModel.GetStringHttpRequest(form);
 				Debug.Log("Http Respones: "+_request);
-				WWW postRequest = new WWW("http://game-server.example:8181/webhandler?"+_request);
+				WWW postRequest = new WWW(AppConfig.SERVER_URL_HTTP+_request);
 				// Wait for the request to complete
 				while (!postRequest.isDone && postRequest.error == null) {
 						yield return null;

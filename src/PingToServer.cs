@@ -27,7 +27,7 @@ public class PingToServer : MonoBehaviour
             }
             else
             {
-				Ping ping = new Ping("game-server.example");
+				Ping ping = new Ping(AppConfig.SERVER_IP);
                 // Each round waits at least 1 second, then polls every frame until the ping
                 // completes.
                 yield return new WaitForSeconds(1);

@@ -64,7 +64,7 @@ public class UDPAndroid : UDPConnection
 			}			
 				try{
 					// Connect is asynchronous; success arrives later through OnConnectedSuccess.
-					nettyConnect.Call ("onConnectServer", "game.example", 6668, 2);
+					nettyConnect.Call ("onConnectServer", AppConfig.SERVER_IP, AppConfig.SERVER_PORT, 2);
 				
 				} catch (System.Exception e) {
 						MPHelper.DebugLog ("Socket error:" + e.Message);

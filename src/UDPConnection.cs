@@ -23,9 +23,9 @@ public class UDPConnection : MonoBehaviour
 	public event OnRevHandler onDataRev = delegate {};
 
 	/// <summary>
-	/// Typed as the Android subclass, so getInstance always creates a UDPAndroid component.
+	/// UDPAndroid in an Android build, UDPUnity everywhere else.
 	/// </summary>
-	protected static UDPAndroid instance = null;
+	protected static UDPConnection instance = null;
 
 	protected List<byte[]> queueData = new List<byte[]>();
 
@@ -73,22 +73,26 @@ public class UDPConnection : MonoBehaviour
 
 	// get or create the singleton instance
 	// in other scenes, we have to prevent two instances coexist
-	public static UDPAndroid getInstance ()
+	public static UDPConnection getInstance ()
 	{
 		if (applicationIsQuitting) {
-			Debug.LogWarning("[Singleton] Instance '"+ typeof(UDPAndroid) + 
+			Debug.LogWarning("[Singleton] Instance '"+ typeof(UDPConnection) + 
 				"' already destroyed on application quit." +
 					" Won't create again - returning null.");
 			return null;
 		}
 		if (instance == null) {
 			GameObject INST_OBJ = new GameObject ();
-			INST_OBJ.name = typeof(UDPAndroid).ToString ();
-			instance = INST_OBJ.AddComponent<UDPAndroid> ();	
+#if UNITY_ANDROID && !UNITY_EDITOR
+			instance = INST_OBJ.AddComponent<UDPAndroid> ();
+#else
+			instance = INST_OBJ.AddComponent<UDPUnity> ();
+#endif
+			INST_OBJ.name = instance.GetType ().ToString ();
 			instance.Initialize();
 			DontDestroyOnLoad(INST_OBJ);
 			
-			MPHelper.DebugLog("[Singleton] An instance of " + typeof(UDPAndroid) + 
+			MPHelper.DebugLog("[Singleton] An instance of " + instance.GetType() + 
 				" has been created with DontDestroyOnLoad.");
 		} else {
 			MPHelper.DebugLog("[Singleton] Using instance already created: " +

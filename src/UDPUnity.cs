@@ -37,7 +37,7 @@ public class UDPUnity : UDPConnection
             tcpClient.NoDelay = true;
             tcpClient.SendTimeout = 100;
             tcpClient.ReceiveTimeout = 100;
-            tcpClient.Connect("game-server.example", 6668);
+            tcpClient.Connect(AppConfig.SERVER_IP, AppConfig.SERVER_PORT);
             onSocket_Connected();
 
         }

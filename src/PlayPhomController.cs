@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PlayPhomController : MonoBehaviour {
+	public static bool isHaBai = false;
+	public static bool isGuiBai = false;
+}

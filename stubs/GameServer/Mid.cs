@@ -1,0 +1,8 @@
+// Part of the stand-in game server (stubs/GameServer): message ids, named as in the client's src/MessageID.cs.
+namespace GameServer {
+	public static class Mid {
+		public const int PING = 97;
+		public const int LOAD_CONFIG = 1506;
+		public const int DIS_CONNECT_SERVER = 9999;
+	}
+}
