@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// One run of the player against the stand-in server on free loopback ports, with its own data
+/// folder; disposing it stops both and clears the game's statics for the next test.
+/// </summary>
+public sealed class GameSession : IDisposable {
+	public readonly GameServer.Server Server;
+	public readonly StringWriter ServerLog = new StringWriter ();
+	public readonly string DataPath = Path.Combine (Path.GetTempPath (), "game-test-" + Guid.NewGuid ().ToString ("N"));
+
+	public GameSession (bool startServer = true)
+	{
+		GameServer.Server.Log = TextWriter.Synchronized (ServerLog);
+		Server = new GameServer.Server (0, 0, 0);
+		Server.Start ();
+		int port = Server.TcpPort, http = Server.HttpPort;
+		if (!startServer) {
+			Server.Stop ();
+		}
+		Player.Log = TextWriter.Null;
+		Player.ClearLog ();
+		Player.Start (new[] { "--server", "127.0.0.1:" + port, "--http", http.ToString (), "--data", DataPath });
+	}
+
+	public string Execute (string command)
+	{
+		return Player.Execute (command);
+	}
+
+	public bool WaitForScene (string name, double seconds = 10)
+	{
+		DateTime end = DateTime.Now.AddSeconds (seconds);
+		while (DateTime.Now < end) {
+			string scene = null;
+			Player.Run (() => scene = SceneManager.GetActiveScene ().name);
+			if (scene == name) {
+				return true;
+			}
+			Thread.Sleep (50);
+		}
+		return false;
+	}
+
+	public bool WaitForShow (string text, double seconds = 10)
+	{
+		DateTime end = DateTime.Now.AddSeconds (seconds);
+		while (DateTime.Now < end) {
+			if (Execute ("show").Contains (text)) {
+				return true;
+			}
+			Thread.Sleep (100);
+		}
+		return false;
+	}
+
+	public void Dispose ()
+	{
+		Player.Stop ();
+		Server.Stop ();
+		UDPConnection.applicationIsQuitting = false;
+		BaseGameController.appConfig = null;
+		BaseGameController.myPlayer = null;
+		BaseGameController.topController = null;
+		BaseGameController.popupLoading = null;
+		BaseGameController.PopupTaiXiu = null;
+		BaseGameController.MiniGame = null;
+		BaseGameController.ListShop.Clear ();
+		GlobalData.ListRespone.Clear ();
+		typeof (GameUIInstance).GetField ("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue (null, null);
+		try {
+			Directory.Delete (DataPath, true);
+		} catch (IOException) {
+		}
+	}
+}

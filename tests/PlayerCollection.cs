@@ -1,0 +1,5 @@
+using Xunit;
+
+[CollectionDefinition ("Player", DisableParallelization = true)]
+public class PlayerCollection {
+}
