@@ -166,6 +166,9 @@ public class AsynchronousClient  {
 	}
 
 	public static int Main(String[] args) {
+		if (args.Length > 0) {
+			AppConfig.SERVER_IP = args[0];
+		}
 		StartClient();
 		return 0;
 	}

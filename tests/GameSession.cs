@@ -1,9 +1,11 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Xunit;
 
 /// <summary>
 /// One run of the player against the stand-in server on free loopback ports, with its own data
@@ -12,10 +14,13 @@ using UnityEngine.SceneManagement;
 public sealed class GameSession : IDisposable {
 	public readonly GameServer.Server Server;
 	public readonly StringWriter ServerLog = new StringWriter ();
-	public readonly string DataPath = Path.Combine (Path.GetTempPath (), "game-test-" + Guid.NewGuid ().ToString ("N"));
+	public readonly string DataPath;
+	readonly bool ownsData;
 
-	public GameSession (bool startServer = true)
+	public GameSession (bool startServer = true, string dataPath = null)
 	{
+		ownsData = dataPath == null;
+		DataPath = dataPath ?? Path.Combine (Path.GetTempPath (), "game-test-" + Guid.NewGuid ().ToString ("N"));
 		GameServer.Server.Log = TextWriter.Synchronized (ServerLog);
 		Server = new GameServer.Server (0, 0, 0);
 		Server.Start ();
@@ -33,13 +38,18 @@ public sealed class GameSession : IDisposable {
 		return Player.Execute (command);
 	}
 
+	public string Scene ()
+	{
+		string scene = null;
+		Player.Run (() => scene = SceneManager.GetActiveScene ().name);
+		return scene;
+	}
+
 	public bool WaitForScene (string name, double seconds = 10)
 	{
 		DateTime end = DateTime.Now.AddSeconds (seconds);
 		while (DateTime.Now < end) {
-			string scene = null;
-			Player.Run (() => scene = SceneManager.GetActiveScene ().name);
-			if (scene == name) {
+			if (Scene () == name) {
 				return true;
 			}
 			Thread.Sleep (50);
@@ -59,6 +69,30 @@ public sealed class GameSession : IDisposable {
 		return false;
 	}
 
+	/// <summary>
+	/// Registers a new account through the login scene's register view and captcha popup, as a
+	/// player would, and waits for the home scene.
+	/// </summary>
+	public void Register (string name, string pass)
+	{
+		Assert.True (WaitForScene ("LoginScene"));
+		Assert.True (WaitForShow ("1900 6868"));
+		Execute ("click RegisterViewAction");
+		Execute ("set TxtRegUserName " + name);
+		Execute ("set TxtRegPass " + pass);
+		Execute ("set TxtRegRePass " + pass);
+		Execute ("click RegisterAccountAction");
+		Assert.True (WaitForShow ("mã bảo mật"));
+		Execute ("set TxtCapCha " + Captcha ());
+		Execute ("click CapChaAction");
+		Assert.True (WaitForScene ("HomeScene"));
+	}
+
+	public string Captcha ()
+	{
+		return Regex.Match (Execute ("show"), "mã bảo mật (\\d+)").Groups [1].Value;
+	}
+
 	public void Dispose ()
 	{
 		Player.Stop ();
@@ -73,9 +107,8 @@ public sealed class GameSession : IDisposable {
 		BaseGameController.ListShop.Clear ();
 		GlobalData.ListRespone.Clear ();
 		typeof (GameUIInstance).GetField ("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue (null, null);
-		try {
+		if (ownsData && Directory.Exists (DataPath)) {
 			Directory.Delete (DataPath, true);
-		} catch (IOException) {
 		}
 	}
 }

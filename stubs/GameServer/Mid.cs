@@ -4,6 +4,7 @@ namespace GameServer {
 		public const int PING = 97;
 		public const int GET_CAPCHA = 98;
 		public const int LOGIN = 1000;
+		public const int INAPP_EXCHANGE_RATE = 1001;
 		public const int REGISTER_ACCOUNT = 1115;
 		public const int LOAD_CONFIG = 1506;
 		public const int DIS_CONNECT_SERVER = 9999;
