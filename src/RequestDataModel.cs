@@ -90,6 +90,32 @@ public class RequestDataModel {
 		return data;
 	}
 
+	public static JSONObject ChargeCard(int cardType, string serial, string pin)
+	{
+		JSONObject data = NewRequest (MessageID.CHARGE_CARD);
+		data.AddField ("t", cardType);
+		data.AddField ("serial", serial);
+		data.AddField ("pin", pin);
+		return data;
+	}
+
+	public static JSONObject GetListCashOut()
+	{
+		return NewRequest (MessageID.LIST_CASH_OUT);
+	}
+
+	public static JSONObject CashOutItem(int id)
+	{
+		JSONObject data = NewRequest (MessageID.ITEM_CASH_OUT);
+		data.AddField ("id", id);
+		return data;
+	}
+
+	public static JSONObject GetEventNews()
+	{
+		return NewRequest (MessageID.EVENT_NEWS);
+	}
+
 	public static JSONObject GetProfile(int uid)
 	{
 		JSONObject data = NewRequest (MessageID.GET_USER_INFO);

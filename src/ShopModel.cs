@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// One tab of the shop from mid 1001 (a card type or the store) with its offers.
+/// One tab of the shop from mid 1001 (a card type, or 0 for the store) with its offers.
 /// </summary>
 public class ShopModel {
 	public int Type;

@@ -7,6 +7,12 @@ namespace GameServer {
 		public const int INAPP_EXCHANGE_RATE = 1001;
 		public const int REGISTER_ACCOUNT = 1115;
 		public const int LOAD_CONFIG = 1506;
+		public const int ADD_MONEY = 1002;
+		public const int CHARGE_CARD = 1601;
+		public const int LIST_CASH_OUT = 1800;
+		public const int ITEM_CASH_OUT = 1801;
+		public const int NOTIFI_CASH_OUT = 33;
+		public const int EVENT_NEWS = 92;
 		public const int DIS_CONNECT_SERVER = 9999;
 	}
 }

@@ -195,7 +195,7 @@ namespace UnityEngine {
 			GameObject go = c.m_GameObject;
 			if (go.m_FillDepth >= FillDepthLimit) return;
 			foreach (FieldInfo f in InstanceFields(c.GetType())) {
-				if (!IsSerialized(f) || f.GetValue(c) != null) continue;
+				if (!IsSerialized(f) || f.GetValue(c) != null || Player.EmptyFields.Contains(f.DeclaringType.Name + "." + f.Name)) continue;
 				object v = MakeValue(f.FieldType, f.Name, go);
 				if (v != null) f.SetValue(c, v);
 			}

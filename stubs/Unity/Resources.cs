@@ -20,6 +20,9 @@ namespace UnityEngine {
 						GameObject go = new GameObject(name);
 						go.m_Asset = true;
 						go.m_Placeholder = true;
+						string[] content;
+						if (Player.Prefabs.TryGetValue(path, out content))
+							foreach (string c in content) go.AddComponent(Player.FindType(c));
 						asset = go;
 					} else if (!type.IsAbstract) {
 						asset = (Object)Activator.CreateInstance(type, true);
