@@ -88,6 +88,18 @@ public sealed class GameSession : IDisposable {
 		Assert.True (WaitForScene ("HomeScene"));
 	}
 
+	/// <summary>
+	/// Logs an account of the server in through the login scene's fields and waits for the home scene.
+	/// </summary>
+	public void LogIn (string name, string pass)
+	{
+		Assert.True (WaitForShow ("1900 6868"));
+		Execute ("set TxtUserName " + name);
+		Execute ("set TxtPass " + pass);
+		Execute ("click LoginAction");
+		Assert.True (WaitForScene ("HomeScene"));
+	}
+
 	public string Captcha ()
 	{
 		return Regex.Match (Execute ("show"), "mã bảo mật (\\d+)").Groups [1].Value;
@@ -106,6 +118,8 @@ public sealed class GameSession : IDisposable {
 		BaseGameController.MiniGame = null;
 		BaseGameController.ListShop.Clear ();
 		GlobalData.ListRespone.Clear ();
+		GlobalData.matchManager = null;
+		GlobalData.newGame = null;
 		typeof (GameUIInstance).GetField ("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue (null, null);
 		if (ownsData && Directory.Exists (DataPath)) {
 			Directory.Delete (DataPath, true);

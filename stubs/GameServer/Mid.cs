@@ -8,5 +8,13 @@ namespace GameServer {
 		public const int REGISTER_ACCOUNT = 1115;
 		public const int LOAD_CONFIG = 1506;
 		public const int DIS_CONNECT_SERVER = 9999;
+		public const int GET_LIST_ADMIN_ROOM = 30;
+		public const int GET_DETAIL_MATCH_ADMIN = 31;
+		public const int CANCEL_MATCH_ADMIN = 32;
+		public const int MATCH_JOIN_NEW = 96;
+		public const int MATCH_NEW = 1100;
+		public const int MATCH_INVITED = 1101;
+		public const int MATCH_JOIN = 1105;
+		public const int GET_WAITING_LIST = 1201;
 	}
 }
