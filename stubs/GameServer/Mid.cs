@@ -14,5 +14,13 @@ namespace GameServer {
 		public const int NOTIFI_CASH_OUT = 33;
 		public const int EVENT_NEWS = 92;
 		public const int DIS_CONNECT_SERVER = 9999;
+		public const int GET_LIST_ADMIN_ROOM = 30;
+		public const int GET_DETAIL_MATCH_ADMIN = 31;
+		public const int CANCEL_MATCH_ADMIN = 32;
+		public const int MATCH_JOIN_NEW = 96;
+		public const int MATCH_NEW = 1100;
+		public const int MATCH_INVITED = 1101;
+		public const int MATCH_JOIN = 1105;
+		public const int GET_WAITING_LIST = 1201;
 	}
 }
