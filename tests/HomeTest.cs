@@ -46,7 +46,7 @@ public class HomeTest {
 			game.Execute ("click OutGameAction " + (int)GameTagAction.TagSetting);
 			Assert.True (game.WaitForShow ("Popup Settings(Clone)/Dialog"));
 			game.Execute ("click OutGameAction " + (int)GameTagAction.TagMoney);
-			Assert.True (game.WaitForShow ("PopupMoney/Dialog/btnClose"));
+			Assert.True (game.WaitForShow ("ShopPopup(Clone)/"));
 			game.Execute ("click OutGameAction " + (int)GameTagAction.TagCashOut);
 			Assert.True (game.WaitForShow ("Bạn cần 20.000 Xu để vào shop."));
 			Assert.Equal ("HomeScene", game.Scene ());
