@@ -278,6 +278,8 @@ public class MessageID
     public const int UPDATE_USER_INFO = 1123;
     public const int GET_USER_INFO = 1210;
     public const int GET_RICHESTS = 1207;
+    public const int SM_GET_TOP_WEEK = GET_RICHESTS; //top list (TopController)
+    public const int SM_GET_PROFILE = GET_USER_INFO;
     public const int EVENT_NEWS = 92;
     public const int EVENT_DETAIL = 91;
     public const int MATCH_NEW = 1100;

@@ -285,4 +285,19 @@ public class RequestDataModel {
 		data.AddField ("id", msgID);
 		return data;
 	}
+
+	public static JSONObject GetFriendList()
+	{
+		return NewRequest (MessageID.GET_FRIEND_LIST);
+	}
+
+	public static JSONObject FindFriend()
+	{
+		return NewRequest (MessageID.FIND_FRIEND);
+	}
+
+	public static JSONObject GetMsgInbox()
+	{
+		return NewRequest (MessageID.MSG_HISTORY);
+	}
 }

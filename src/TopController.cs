@@ -7,6 +7,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using BeardedManStudios.Threading;
 using System.Linq;
+using MessageId = MessageID;
 
 
 public class TopController : BaseGameController

@@ -88,6 +88,18 @@ public sealed class GameSession : IDisposable {
 		Assert.True (WaitForScene ("HomeScene"));
 	}
 
+	/// <summary>
+	/// Logs in with name and password through the login scene's fields and waits for the home scene.
+	/// </summary>
+	public void LogIn (string name, string pass)
+	{
+		Assert.True (WaitForShow ("1900 6868"));
+		Execute ("set TxtUserName " + name);
+		Execute ("set TxtPass " + pass);
+		Execute ("click LoginAction");
+		Assert.True (WaitForScene ("HomeScene"));
+	}
+
 	public string Captcha ()
 	{
 		return Regex.Match (Execute ("show"), "mã bảo mật (\\d+)").Groups [1].Value;

@@ -10,6 +10,8 @@ namespace GameServer {
 		public string Avatar = "1", Email = "", Phone = "", Birthday = "", Sex = "1";
 		public bool Admin, Guest;
 		public int Unread;
+		public long Exp;
+		public int Win, Lose;
 
 		public JObject LoginReply() {
 			return Reply.Ok(Mid.LOGIN).With("uid", Uid).With("a", Name).With("30", Money).With("level", Level)

@@ -8,5 +8,14 @@ namespace GameServer {
 		public const int REGISTER_ACCOUNT = 1115;
 		public const int LOAD_CONFIG = 1506;
 		public const int DIS_CONNECT_SERVER = 9999;
+		public const int UPDATE_USER_INFO = 1123;
+		public const int GET_FRIEND_LIST = 1203;
+		public const int ADD_FRIEND = 1204;
+		public const int GET_RICHESTS = 1207;
+		public const int FIND_FRIEND = 1208;
+		public const int GET_USER_INFO = 1210;
+		public const int MSG_HISTORY = 1504;
+		public const int FREE_COIN = 1810;
+		public const int GET_SPIN_COUNT = 1811;
 	}
 }

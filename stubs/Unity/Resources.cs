@@ -1,4 +1,4 @@
-// Engine stand-in: UnityEngine.Resources; every path gives a blank placeholder asset (cached per path and type).
+// Engine stand-in: UnityEngine.Resources; every path gives a placeholder asset, blank or with the content the player's prefab table names (cached per path and type).
 using System;
 using System.Collections.Generic;
 
@@ -20,6 +20,7 @@ namespace UnityEngine {
 						GameObject go = new GameObject(name);
 						go.m_Asset = true;
 						go.m_Placeholder = true;
+						Player.BuildPrefab(go, path);
 						asset = go;
 					} else if (!type.IsAbstract) {
 						asset = (Object)Activator.CreateInstance(type, true);
