@@ -22,5 +22,14 @@ namespace GameServer {
 		public const int MATCH_INVITED = 1101;
 		public const int MATCH_JOIN = 1105;
 		public const int GET_WAITING_LIST = 1201;
+		public const int UPDATE_USER_INFO = 1123;
+		public const int GET_FRIEND_LIST = 1203;
+		public const int ADD_FRIEND = 1204;
+		public const int GET_RICHESTS = 1207;
+		public const int FIND_FRIEND = 1208;
+		public const int GET_USER_INFO = 1210;
+		public const int MSG_HISTORY = 1504;
+		public const int FREE_COIN = 1810;
+		public const int GET_SPIN_COUNT = 1811;
 	}
 }
