@@ -29,15 +29,7 @@ public class HistoryTXController : MonoBehaviour {
 		if (Loading != null) {
 			Loading.SetActive (true);
 		}
-		UDPConnection.getInstance ().sendRequest (GetHistoryTaiXiu (MatchID));
-	}
-
-	public static JSONObject GetHistoryTaiXiu (string matchID)
-	{
-		JSONObject data = new JSONObject (JSONObject.Type.OBJECT);
-		data.AddField ("mid", MessageID.HISTORY_TAI_XIU);
-		data.AddField ("match_id", matchID);
-		return data;
+		UDPConnection.getInstance ().sendRequest (RequestDataModel.TaiXiuHistory (MatchID));
 	}
 
 	/// <summary>

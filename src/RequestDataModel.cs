@@ -267,6 +267,11 @@ public class RequestDataModel {
 		return NewRequest (MessageID.TAI_XIU_DETAIL_MATCH);
 	}
 
+	public static JSONObject TaiXiuHistory(string matchID)
+	{
+		return MatchRequest (MessageID.HISTORY_TAI_XIU, matchID);
+	}
+
 	public static JSONObject GetNumberSpin()
 	{
 		return NewRequest (MessageID.GET_SPIN_COUNT);

@@ -17,12 +17,15 @@ public sealed class GameSession : IDisposable {
 	public readonly string DataPath;
 	readonly bool ownsData;
 
-	public GameSession (bool startServer = true, string dataPath = null)
+	public GameSession (bool startServer = true, string dataPath = null, Action<GameServer.Server> setup = null)
 	{
 		ownsData = dataPath == null;
 		DataPath = dataPath ?? Path.Combine (Path.GetTempPath (), "game-test-" + Guid.NewGuid ().ToString ("N"));
 		GameServer.Server.Log = TextWriter.Synchronized (ServerLog);
 		Server = new GameServer.Server (0, 0, 0);
+		if (setup != null) {
+			setup (Server);
+		}
 		Server.Start ();
 		int port = Server.TcpPort, http = Server.HttpPort;
 		if (!startServer) {

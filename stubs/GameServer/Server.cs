@@ -23,6 +23,8 @@ namespace GameServer {
 
 		public readonly Dictionary<int, TcpHandler> TcpHandlers = new Dictionary<int, TcpHandler>();
 		public readonly Dictionary<int, HttpHandler> HttpHandlers = new Dictionary<int, HttpHandler>();
+		// Handlers of a shared mid that take only the requests `when` accepts (the Tai Xiu join among the table joins), tried before the mid's plain handler.
+		public readonly List<Tuple<int, Func<JObject, bool>, TcpHandler>> TcpFilters = new List<Tuple<int, Func<JObject, bool>, TcpHandler>>();
 		public readonly object Sync = new object();
 		public readonly Config Config = new Config();
 		public TimeSpan FrameGap = TimeSpan.FromMilliseconds(100);
@@ -56,6 +58,10 @@ namespace GameServer {
 				if (TcpHandlers.ContainsKey(mid)) Warn("tcp handler for mid " + mid + " replaced");
 				TcpHandlers[mid] = handler;
 			}
+		}
+
+		public void On(int mid, Func<JObject, bool> when, TcpHandler handler) {
+			lock (Sync) TcpFilters.Add(Tuple.Create(mid, when, handler));
 		}
 
 		public void OnHttp(int mid, HttpHandler handler) {
@@ -146,8 +152,8 @@ namespace GameServer {
 				int mid;
 				if (!int.TryParse(req["mid"]?.ToString() ?? "", out mid)) { Warn("[tcp " + s + "] request without mid: " + req.ToString(Formatting.None)); continue; }
 				lock (Sync) {
-					TcpHandler h;
-					if (!TcpHandlers.TryGetValue(mid, out h)) { Info("[tcp " + s + "] unknown mid " + mid + ", no reply"); continue; }
+					TcpHandler h = TcpFilters.Where(f => f.Item1 == mid && f.Item2(req)).Select(f => f.Item3).FirstOrDefault();
+					if (h == null && !TcpHandlers.TryGetValue(mid, out h)) { Info("[tcp " + s + "] unknown mid " + mid + ", no reply"); continue; }
 					try {
 						var replies = h(s, req);
 						if (replies != null) foreach (var r in replies.ToList()) s.Send(r);

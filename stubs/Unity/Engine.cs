@@ -216,6 +216,7 @@ namespace UnityEngine {
 				return a;
 			}
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
+			if (PlainSerializable(t)) return Activator.CreateInstance(t);
 			if (!Fillable(t)) return null;
 			if (!typeof(Component).IsAssignableFrom(t) && t != typeof(GameObject)) {
 				Object o = (Object)Activator.CreateInstance(t, true);
@@ -228,6 +229,11 @@ namespace UnityEngine {
 			if (t == typeof(GameObject)) return child;
 			if (typeof(Selectable).IsAssignableFrom(t)) child.AddComponent(typeof(Image));
 			return child.GetComponent(t);
+		}
+
+		// A [Serializable] plain class of the game with a default constructor: Unity's serializer creates such fields and copies them by value.
+		static bool PlainSerializable(Type t) {
+			return t.IsClass && !t.IsAbstract && t.IsSerializable && t.Assembly == typeof(Engine).Assembly && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && !typeof(UnityEventBase).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null;
 		}
 
 		// Instantiate
@@ -320,6 +326,12 @@ namespace UnityEngine {
 			if (v == null) return null;
 			object r;
 			if (v is Object) return map.TryGetValue(v, out r) ? r : v;
+			if (PlainSerializable(v.GetType())) {
+				object copy = Activator.CreateInstance(v.GetType());
+				foreach (FieldInfo f in v.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+					if (IsSerialized(f)) f.SetValue(copy, CopyValue(f.GetValue(v), map));
+				return copy;
+			}
 			Array a = v as Array;
 			if (a != null) {
 				Array n = (Array)a.Clone();

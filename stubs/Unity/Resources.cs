@@ -21,6 +21,7 @@ namespace UnityEngine {
 						go.m_Asset = true;
 						go.m_Placeholder = true;
 						asset = go;
+						Player.BuildPrefab(go, path);
 					} else if (!type.IsAbstract) {
 						asset = (Object)Activator.CreateInstance(type, true);
 						asset.name = name;
