@@ -58,6 +58,8 @@ public class ConnectionTest {
 	{
 		using (GameSession game = new GameSession ()) {
 			game.Register ("sleeper", "pw");
+			// The home scene's own requests (shop list, launcher time) go out first.
+			game.Execute ("wait 1");
 			Player.Run (() => typeof (UDPConnection).GetField ("mLast_Request_Time", Field).SetValue (UDPConnection.getInstance (), DateTime.Now.AddSeconds (-301)));
 			PingSoon ();
 			Assert.True (game.WaitForShow ("Bạn bị đẩy ra do quá lâu không có tương tác game."));

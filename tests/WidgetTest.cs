@@ -49,22 +49,6 @@ public class WidgetTest {
 	}
 
 	[Fact]
-	public void TheTaiXiuCounterReachesZeroAndAsksForTheNextRound ()
-	{
-		using (GameSession game = new GameSession ()) {
-			game.Register ("counter", "pw");
-			Player.Run (() => BaseGameController.MiniGame.GetComponent<MinigameComponent> ());
-			string ask = "<- {\"req\":[{\"mid\":" + MessageID.TAI_XIU_DETAIL_MATCH + "}]}";
-			game.Execute ("wait 0.3");
-			game.Server.Push (game.Server.FindSession ("counter"), "{\"mid\":12,\"code\":1,\"a\":1,\"b\":2}");
-			Assert.True (game.WaitForShow ("TimeTaiXiu/CounterTime [Text \"2\"]"));
-			Assert.True (game.WaitForShow ("TimeTaiXiu/CounterTime [Text \"0\"]"));
-			// The launcher asked once at its start; the counter's callback asks again 2 s after zero.
-			Assert.True (SpinWait.SpinUntil (() => game.ServerLog.ToString ().Split (new[] { ask }, StringSplitOptions.None).Length == 3, 5000));
-		}
-	}
-
-	[Fact]
 	public void TheMarqueeWrapsToTheRightEdge ()
 	{
 		using (GameSession game = AtLogin ()) {

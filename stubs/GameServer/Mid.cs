@@ -31,5 +31,13 @@ namespace GameServer {
 		public const int MSG_HISTORY = 1504;
 		public const int FREE_COIN = 1810;
 		public const int GET_SPIN_COUNT = 1811;
+		public const int OUT = 1116;
+		public const int TAI_XIU_DETAIL_MATCH = 12;
+		public const int TAI_XIU_MATCH_INFO = 48;
+		public const int TAI_XIU_BET = 100;
+		public const int TAI_XIU_GET_POKER = 101;
+		public const int TAI_XIU_END_BET = 102;
+		public const int TAI_XIU_END_MATCH = 103;
+		public const int HISTORY_TAI_XIU = 108;
 	}
 }

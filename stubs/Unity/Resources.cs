@@ -20,8 +20,8 @@ namespace UnityEngine {
 						GameObject go = new GameObject(name);
 						go.m_Asset = true;
 						go.m_Placeholder = true;
-						Player.BuildPrefab(go, path);
 						asset = go;
+						Player.BuildPrefab(go, path);
 					} else if (!type.IsAbstract) {
 						asset = (Object)Activator.CreateInstance(type, true);
 						asset.name = name;
