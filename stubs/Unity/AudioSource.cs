@@ -1,6 +1,9 @@
-// Engine stand-in: UnityEngine.AudioSource; silent.
+// Engine stand-in: UnityEngine.AudioSource; silent (the clips played at a point are recorded by name).
+using System.Collections.Generic;
+
 namespace UnityEngine {
 	public sealed class AudioSource : Behaviour {
+		public static readonly List<string> clipsPlayedAtPoint = new List<string>();
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
 		public bool loop { get; set; }
@@ -9,6 +12,11 @@ namespace UnityEngine {
 		public void Play() { isPlaying = clip != null; }
 		public void Stop() { isPlaying = false; }
 
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) {
+			lock (clipsPlayedAtPoint) {
+				clipsPlayedAtPoint.Add(clip == null ? null : clip.name);
+				if (clipsPlayedAtPoint.Count > 100) clipsPlayedAtPoint.RemoveAt(0);
+			}
+		}
 	}
 }

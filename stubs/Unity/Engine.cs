@@ -196,9 +196,37 @@ namespace UnityEngine {
 			if (go.m_FillDepth >= FillDepthLimit) return;
 			foreach (FieldInfo f in InstanceFields(c.GetType())) {
 				if (!IsSerialized(f) || f.GetValue(c) != null || Player.EmptyFields.Contains(f.DeclaringType.Name + "." + f.Name)) continue;
-				object v = MakeValue(f.FieldType, f.Name, go);
+				object v = MakeValue(f.FieldType, f.Name, FieldOwner(c, f));
 				if (v != null) f.SetValue(c, v);
+				Wire(c, f, v);
+				if (Player.InactiveFields.Contains(f.DeclaringType.Name + "." + f.Name)) {
+					GameObject g = v as GameObject ?? (v is Component ? ((Component)v).m_GameObject : null);
+					if (g != null) g.SetActive(false);
+				}
 			}
+		}
+
+		// The scene's persistent onClick listener: the field's Button calls a method of the component (Player.Wiring).
+		static void Wire(Component c, FieldInfo f, object v) {
+			string method;
+			GameObject g = v as GameObject ?? (v is Component ? ((Component)v).m_GameObject : null);
+			if (g == null || !Player.Wiring.TryGetValue(f.DeclaringType.Name + "." + f.Name, out method)) return;
+			MethodInfo m = c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null);
+			if (m != null) ((Button)g.GetComponent(typeof(Button))).onClick.AddListener(() => Call(m, c));
+		}
+
+		// The object a field's blank child goes under: the component's own object, or the object of the field the scene nests it in.
+		static GameObject FieldOwner(Component c, FieldInfo f) {
+			string parent;
+			if (!Player.FieldParents.TryGetValue(f.DeclaringType.Name + "." + f.Name, out parent)) return c.m_GameObject;
+			FieldInfo pf = Player.FindField(c.GetType(), parent);
+			object v = pf == null ? null : pf.GetValue(c);
+			if (v == null && pf != null && IsSerialized(pf)) {
+				v = MakeValue(pf.FieldType, pf.Name, c.m_GameObject);
+				pf.SetValue(c, v);
+			}
+			GameObject g = v as GameObject ?? (v is Component ? ((Component)v).m_GameObject : null);
+			return g ?? c.m_GameObject;
 		}
 
 		static bool Fillable(Type t) {
