@@ -48,24 +48,10 @@ public class IngamePlayerController : MonoBehaviour
 	private GameObject _endImage;
 	private string _avatarUrl = string.Empty;
 	private Coroutine _hideMoneyRoutine;
+	private int _uid;
 
 	protected virtual void Awake ()
 	{
-		// The seat's info belongs under UserUI, so hiding UserUI empties the seat.
-		if (UserUI != null) {
-			Component[] info = { LblUserName, LblMoney };
-			for (int i = 0; i < info.Length; i++) {
-				if (info [i] != null && info [i].transform.parent == transform) {
-					info [i].transform.SetParent (UserUI.transform, false);
-				}
-			}
-			GameObject[] marks = { Avatar, Owner, ReadyStatus };
-			for (int i = 0; i < marks.Length; i++) {
-				if (marks [i] != null && marks [i].transform.parent == transform) {
-					marks [i].transform.SetParent (UserUI.transform, false);
-				}
-			}
-		}
 		if (ChatBubble != null) {
 			ChatBubble.SetActive (false);
 		}
@@ -82,6 +68,7 @@ public class IngamePlayerController : MonoBehaviour
 
 	public virtual void UpdateData (UserModel userData)
 	{
+		_uid = userData.Uid;
 		if (LblUserName != null) {
 			LblUserName.text = userData.UserName;
 		}
@@ -95,6 +82,14 @@ public class IngamePlayerController : MonoBehaviour
 			ReadyStatus.SetActive (userData.Ready && !userData.Owner && CountOnHandCard () == 0);
 		}
 		UpdateAvatar (userData.Avatar);
+	}
+
+	/// <summary>
+	/// The avatar's button: asks for the seated player's profile (mid 1210); the table shows the popup.
+	/// </summary>
+	public void ProfileAction ()
+	{
+		UDPConnection.getInstance ().sendRequest (RequestDataModel.GetProfile (_uid));
 	}
 
 	void UpdateAvatar (string avatar)

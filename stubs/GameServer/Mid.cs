@@ -22,5 +22,18 @@ namespace GameServer {
 		public const int MATCH_INVITED = 1101;
 		public const int MATCH_JOIN = 1105;
 		public const int GET_WAITING_LIST = 1201;
+		public const int MATCH_CANCEL = 1103;
+		public const int MATCH_TURN = 1104;
+		public const int MATCH_JOINED = 1106;
+		public const int MATCH_START = 1108;
+		public const int MATCH_READY = 1110;
+		public const int GET_POKER = 1112;
+		public const int MATCH_END = 1114;
+		public const int OUT = 1116;
+		public const int KICK_OUT = 1117;
+		public const int ADD_FRIEND = 1204;
+		public const int GET_USER_INFO = 1210;
+		public const int CHAT = 1300;
+		public const int LIST_INVITED_PLAY = 1310;
 	}
 }

@@ -10,12 +10,15 @@ namespace GameServer {
 		public Account Account;
 		public Session Session;	// null for a stand-in player
 		public bool Ready;
+		public bool InMatch;	// dealt into the match being played
+		public readonly List<int> Hand = new List<int>();
 	}
 
 	public class Table {
 		public int GameId, MatchId, Tier, Capacity, OwnerUid, MatchNum;
 		public long MinBet;
 		public bool Playing;
+		public int TurnUid;	// whose turn it is while Playing (TableModule)
 		public DateTime LastTime = DateTime.Now;
 		public readonly List<Seat> Seats = new List<Seat>();
 
@@ -92,7 +95,8 @@ namespace GameServer {
 		public JArray Players() {
 			return new JArray(Seats.Select(s => new JObject {
 				["uid"] = s.Account.Uid, ["a"] = s.Account.Name, ["30"] = s.Account.Money, ["level"] = s.Account.Level,
-				["avatar"] = s.Account.Avatar, ["ready"] = s.Ready || s.Account.Uid == OwnerUid
+				["avatar"] = s.Account.Avatar, ["ready"] = s.Ready || s.Account.Uid == OwnerUid,
+				["observe"] = Playing && !s.InMatch
 			}));
 		}
 	}

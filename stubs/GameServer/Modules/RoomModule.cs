@@ -13,6 +13,8 @@ namespace GameServer {
 		static readonly string[] StandInNames = { "Tuấn", "Lan", "Hùng", "Mai", "Minh", "Hoa", "Nam", "Linh" };
 
 		public readonly List<Table> Tables = new List<Table>();
+		// A player sat down at or left a table (TableModule tells the table).
+		public event Action<Table, Seat> Seated, Left;
 		Server server;
 		int lastMatchId = 100, lastStandIn;
 
@@ -76,7 +78,8 @@ namespace GameServer {
 			lock (server.Sync)
 				for (int i = 0; i < n && !t.Full; i++) {
 					int k = ++lastStandIn;
-					t.Sit(new Account { Uid = k, Name = StandInNames[k % StandInNames.Length] + k, Money = 1000000, Level = 1 + k % 10 }, null);
+					Seat seat = t.Sit(new Account { Uid = k, Name = StandInNames[k % StandInNames.Length] + k, Money = 1000000, Level = 1 + k % 10 }, null);
+					Seated?.Invoke(t, seat);
 				}
 		}
 
@@ -84,7 +87,7 @@ namespace GameServer {
 		public void Leave(Session s) {
 			Account account = AccountModule.Of(s);
 			if (account == null) return;
-			lock (server.Sync) foreach (Table t in Tables) t.Leave(account.Uid);
+			lock (server.Sync) foreach (Table t in Tables) { Seat seat = t.Find(account.Uid); if (t.Leave(account.Uid)) Left?.Invoke(t, seat); }
 		}
 
 		// Pushes an invitation to the table to a player (1101, read by InvitedModel); RoomScene shows it.
@@ -105,7 +108,8 @@ namespace GameServer {
 				if (t == null) {
 					Leave(s);
 					t = Open(game, 1, TierBets[0][0]);
-					t.Sit(account, s);
+					Seat seat = t.Sit(account, s);
+					Seated?.Invoke(t, seat);
 					return Reply.One(t.NewReply());
 				}
 			} else {
@@ -115,7 +119,8 @@ namespace GameServer {
 			}
 			if (t.Find(account.Uid) == null) {
 				Leave(s);
-				t.Sit(account, s);
+				Seat seat = t.Sit(account, s);
+				Seated?.Invoke(t, seat);
 			}
 			return Reply.One(t.JoinReply());
 		}
