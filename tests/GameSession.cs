@@ -100,6 +100,28 @@ public sealed class GameSession : IDisposable {
 		Assert.True (WaitForScene ("HomeScene"));
 	}
 
+	/// <summary>
+	/// The match the table scene shows, once its controller has taken the join reply (GlobalData's
+	/// copy is read once and cleared).
+	/// </summary>
+	public MatchManager Match (double seconds = 10)
+	{
+		DateTime end = DateTime.Now.AddSeconds (seconds);
+		MatchManager match = null;
+		while (match == null && DateTime.Now < end) {
+			Player.Run (() => {
+				Component table = Player.SceneController;
+				FieldInfo f = table == null ? null : table.GetType ().GetField ("_MatchManager");
+				MatchManager m = f == null ? null : (MatchManager)f.GetValue (table);
+				match = m != null && m.Match_id != null ? m : null;
+			});
+			if (match == null) {
+				Thread.Sleep (50);
+			}
+		}
+		return match;
+	}
+
 	public string Captcha ()
 	{
 		return Regex.Match (Execute ("show"), "mã bảo mật (\\d+)").Groups [1].Value;

@@ -77,7 +77,7 @@ public class RoomTest {
 
 			game.Execute ("click " + two.MatchId);
 			Assert.True (game.WaitForScene ("PlayTienlenScene"));
-			MatchManager match = GlobalData.matchManager;
+			MatchManager match = game.Match ();
 			Assert.Equal (two.MatchId.ToString (), match.Match_id);
 			Assert.Equal (two.MinBet, match.MinBet);
 			Assert.Equal (3, match.ListPlayer.Count);
@@ -109,8 +109,8 @@ public class RoomTest {
 			game.Execute ("click QuickPlayAction");
 			Assert.True (game.WaitForScene ("PlayTienlenScene"));
 			Table opened = Rooms (game).Tables.Last ();
-			Assert.Equal (opened.MatchId.ToString (), GlobalData.newGame.Match_id);
-			Assert.Equal (RoomModule.TierBets [0] [0], GlobalData.newGame.MinBet);
+			Assert.Equal (opened.MatchId.ToString (), game.Match ().Match_id);
+			Assert.Equal (RoomModule.TierBets [0] [0], game.Match ().MinBet);
 			Assert.Equal (BaseGameController.myPlayer.Uid, opened.OwnerUid);
 			Assert.True (BaseGameController.myPlayer.Owner);
 		}
@@ -132,7 +132,7 @@ public class RoomTest {
 			Assert.True (game.WaitForShow ("Lan mời bạn vào bàn " + accepted.MatchId));
 			game.Execute ("click AgreeAction");
 			Assert.True (game.WaitForScene ("PlayTienlenScene"));
-			Assert.Equal (accepted.MatchId.ToString (), GlobalData.matchManager.Match_id);
+			Assert.Equal (accepted.MatchId.ToString (), game.Match ().Match_id);
 			Assert.Contains ("\"invited\":true", game.ServerLog.ToString ());
 		}
 	}
