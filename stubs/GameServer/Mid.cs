@@ -39,5 +39,15 @@ namespace GameServer {
 		public const int TAI_XIU_END_BET = 102;
 		public const int TAI_XIU_END_MATCH = 103;
 		public const int HISTORY_TAI_XIU = 108;
+		public const int MATCH_CANCEL = 1103;
+		public const int MATCH_TURN = 1104;
+		public const int MATCH_JOINED = 1106;
+		public const int MATCH_START = 1108;
+		public const int MATCH_READY = 1110;
+		public const int GET_POKER = 1112;
+		public const int MATCH_END = 1114;
+		public const int KICK_OUT = 1117;
+		public const int CHAT = 1300;
+		public const int LIST_INVITED_PLAY = 1310;
 	}
 }

@@ -23,6 +23,7 @@ namespace UnityEngine {
 		public static int LogLimit = 10000;
 		public static string DataPath = Path.Combine(Environment.CurrentDirectory, "PlayerData");
 		public static bool Running { get { return thread != null && thread.IsAlive; } }
+		internal static bool OnEngineThread { get { return Thread.CurrentThread == thread; } }
 
 		public static int Main(string[] args) {
 			exitProcessOnQuit = true;

@@ -6,6 +6,7 @@ namespace UnityEngine {
 		public static readonly Dictionary<string, string[]> Prefabs = new Dictionary<string, string[]> {
 			{ "Win52/Prefabs/ShopPopup", new[] { "ShopController" } },
 			{ "UI/ChangePassWord", new[] { "CanvasManager", "Dialog:ChangePassController" } },
+			{ "UI/PopupMoiChoi", new[] { "PopupMoichoiController" } },
 			{ "UI/MiniGame", new[] { "MinigameComponent" } },
 			{ "UI/PopupTaiXiu", new[] { "CanvasManager", "Dialog:TaiXiuPopupController", "Dialog/QuickMoney/Chip1000:Toggle", "Dialog/QuickMoney/Chip10000:Toggle", "Dialog/QuickMoney/Chip100000:Toggle" } },
 		};

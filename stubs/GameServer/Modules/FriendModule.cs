@@ -28,9 +28,10 @@ namespace GameServer {
 			server.On(Mid.ADD_FRIEND, (s, req) => {
 				Account me = AccountModule.Of(s), other = Find((int?)req["dest_uid"] ?? 0);
 				if (me == null || other == null || other == me) return Reply.One(Reply.Fail(Mid.ADD_FRIEND, "Không tìm thấy người chơi."));
+				bool add = (string)req["1"] == "add";
 				FriendsOf(me).Remove(other.Uid);
-				if ((string)req["1"] == "add") FriendsOf(me).Add(other.Uid);
-				return Reply.One(Reply.Ok(Mid.ADD_FRIEND));
+				if (add) FriendsOf(me).Add(other.Uid);
+				return Reply.One(Reply.Notice(Mid.ADD_FRIEND, (add ? "Đã kết bạn với " : "Đã hủy kết bạn với ") + other.Name + "."));
 			});
 			server.On(Mid.MSG_HISTORY, (s, req) => {
 				Account me = AccountModule.Of(s);
@@ -62,7 +63,7 @@ namespace GameServer {
 			return list;
 		}
 
-		Account Find(int uid) { return accounts.Accounts.FirstOrDefault(a => a.Uid == uid); }
+		Account Find(int uid) { return server.Module<TableModule>().FindAccount(uid); }
 
 		IEnumerable<JObject> List(Session s, int mid, System.Func<Account, IEnumerable<Account>> players) {
 			Account me = AccountModule.Of(s);

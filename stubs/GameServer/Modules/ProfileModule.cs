@@ -19,7 +19,7 @@ namespace GameServer {
 				return Reply.Ok(Mid.GET_RICHESTS).With("list", new JArray(order.Take(TopSize).Select((a, i) => Player(a).With("rank", i + 1))));
 			});
 			server.On(Mid.GET_USER_INFO, (s, req) => {
-				Account me = AccountModule.Of(s), a = accounts.Accounts.FirstOrDefault(x => x.Uid == (int?)req["uid"]);
+				Account me = AccountModule.Of(s), a = server.Module<TableModule>().FindAccount((int?)req["uid"] ?? 0);
 				if (me == null || a == null) return Reply.One(Reply.Fail(Mid.GET_USER_INFO, "Không tìm thấy người chơi."));
 				return Reply.One(Player(a).With("mid", Mid.GET_USER_INFO).With("code", Reply.OK).With("exp", a.Exp).With("win", a.Win).With("lose", a.Lose)
 					.With("birthday", a.Birthday).With("phone", a.Phone).With("email", a.Email).With("sex", a.Sex)

@@ -30,6 +30,8 @@ namespace UnityEngine.SceneManagement {
 		static int Find(string name) { return Player.Scenes.FindIndex(s => s.Name == name); }
 
 		static AsyncOperation Request(int index, string what, bool async) {
+			if (!Player.OnEngineThread)
+				throw new UnityException((async ? "LoadSceneAsyncNameIndexInternal" : "LoadSceneNameIndexInternal") + " can only be called from the main thread.");
 			if (index < 0 || index >= Player.Scenes.Count) {
 				Debug.LogError("Scene '" + what + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
 				return null;
