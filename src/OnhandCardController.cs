@@ -469,6 +469,43 @@ public class OnhandCardController : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// A drawn or eaten card joins the hand at the end ("-1" face down: another player's draw).
+    /// </summary>
+    public void PhomAddCard(GameObject centerCard, string cards)
+    {
+        AddCards(SplitCards(cards), GetStartPosition(centerCard));
+    }
+
+    /// <summary>
+    /// Takes the cards a player discards, lays down or sends out of the hand and closes the gap; a
+    /// code the hand does not show takes a face-down card instead (another player's hand).
+    /// </summary>
+    public List<GameObject> PhomPlayCard(string cards)
+    {
+        List<GameObject> _listCard = new List<GameObject>();
+        string[] _cards = SplitCards(cards);
+        for (int i = 0; i < _cards.Length; i++)
+        {
+            short value;
+            if (!short.TryParse(_cards[i], out value))
+            {
+                continue;
+            }
+            GameObject _card = FindCard(value, _listCard) ?? FindCard(-1, _listCard);
+            if (_card != null)
+            {
+                _listCard.Add(_card);
+            }
+        }
+        for (int i = 0; i < _listCard.Count; i++)
+        {
+            RemoveCard(_listCard[i]);
+        }
+        RelayoutCards();
+        return _listCard;
+    }
+
     #endregion
 
     #region Xi To

@@ -38,6 +38,15 @@ public class PhomPlayerController : IngamePlayerController
 	public void ResetPhomPlayer ()
 	{
 		ResetUI ();
+	}
+
+	/// <summary>
+	/// The table resets its seats through ResetUI (BaseGamePlayController.ResetMatchUI): the melds go
+	/// with the cards.
+	/// </summary>
+	public override void ResetUI ()
+	{
+		base.ResetUI ();
 		EndPhomCardController endPhom = GetEndPhomCard ();
 		if (endPhom == null) {
 			return;
@@ -47,5 +56,17 @@ public class PhomPlayerController : IngamePlayerController
 				endPhom.ListPhom [i].GetComponent<PhomPlayCardController> ().ClearPhomCard ();
 			}
 		}
+	}
+
+	/// <summary>
+	/// The turn ring while the player is to draw or eat (CircularProgressImage.PhomBocBaiCounter).
+	/// </summary>
+	public void PhomBocBaiThinking ()
+	{
+		if (TimeCounter == null) {
+			return;
+		}
+		TimeCounter.SetActive (true);
+		TimeCounter.GetComponent<CircularProgressImage> ().PhomBocBaiCounter ();
 	}
 }

@@ -211,6 +211,47 @@ public class RequestDataModel {
 		return data;
 	}
 
+	public static JSONObject PhomBocBai(string matchID)
+	{
+		return MatchRequest (MessageID.PHOM_BOC_BAI, matchID);
+	}
+
+	public static JSONObject PhomAnBai(string matchID)
+	{
+		return MatchRequest (MessageID.PHOM_AN_BAI, matchID);
+	}
+
+	public static JSONObject PhomHaBai(string matchID, string cards)
+	{
+		JSONObject data = MatchRequest (MessageID.PHOM_HA_BAI, matchID);
+		data.AddField ("cards", cards);
+		return data;
+	}
+
+	/// <summary>
+	/// Sends cards to the meld phomID of the player uid.
+	/// </summary>
+	public static JSONObject PhomGuiBai(string matchID, string cards, int uid, int phomID)
+	{
+		JSONObject data = MatchRequest (MessageID.PHOM_GUI_BAI, matchID);
+		data.AddField ("cards", cards);
+		data.AddField ("uid", uid);
+		data.AddField ("phom", phomID);
+		return data;
+	}
+
+	public static JSONObject PhomDanhBai(string matchID, string cards)
+	{
+		JSONObject data = MatchRequest (MessageID.MATCH_TURN_NEW, matchID);
+		data.AddField ("cards", cards);
+		return data;
+	}
+
+	public static JSONObject PhomU(string matchID)
+	{
+		return MatchRequest (MessageID.PHOM_U, matchID);
+	}
+
 	public static JSONObject XiToCallAction(long money, string matchID, bool allIn)
 	{
 		JSONObject data = MatchRequest (MessageID.MATCH_TURN, matchID);

@@ -49,5 +49,12 @@ namespace GameServer {
 		public const int KICK_OUT = 1117;
 		public const int CHAT = 1300;
 		public const int LIST_INVITED_PLAY = 1310;
+		public const int PHOM_U = 89;
+		public const int PHOM_GUI_BAI = 90;
+		public const int PHOM_HA_BAI = 91;
+		public const int PHOM_AN_BAI = 92;
+		public const int PHOM_BOC_BAI = 93;
+		public const int GET_POKER_NEW = 94;
+		public const int MATCH_TURN_NEW = 95;
 	}
 }
