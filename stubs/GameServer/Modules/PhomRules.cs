@@ -228,7 +228,7 @@ namespace GameServer {
 			Tables.End(t, winner, u ? 5 * t.MinBet : t.MinBet, won => Reply.Ok(u ? Mid.PHOM_U : Mid.MATCH_END).With("winner", winner.Account.Uid)
 				.With("33", new JArray(won.Select(p => new JObject {
 					["uid"] = p.Key.Account.Uid, ["30"] = p.Key.Account.Money, ["out"] = p.Key.Account.Money < t.MinBet, ["11"] = Join(p.Key.Hand), ["win"] = p.Value,
-					["note"] = p.Key == winner ? (u ? "Ù" : "Nhất") : m.Melds[p.Key].Count == 0 ? "Móm" : p.Key.Hand.Sum(Points) + " điểm"
+					["note"] = p.Key == winner ? (u ? "Ù" : "Nhất") : u ? "Thua" : m.Melds[p.Key].Count == 0 ? "Móm" : p.Key.Hand.Sum(Points) + " điểm"
 				}))));
 		}
 
