@@ -1,8 +1,9 @@
 using System.Collections;
 
 /// <summary>
-/// A bet turn of Xi To and Lieng (mid 1104): who acted ("3"), with what ("25": -1 fold, 0 and 1
-/// call, 2 check, 3 all-in), and who plays next ("nextID") within the new limits ("28", "29").
+/// A bet turn of Xi To and Lieng (mid 1104): who acted ("3"), with what ("25", TextBetTypeComponent's
+/// codes: -1 fold, 0 check, 1 call, 2 raise, 3 all-in), and who plays next ("nextID") within the new
+/// limits ("28", "29").
 /// Action 10 is not a bet: it resends the player's own hand in "11" and carries nothing else.
 /// </summary>
 public class XiToTurnModel {

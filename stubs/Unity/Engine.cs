@@ -206,13 +206,20 @@ namespace UnityEngine {
 			}
 		}
 
-		// The scene's persistent onClick listener: the field's Button calls a method of the component (Player.Wiring).
+		// The scene's persistent onClick listener: the field's Button calls a method of the component (Player.Wiring, by the
+		// component's own class first, so that each table wires its base's buttons to its own methods), or, for a popup's
+		// button that the scene wires to its controller, a method of the scene's controller.
 		static void Wire(Component c, FieldInfo f, object v) {
 			string method;
 			GameObject g = v as GameObject ?? (v is Component ? ((Component)v).m_GameObject : null);
-			if (g == null || !Player.Wiring.TryGetValue(f.DeclaringType.Name + "." + f.Name, out method)) return;
+			if (g == null || (!Player.Wiring.TryGetValue(c.GetType().Name + "." + f.Name, out method) && !Player.Wiring.TryGetValue(f.DeclaringType.Name + "." + f.Name, out method))) return;
+			Component target = c;
 			MethodInfo m = c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null);
-			if (m != null) ((Button)g.GetComponent(typeof(Button))).onClick.AddListener(() => Call(m, c));
+			if (m == null && Player.SceneController != null) {
+				target = Player.SceneController;
+				m = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null);
+			}
+			if (m != null) ((Button)g.GetComponent(typeof(Button))).onClick.AddListener(() => Call(m, target));
 		}
 
 		// The object a field's blank child goes under: the component's own object, or the object of the field the scene nests it in.

@@ -24,6 +24,8 @@ namespace GameServer {
 		public abstract JObject Hand(Table t, Seat seat);
 		// A seat in the match left the table (quit or a closed connection).
 		public abstract void Left(Table t, Seat seat);
+		// Whether a seat in the match may act out of turn (every player at once, as in Xi To's open-card choice).
+		public virtual bool OutOfTurn(Table t, Seat seat, JObject req) { return false; }
 	}
 
 	public class TableModule : IModule {
@@ -70,7 +72,7 @@ namespace GameServer {
 			}));
 			server.On(Mid.MATCH_TURN, (s, req) => AtTable(s, req, Mid.MATCH_TURN, (t, seat) => {
 				if (!t.Playing || !seat.InMatch) return Reply.Fail(Mid.MATCH_TURN, "Ván chơi chưa bắt đầu.");
-				if (t.TurnUid != seat.Account.Uid) return Reply.Fail(Mid.MATCH_TURN, "Chưa đến lượt của bạn.");
+				if (t.TurnUid != seat.Account.Uid && !RulesOf(t).OutOfTurn(t, seat, req)) return Reply.Fail(Mid.MATCH_TURN, "Chưa đến lượt của bạn.");
 				return RulesOf(t).Act(t, seat, req);
 			}));
 			server.On(Mid.GET_POKER, (s, req) => AtTable(s, req, Mid.GET_POKER, (t, seat) => t.Playing && seat.InMatch ? RulesOf(t).Hand(t, seat) : null));
