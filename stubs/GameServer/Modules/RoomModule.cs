@@ -122,7 +122,10 @@ namespace GameServer {
 				Seat seat = t.Sit(account, s);
 				Seated?.Invoke(t, seat);
 			}
-			return Reply.One(t.JoinReply());
+			JObject reply = t.JoinReply();
+			TableRules rules = t.Playing ? server.Module<TableModule>().RulesOf(t) : null;
+			if (rules != null) rules.Joining(t, t.Find(account.Uid), reply);
+			return Reply.One(reply);
 		}
 
 		bool IsAdmin(IDictionary<string, string> args) {

@@ -26,6 +26,8 @@ namespace GameServer {
 		public abstract void Left(Table t, Seat seat);
 		// Whether a seat in the match may act out of turn (every player at once, as in Xi To's open-card choice).
 		public virtual bool OutOfTurn(Table t, Seat seat, JObject req) { return false; }
+		// Adds what a seat joining (or rejoining) the table during the match sees of it to its join reply.
+		public virtual void Joining(Table t, Seat seat, JObject join) { }
 	}
 
 	public class TableModule : IModule {

@@ -130,6 +130,24 @@ namespace GameServer {
 			}))));
 		}
 
+		// The match as a seat joining it sees it: its own cards, whose turn it is, its call and its money; each seat's bet and
+		// fold, and for Xi To the cards it shows.
+		public override void Joining(Table t, Seat seat, JObject join) {
+			Match m = MatchOf(t);
+			join.With("11", seat.InMatch ? Join(seat.Hand) : "").With("curTurnId", t.TurnUid).With("minOnBet", seat.InMatch ? Call(m, seat) : 0)
+				.With("29", seat.Account.Money);
+			foreach (JObject entry in join["table_values"]) {
+				Seat other = t.Find((int)entry["uid"]);
+				if (!other.InMatch) continue;
+				entry.With("fold", m.Folded.Contains(other)).With("23", m.Bet[other]);
+				string shown = Shown(t, other, seat);
+				if (shown != null) entry.With("11", shown);
+			}
+		}
+
+		// The cards of a seat that another sees on the table ("-1" face down), when its game shows them on a join.
+		protected virtual string Shown(Table t, Seat seat, Seat to) { return null; }
+
 		public override JObject Hand(Table t, Seat seat) {
 			return Reply.Ok(Mid.MATCH_TURN).With("action", 10).With("11", Join(seat.Hand));
 		}

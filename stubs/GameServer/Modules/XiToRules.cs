@@ -12,13 +12,13 @@ namespace GameServer {
 	public class XiToRules : XiToLiengBetting {
 		// The pause before a round's cards, as the client lays the last cards out (OnhandCardController.IsChiaBai) meanwhile.
 		static readonly TimeSpan RoundGap = TimeSpan.FromSeconds(1);
-		readonly Dictionary<Table, HashSet<Seat>> opened = new Dictionary<Table, HashSet<Seat>>();
+		readonly Dictionary<Table, Dictionary<Seat, int>> opened = new Dictionary<Table, Dictionary<Seat, int>>();
 
 		public override bool Serves(int gameId) { return gameId == 2; }
 
 		public override void Deal(Table t) {
 			Match m = NewMatch(t, 5, 2);
-			opened[t] = new HashSet<Seat>();
+			opened[t] = new Dictionary<Seat, int>();
 			t.TurnUid = 0;
 			JArray order = new JArray(m.Cards.Keys.Select(x => new JObject { ["id"] = x.Account.Uid }));
 			foreach (Seat seat in m.Cards.Keys) {
@@ -29,7 +29,7 @@ namespace GameServer {
 		}
 
 		public override bool OutOfTurn(Table t, Seat seat, JObject req) {
-			return req["open"] != null && MatchOf(t).Round == 0 && !opened[t].Contains(seat);
+			return req["open"] != null && MatchOf(t).Round == 0 && !opened[t].ContainsKey(seat);
 		}
 
 		public override JObject Act(Table t, Seat seat, JObject req) {
@@ -43,10 +43,17 @@ namespace GameServer {
 		// A seat shows its chosen card; once every seat still in has, the first round follows.
 		void Open(Table t, Seat seat, int card) {
 			Match m = MatchOf(t);
-			opened[t].Add(seat);
+			opened[t][seat] = card;
 			Tables.Push(t, Reply.Ok(Mid.MATCH_TURN).With("match_id", t.MatchId).With("20", true).With("21", card.ToString()).With("3", seat.Account.Uid)
 				.With("2", seat.Account.Money).With("23", m.Bet[seat]).With("22", m.Pot));
-			if (Live(t, m).All(opened[t].Contains)) Tables.Later(t, () => NewRound(t), RoundGap);
+			if (Live(t, m).All(opened[t].ContainsKey)) Tables.Later(t, () => NewRound(t), RoundGap);
+		}
+
+		// Others see the shown card and the first two rounds' cards.
+		protected override string Shown(Table t, Seat seat, Seat to) {
+			int card;
+			opened[t].TryGetValue(seat, out card);
+			return seat == to ? Join(seat.Hand) : Join(seat.Hand.Select((c, i) => c == card || i == 2 || i == 3 ? c : -1));
 		}
 
 		protected override JObject Tag(JObject turn) { return turn.With("20", false).With("14", false); }
@@ -78,9 +85,9 @@ namespace GameServer {
 		// A seat of the match left: during the open-card choice the round begins once the others have shown their card.
 		public override void Left(Table t, Seat seat) {
 			Match m = MatchOf(t);
-			bool choosing = m.Round == 0 && t.Playing && !Live(t, m).All(opened[t].Contains);
+			bool choosing = m.Round == 0 && t.Playing && !Live(t, m).All(opened[t].ContainsKey);
 			base.Left(t, seat);
-			if (choosing && t.Playing && Live(t, m).All(opened[t].Contains)) Tables.Later(t, () => NewRound(t), RoundGap);
+			if (choosing && t.Playing && Live(t, m).All(opened[t].ContainsKey)) Tables.Later(t, () => NewRound(t), RoundGap);
 		}
 
 		// The hand's type (CardTypeComponent's codes), the cards making it and the card values ordering hands of a type.
