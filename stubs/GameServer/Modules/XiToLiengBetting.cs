@@ -68,7 +68,7 @@ namespace GameServer {
 			Match m = MatchOf(t);
 			long call = Call(m, seat), cash = seat.Account.Money;
 			bool fold = req != null && ((bool?)req["fold"] ?? false);
-			long money = req != null ? (long?)req["money"] ?? -1 : Pair(m.Cards[seat].Take(seat.Hand.Count)) && m.High == m.RoundHigh ? Math.Min(call + t.MinBet, cash) : call;
+			long money = req != null ? (long?)req["money"] ?? -1 : Pair(seat.Hand) && m.High == m.RoundHigh ? Math.Min(call + t.MinBet, cash) : call;
 			if (!fold && (money < call || money > cash)) return Reply.Fail(Mid.MATCH_TURN, "Số tiền cược không hợp lệ.");
 			// The bet types of TextBetTypeComponent: -1 fold, 0 check, 1 call, 2 raise, 3 all-in.
 			int type = fold ? -1 : money == cash && money > 0 ? 3 : money == 0 ? 0 : money == call ? 1 : 2;
