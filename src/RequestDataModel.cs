@@ -252,11 +252,11 @@ public class RequestDataModel {
 		return MatchRequest (MessageID.PHOM_U, matchID);
 	}
 
-	public static JSONObject XiToCallAction(long money, string matchID, bool allIn)
+	public static JSONObject XiToCallAction(long money, string matchID, bool fold)
 	{
 		JSONObject data = MatchRequest (MessageID.MATCH_TURN, matchID);
 		data.AddField ("money", money);
-		data.AddField ("allIn", allIn);
+		data.AddField ("fold", fold);
 		return data;
 	}
 
