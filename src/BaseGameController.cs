@@ -11,6 +11,7 @@ public class BaseGameController : MonoBehaviour {
 		
 		public static List<ShopModel> ListShop = new List<ShopModel> ();
 
+		public enum MatchState { Waitting, Started, End }
 		public static BaseGameController topController;
 		public static UserModel myPlayer = null;
 		public static AppConfig appConfig;

@@ -255,6 +255,7 @@ public class PokerViewController : BaseGamePlayController<PokerPlayerControler>
                                 _user.PlayerUI.GetComponent<PokerPlayerControler>().PlayerThingking(false);
                                 _user.Money = _endUserData.Cash;
                                 _user.IsOutGame = _endUserData.OutGame;
+                                _user.Ready = false;
                                 _user.PlayerUI.GetComponent<PokerPlayerControler>().UpdateData(_user);
                                 _user.PlayerUI.GetComponent<PokerPlayerControler>().EndgamePokerStatus(_endUserData);
 

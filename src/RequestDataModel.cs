@@ -211,11 +211,11 @@ public class RequestDataModel {
 		return data;
 	}
 
-	public static JSONObject XiToCallAction(long money, string matchID, bool allIn)
+	public static JSONObject XiToCallAction(long money, string matchID, bool fold)
 	{
 		JSONObject data = MatchRequest (MessageID.MATCH_TURN, matchID);
 		data.AddField ("money", money);
-		data.AddField ("allIn", allIn);
+		data.AddField ("fold", fold);
 		return data;
 	}
 

@@ -94,9 +94,10 @@ public class RoomTest {
 			Table first = Seeded (game, 3, 1, 0);
 			game.Execute ("click QuickPlayAction");
 			Assert.True (game.WaitForScene ("Poker"));
-			Assert.Equal (first.MatchId.ToString (), GlobalData.matchManager.Match_id);
-			Assert.Equal (2, GlobalData.matchManager.ListPlayer.Count);
-			Assert.Equal (first.OwnerUid, GlobalData.matchManager.pokerComponent.DealerId);
+			MatchManager match = game.Match ();
+			Assert.Equal (first.MatchId.ToString (), match.Match_id);
+			Assert.Equal (2, match.ListPlayer.Count);
+			Assert.Equal (first.OwnerUid, match.pokerComponent.DealerId);
 		}
 	}
 

@@ -49,5 +49,8 @@ namespace GameServer {
 		public const int KICK_OUT = 1117;
 		public const int CHAT = 1300;
 		public const int LIST_INVITED_PLAY = 1310;
+		public const int POKER_NEW_ROUND = 2003;
+		public const int POKER_MATCH_END = 112;
+		public const int BACAY_CHANGE_DEALER = 2002;
 	}
 }

@@ -24,6 +24,8 @@ namespace GameServer {
 		public abstract JObject Hand(Table t, Seat seat);
 		// A seat in the match left the table (quit or a closed connection).
 		public abstract void Left(Table t, Seat seat);
+		// Whether the seat may act now (Ba Cay's players all bet at once).
+		public virtual bool OnTurn(Table t, Seat seat) { return t.TurnUid == seat.Account.Uid; }
 	}
 
 	public class TableModule : IModule {
@@ -70,7 +72,7 @@ namespace GameServer {
 			}));
 			server.On(Mid.MATCH_TURN, (s, req) => AtTable(s, req, Mid.MATCH_TURN, (t, seat) => {
 				if (!t.Playing || !seat.InMatch) return Reply.Fail(Mid.MATCH_TURN, "Ván chơi chưa bắt đầu.");
-				if (t.TurnUid != seat.Account.Uid) return Reply.Fail(Mid.MATCH_TURN, "Chưa đến lượt của bạn.");
+				if (!RulesOf(t).OnTurn(t, seat)) return Reply.Fail(Mid.MATCH_TURN, "Chưa đến lượt của bạn.");
 				return RulesOf(t).Act(t, seat, req);
 			}));
 			server.On(Mid.GET_POKER, (s, req) => AtTable(s, req, Mid.GET_POKER, (t, seat) => t.Playing && seat.InMatch ? RulesOf(t).Hand(t, seat) : null));
@@ -188,6 +190,24 @@ namespace GameServer {
 				seat.Account.Lose++;
 			}
 			winner.Account.Win++;
+			t.Playing = false;
+			t.TurnUid = 0;
+			foreach (Seat seat in t.Seats) {
+				seat.InMatch = false;
+				if (seat.Session != null) seat.Ready = false;
+			}
+			Push(t, endReply(won));
+			t.LastTime = DateTime.Now;
+			CheckStart(t);
+		}
+
+		// Ends a match the rules settled: each seat in match wins the given money (negative: loses it), as End does.
+		public void End(Table t, Dictionary<Seat, long> won, Func<Dictionary<Seat, long>, JObject> endReply) {
+			foreach (KeyValuePair<Seat, long> p in won) {
+				p.Key.Account.Money += p.Value;
+				if (p.Value > 0) p.Key.Account.Win++;
+				if (p.Value < 0) p.Key.Account.Lose++;
+			}
 			t.Playing = false;
 			t.TurnUid = 0;
 			foreach (Seat seat in t.Seats) {
