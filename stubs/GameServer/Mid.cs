@@ -56,5 +56,8 @@ namespace GameServer {
 		public const int PHOM_BOC_BAI = 93;
 		public const int GET_POKER_NEW = 94;
 		public const int MATCH_TURN_NEW = 95;
+		public const int POKER_NEW_ROUND = 2003;
+		public const int POKER_MATCH_END = 112;
+		public const int BACAY_CHANGE_DEALER = 2002;
 	}
 }
