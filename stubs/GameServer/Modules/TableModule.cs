@@ -187,22 +187,10 @@ namespace GameServer {
 			foreach (Seat seat in won.Keys.ToList()) {
 				if (seat == winner) continue;
 				long pay = Math.Min(loss, seat.Account.Money);
-				seat.Account.Money -= pay;
-				winner.Account.Money += pay;
 				won[seat] = -pay;
 				won[winner] += pay;
-				seat.Account.Lose++;
 			}
-			winner.Account.Win++;
-			t.Playing = false;
-			t.TurnUid = 0;
-			foreach (Seat seat in t.Seats) {
-				seat.InMatch = false;
-				if (seat.Session != null) seat.Ready = false;
-			}
-			Push(t, endReply(won));
-			t.LastTime = DateTime.Now;
-			CheckStart(t);
+			End(t, won, endReply);
 		}
 
 		// Ends a match the rules settled: each seat in match wins the given money (negative: loses it), as End does.
