@@ -31,6 +31,9 @@ public class LoginTest {
 			game.Server.Module<GameServer.AccountModule> ().Add ("bob", "pw");
 			Assert.True (game.WaitForShow ("1900 6868"));
 			game.Execute ("set TxtUserName bob");
+			game.Execute ("click LoginAction");
+			game.Execute ("wait 0.3");
+			Assert.DoesNotContain ("\"mid\":1000", game.ServerLog.ToString ());
 			game.Execute ("set TxtPass wrong");
 			game.Execute ("click LoginAction");
 			Assert.True (game.WaitForShow ("Tên đăng nhập hoặc mật khẩu không đúng."));
