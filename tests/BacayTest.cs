@@ -16,16 +16,8 @@ public class BacayTest {
 			// Seats: the owner, a second stand-in, the player. The draw gives the owner the top card (41); then 5, 4 and 8
 			// points; the next match the dealer holds 8 points, the stand-in 4.
 			tables.Shuffle = x => (x.MatchNum == 1 ? new[] { 41, 5, 6, 2, 3, 10, 4, 13, 26, 8, 23, 24 } : new[] { 8, 23, 24, 4, 13, 26, 41, 5, 6 }).ToList ();
-			Table t = game.Server.Module<RoomModule> ().Tables.First (x => x.GameId == 1 && x.Tier == 1 && x.MinBet == RoomModule.TierBets [0] [2]);
+			Table t = game.Join (1, 2, "Ba Cay");
 			string dealer = t.Seats [0].Account.Name;
-			game.Server.Module<AccountModule> ().Add ("lan", "pw");
-			game.LogIn ("lan", "pw");
-			// The home's own request (the launcher's Tai Xiu time) is answered before the room list is asked for.
-			Assert.True (game.WaitForShow ("TimeTaiXiu/CounterTime [Text \""));
-			game.Execute ("click Game1");
-			Assert.True (game.WaitForShow ("ListMatchUI/" + t.MatchId + " [Button]"));
-			game.Execute ("click " + t.MatchId);
-			Assert.True (game.WaitForScene ("Ba Cay"));
 			Assert.True (game.WaitForShow ("BtnReady [Button]"));
 			game.Execute ("click BtnReady");
 

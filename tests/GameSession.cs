@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -123,6 +124,24 @@ public sealed class GameSession : IDisposable {
 			}
 		}
 		return match;
+	}
+
+	/// <summary>
+	/// Logs "lan" in and joins the seeded tier-1 table of the game with the tier's bet number bet from the room list.
+	/// </summary>
+	public GameServer.Table Join (int gameId, int bet, string scene)
+	{
+		GameServer.Table t = Server.Module<GameServer.RoomModule> ().Tables.First (x => x.GameId == gameId && x.Tier == 1 && x.MinBet == GameServer.RoomModule.TierBets [0] [bet]);
+		Server.Module<GameServer.AccountModule> ().Add ("lan", "pw");
+		LogIn ("lan", "pw");
+		// The home's own request (the launcher's Tai Xiu time) is answered before the room list is asked for.
+		Assert.True (WaitForShow ("TimeTaiXiu/CounterTime [Text \""));
+		Execute ("click Game" + gameId);
+		Assert.True (WaitForShow ("ListMatchUI/" + t.MatchId + " [Button]"));
+		Execute ("click " + t.MatchId);
+		Assert.True (WaitForScene (scene));
+		Assert.NotNull (Match ());
+		return t;
 	}
 
 	public string Captcha ()

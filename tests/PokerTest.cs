@@ -19,15 +19,7 @@ public class PokerTest {
 			tables.StandInDelay = TimeSpan.FromSeconds (1);
 			// The stand-in (dealt first) holds 3 and 4, the player two aces; the board is A, 8, 9, 10, J.
 			tables.Shuffle = x => new[] { 3, 17, 1, 14, 27, 8, 22, 36, 50 }.ToList ();
-			Table t = game.Server.Module<RoomModule> ().Tables.First (x => x.GameId == 3 && x.Tier == 1 && x.MinBet == RoomModule.TierBets [0] [0]);
-			game.Server.Module<AccountModule> ().Add ("lan", "pw");
-			game.LogIn ("lan", "pw");
-			// The home's own request (the launcher's Tai Xiu time) is answered before the room list is asked for.
-			Assert.True (game.WaitForShow ("TimeTaiXiu/CounterTime [Text \""));
-			game.Execute ("click Game3");
-			Assert.True (game.WaitForShow ("ListMatchUI/" + t.MatchId + " [Button]"));
-			game.Execute ("click " + t.MatchId);
-			Assert.True (game.WaitForScene ("Poker"));
+			Table t = game.Join (3, 0, "Poker");
 			Assert.True (game.WaitForShow ("BtnReady [Button]"));
 			game.Execute ("click BtnReady");
 

@@ -5,20 +5,6 @@ using Xunit;
 
 [Collection ("Player")]
 public class TableTest {
-	// Logs "lan" in and joins the seeded table of the game, tier and bet from the room list.
-	static Table Join (GameSession game, int gameId, int bet, string scene)
-	{
-		Table t = game.Server.Module<RoomModule> ().Tables.First (x => x.GameId == gameId && x.Tier == 1 && x.MinBet == RoomModule.TierBets [0] [bet]);
-		game.Server.Module<AccountModule> ().Add ("lan", "pw");
-		game.LogIn ("lan", "pw");
-		game.Execute ("click Game" + gameId);
-		Assert.True (game.WaitForShow ("ListMatchUI/" + t.MatchId + " [Button]"));
-		game.Execute ("click " + t.MatchId);
-		Assert.True (game.WaitForScene (scene));
-		Assert.NotNull (game.Match ());
-		return t;
-	}
-
 	static string Seat (int i, string name)
 	{
 		return "ListPlayerUI[" + i + "]/UserUI/LblUserName [Text \"" + name + "\"]";
@@ -36,7 +22,7 @@ public class TableTest {
 	public void QuittingTheTableReturnsToTheRoomListWithTheMoneyTheServerReports ()
 	{
 		using (GameSession game = new GameSession ()) {
-			Table t = Join (game, 8, 2, "PlayTienlenScene");
+			Table t = game.Join (8, 2, "PlayTienlenScene");
 			game.Server.Module<AccountModule> ().Find ("lan").Money = 43210;
 			game.Execute ("click BackAction");
 			Assert.True (game.WaitForShow ("Bạn có muốn thoát game không?"));
@@ -51,7 +37,7 @@ public class TableTest {
 	public void AXocDiaTableSeatsTheJoinAndFollowsPlayersComingAndGoing ()
 	{
 		using (GameSession game = new GameSession ()) {
-			Table t = Join (game, 17, 2, "Xoc Dia");
+			Table t = game.Join (17, 2, "Xoc Dia");
 			Assert.Equal (6, game.Match ().XocdiaComponent.ListPot.Count);
 			string first = t.Seats [0].Account.Name, second = t.Seats [1].Account.Name;
 			Assert.True (game.WaitForShow (Seat (2, second)));
@@ -74,7 +60,7 @@ public class TableTest {
 	public void AChatMessageAndAnEmojiShowInTheChatListAndOverTheSeat ()
 	{
 		using (GameSession game = new GameSession ()) {
-			Join (game, 8, 2, "PlayTienlenScene");
+			game.Join (8, 2, "PlayTienlenScene");
 			game.Execute ("click ChatAction");
 			game.Execute ("set _txtChat xin chào");
 			game.Execute ("click SendChatAction");
@@ -90,7 +76,7 @@ public class TableTest {
 	public void TheInvitePopupListsTheWaitingPlayersAndAnInvitedOneJoins ()
 	{
 		using (GameSession game = new GameSession ()) {
-			Join (game, 8, 2, "PlayTienlenScene");
+			game.Join (8, 2, "PlayTienlenScene");
 			game.Execute ("click ShowPopupInvited");
 			Assert.True (game.WaitForShow ("ItemMoiChoiCell(Clone)/TxtUserName [Text \"Quân\"]"));
 			Assert.Contains ("ItemMoiChoiCell(Clone)/TxtUserName [Text \"Hà\"]", game.Execute ("show"));
@@ -138,7 +124,7 @@ public class TableTest {
 		using (GameSession game = new GameSession ()) {
 			TableModule tables = game.Server.Module<TableModule> ();
 			tables.OwnerWait = TimeSpan.FromSeconds (1);
-			Table t = Join (game, 8, 2, "PlayTienlenScene");
+			Table t = game.Join (8, 2, "PlayTienlenScene");
 			Account first = t.Seats [0].Account, second = t.Seats [1].Account;
 			tables.Leave (t, first.Uid);
 			Assert.True (game.WaitForShow ("Người chơi " + second.Name + " đã trở thành chủ bàn."));
