@@ -40,15 +40,7 @@ public class TienLenMatchEndModel {
 			ListPlayerResult.Add (result);
 		}
 
-		toiList.Clear ();
-		if (response ["toi"] != null) {
-			IList items = (IList)response ["toi"];
-			for (int i = 0; i < items.Count; i++) {
-				TienLenToiListModel toi = new TienLenToiListModel ();
-				toi.PasterData ((IDictionary)items [i]);
-				toiList.Add (toi);
-			}
-		}
+		TienLenToiListModel.PasterDataList (response, toiList);
 	}
 
 	/// <summary>

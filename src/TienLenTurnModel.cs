@@ -40,15 +40,7 @@ public class TienLenTurnModel {
 		isGiveUp = bool.Parse (response ["skip"].ToString ());
 		isNewRound = bool.Parse (response ["14"].ToString ());
 
-		toiList.Clear ();
-		if (response ["toi"] != null) {
-			IList items = (IList)response ["toi"];
-			for (int i = 0; i < items.Count; i++) {
-				TienLenToiListModel toi = new TienLenToiListModel ();
-				toi.PasterData ((IDictionary)items [i]);
-				toiList.Add (toi);
-			}
-		}
+		TienLenToiListModel.PasterDataList (response, toiList);
 
 		// A chop names who chopped, who was chopped and the money that changed hands.
 		if (response ["fight"] != null) {
