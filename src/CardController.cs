@@ -291,12 +291,12 @@ public class CardController : MonoBehaviour
     //get value of card 3..,13 2 A
     public int GetCardByValue()
     {
-        // Rank within the suit, with 0, 1 and 2 (king, ace, two) lifted by 12 to 12, 13 and 14;
-        // for example 15 gives 2 then 14.
+        // Rank within the suit, with 0, 1 and 2 (king, ace, two) lifted by 13 to 13, 14 and 15;
+        // for example 15 gives 2 then 15.
         int temp = _cardValue % 13;
         if(temp == 0 || temp == 1 || temp == 2)
         {
-            temp += 12;
+            temp += 13;
         }
         return temp;
     }

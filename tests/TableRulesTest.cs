@@ -35,7 +35,7 @@ public class TableRulesTest {
 	public void ACardsValueRanksAceAndTwoHighAndItsTypeOrdersTheSuits ()
 	{
 		CardController card = new GameObject ("card").AddComponent<CardController> ();
-		int[][] cases = { new[] { 3, 3, 14 }, new[] { 12, 12, 23 }, new[] { 15, 14, 13 }, new[] { 1, 13, 26 }, new[] { 16, 3, 1 }, new[] { 41, 14, 52 } };
+		int[][] cases = { new[] { 3, 3, 14 }, new[] { 12, 12, 23 }, new[] { 13, 13, 24 }, new[] { 15, 15, 13 }, new[] { 1, 14, 26 }, new[] { 16, 3, 1 }, new[] { 41, 15, 52 } };
 		foreach (int[] c in cases) {
 			card._cardValue = c [0];
 			Assert.Equal (c [1], card.GetCardByValue ());
