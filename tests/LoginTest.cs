@@ -37,6 +37,9 @@ public class LoginTest {
 			game.Execute ("set TxtPass wrong");
 			game.Execute ("click LoginAction");
 			Assert.True (game.WaitForShow ("Tên đăng nhập hoặc mật khẩu không đúng."));
+			game.Execute ("click Notification(Clone)/Dialog/btnClose");
+			game.Execute ("wait 0.3");
+			Assert.DoesNotContain ("Notification(Clone)", game.Execute ("show"));
 			game.Execute ("set TxtPass pw");
 			game.Execute ("click LoginAction");
 			Assert.True (game.WaitForScene ("HomeScene"));
