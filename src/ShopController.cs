@@ -1,6 +1,8 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using Stores;
+using MiniJSON;
 
 /// <summary>
 /// The money popup: a tab per shop of mid 1001 (BaseGameController.ListShop) with its offers as
@@ -99,6 +101,25 @@ public class ShopController : MonoBehaviour {
 	{
 		if (state != PurchaseState.Paid) {
 			BaseGameController.topController.showNotificationmsg ("Giao dịch chưa được thanh toán.");
+			return;
+		}
+		StartCoroutine (VerifyPurchase (productId));
+	}
+
+	// The paid purchase is checked and credited by the server at the config's verifyInAppUrl.
+	IEnumerator VerifyPurchase (string productId)
+	{
+		JSONObject form = new JSONObject (JSONObject.Type.OBJECT);
+		form.AddField ("uid", BaseGameController.myPlayer.Uid);
+		form.AddField ("productId", productId);
+		WWW verify = new WWW (BaseGameController.appConfig.gameConFig.UrlVerifyIAP + RequestDataModel.GetStringHttpRequest (form));
+		while (!verify.isDone && verify.error == null) {
+			yield return null;
+		}
+		if (verify.error == null) {
+			BaseGameController.topController.PasterDataIapMoney ((IDictionary)Json.Deserialize (verify.text));
+		} else {
+			BaseGameController.topController.showNotificationmsg ("Có lỗi xảy ra, vui lòng thử lại sau.");
 		}
 	}
 

@@ -50,4 +50,34 @@ public class ShopTest {
 			Assert.Contains ("TxtSerial [InputField \"\"]", game.Execute ("show"));
 		}
 	}
+
+	[Fact]
+	public void APaidStorePurchaseIsVerifiedByTheServerBeforeTheMoneyIsRaised ()
+	{
+		Stores.Store.Paid = true;
+		try {
+			using (GameSession game = new GameSession ()) {
+				GameServer.ShopModule shop = game.Server.Module<GameServer.ShopModule> ();
+				shop.StorePaid = true;
+				game.Register ("buyer", "pw");
+				game.Execute ("click OutGameAction 3");
+				Assert.True (game.WaitForShow ("ListTab/Tab2 [Text \"Store\"]"));
+				game.Execute ("click Tab2");
+				Assert.True (game.WaitForShow ("ListItem/Item2/btnClick"));
+				game.Execute ("click Item2/btnClick");
+				Assert.True (game.WaitForShow ("Mua thành công"));
+				Assert.Equal (50000 + 450000, BaseGameController.myPlayer.Money);
+				Assert.Contains ("LblMoney [Text \"500,000\"]", game.Execute ("show"));
+				Assert.Equal (500000, game.Server.Module<GameServer.AccountModule> ().Find ("buyer").Money);
+
+				shop.StorePaid = false;
+				game.Execute ("click Item1/btnClick");
+				Assert.True (game.WaitForShow ("Giao dịch không hợp lệ hoặc chưa được thanh toán."));
+				Assert.Equal (500000, BaseGameController.myPlayer.Money);
+				Assert.Equal (500000, game.Server.Module<GameServer.AccountModule> ().Find ("buyer").Money);
+			}
+		} finally {
+			Stores.Store.Paid = false;
+		}
+	}
 }

@@ -10,7 +10,8 @@ namespace GameServer {
 	}
 
 	public class Config {
-		public string VerifyInAppUrl = "http://127.0.0.1/iap";
+		// The store purchase check (HttpFront's /iap), set by Server.Start to the port the HTTP front listens on.
+		public string VerifyInAppUrl;
 		public string HeadLine = "Chào mừng bạn đến với game bài!";
 		public string Currency = "Xu";
 		public bool CashOut = true;

@@ -1,4 +1,5 @@
-// Part of the stand-in game server (stubs/GameServer): the HTTP side, GET /webhandler?mid=M&... answered with one JSON object.
+// Part of the stand-in game server (stubs/GameServer): the HTTP side, GET /webhandler?mid=M&... and the store purchase check
+// GET /iap?uid=U&productId=P, each answered with one JSON object.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -42,7 +43,11 @@ namespace GameServer {
 				var path = q < 0 ? raw : raw.Substring(0, q);
 				int status;
 				JObject reply;
-				if (path.TrimEnd('/') != "/webhandler") {
+				if (path.TrimEnd('/') == "/iap") {
+					Server.Info("[http " + remote + "] <- " + raw);
+					status = 200;
+					reply = server.Module<ShopModule>().VerifyPurchase(ParseQuery(q < 0 ? "" : raw.Substring(q + 1)));
+				} else if (path.TrimEnd('/') != "/webhandler") {
 					Server.Info("[http " + remote + "] <- " + c.Request.HttpMethod + " " + raw + " (not found)");
 					status = 404;
 					reply = new JObject { ["mid"] = 0, ["code"] = 0, ["msg"] = "not found" };

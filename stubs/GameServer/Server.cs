@@ -79,6 +79,7 @@ namespace GameServer {
 			ClientPort = ((IPEndPoint)client.LocalEndpoint).Port;
 			http = new HttpFront(this, HttpPort);
 			HttpPort = http.Port;
+			Config.VerifyInAppUrl = "http://127.0.0.1:" + HttpPort + "/iap?";
 			running = true;
 			Background("tcp-accept", () => AcceptLoop(tcp, OnGameClient));
 			Background("client-accept", () => AcceptLoop(client, OnClientPort));

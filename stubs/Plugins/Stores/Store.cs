@@ -1,4 +1,4 @@
-// Stand-in for the game's store plug-in (namespace Stores): every purchase is answered unpaid.
+// Stand-in for the game's store plug-in (namespace Stores): a purchase is answered unpaid unless a test sets Paid.
 using System;
 
 namespace Stores
@@ -7,9 +7,12 @@ namespace Stores
 
 	public static class Store
 	{
+		// Set by a test alone: the purchases answer paid.
+		public static bool Paid;
+
 		public static PurchaseState Purchase(string productId)
 		{
-			return PurchaseState.Unpaid;
+			return Paid ? PurchaseState.Paid : PurchaseState.Unpaid;
 		}
 
 		public static void Purchase(string productId, Action<string, PurchaseState> onResult)
