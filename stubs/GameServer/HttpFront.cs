@@ -40,18 +40,19 @@ namespace GameServer {
 			try {
 				var raw = c.Request.RawUrl ?? "/";
 				var q = raw.IndexOf('?');
-				var path = q < 0 ? raw : raw.Substring(0, q);
+				var path = (q < 0 ? raw : raw.Substring(0, q)).TrimEnd('/');
+				var args = ParseQuery(q < 0 ? "" : raw.Substring(q + 1));
 				int status;
 				JObject reply;
-				if (path.TrimEnd('/') == "/iap") {
+				if (path == "/iap") {
 					Server.Info("[http " + remote + "] <- " + raw);
 					status = 200;
-					reply = server.Module<ShopModule>().VerifyPurchase(ParseQuery(q < 0 ? "" : raw.Substring(q + 1)));
-				} else if (path.TrimEnd('/') != "/webhandler") {
+					reply = server.Module<ShopModule>().VerifyPurchase(args);
+				} else if (path != "/webhandler") {
 					Server.Info("[http " + remote + "] <- " + c.Request.HttpMethod + " " + raw + " (not found)");
 					status = 404;
 					reply = new JObject { ["mid"] = 0, ["code"] = 0, ["msg"] = "not found" };
-				} else reply = server.DispatchHttp(remote, ParseQuery(q < 0 ? "" : raw.Substring(q + 1)), out status);
+				} else reply = server.DispatchHttp(remote, args, out status);
 				var json = reply.ToString(Formatting.None);
 				Server.Info("[http " + remote + "] -> " + status + " " + json);
 				var body = Encoding.UTF8.GetBytes(json);
