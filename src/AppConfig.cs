@@ -2,6 +2,8 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Collections;
+using System.Security.Cryptography;
+using System.Text;
 
 public class AppConfig {
 	public const float PING_INTER_VAL = 15; //15 gi√¢y
@@ -42,7 +44,8 @@ public class AppConfig {
 		PlayerPrefs.SetInt("AppVibrate",Convert.ToInt32 (Vibrate));
 		PlayerPrefs.SetInt("ServerDay",Convert.ToInt32(serverDay));
 		PlayerPrefs.SetString("SaveUserName",SaveUserName);
-		PlayerPrefs.SetString("SavePass",SavePass);
+		// The password is kept protected for this user, never as plain text.
+		PlayerPrefs.SetString("SavePass",Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(SavePass), null, DataProtectionScope.CurrentUser)));
 		PlayerPrefs.SetInt("FirstAppRunning",Convert.ToInt32(FirstAppRunning));
 		PlayerPrefs.SetInt("LastChanelLogin",Convert.ToInt32(LastChanelLogin));
 	}
@@ -59,6 +62,11 @@ public class AppConfig {
 		}
 		if (PlayerPrefs.HasKey ("SavePass")) {
 			SavePass = PlayerPrefs.GetString ("SavePass");
+			try {
+				SavePass = Encoding.UTF8.GetString (ProtectedData.Unprotect (Convert.FromBase64String (SavePass), null, DataProtectionScope.CurrentUser));
+			} catch (Exception) {
+				// A password saved before it was protected is read as it stands.
+			}
 		}else{
 			SavePass = string.Empty;
 		}

@@ -20,6 +20,7 @@ public class BaseGameController : MonoBehaviour {
 
 		public static GameObject MusicBg;
 		[SerializeField] public static GameObject popupLoading;
+		private Coroutine autoHideLoading;
 		[SerializeField] public GameObject PlayerUI;
 
 		[SerializeField] private GameObject PopupMoney;
@@ -141,10 +142,13 @@ public class BaseGameController : MonoBehaviour {
 		}
 
 		public void showProgressLoading(string msg){
-			StopCoroutine(AutoHideLoadingProgress());
+			if(autoHideLoading!=null){
+				StopCoroutine(autoHideLoading);
+			}
 			if(popupLoading!=null){
 				popupLoading.SetActive(true);
 				popupLoading.GetComponent<LoadingController>().Content.text = msg;
+				autoHideLoading = StartCoroutine(AutoHideLoadingProgress());
 			}else{
 				GameObject popup = (GameObject)Resources.Load("UI/PopUpLoading");
 				popupLoading = (GameObject) Instantiate(popup);
@@ -155,13 +159,15 @@ public class BaseGameController : MonoBehaviour {
 					popupLoading.GetComponent<CanvasGroup>().alpha = 1;
 				}
 				DontDestroyOnLoad(popupLoading);
-				StartCoroutine(AutoHideLoadingProgress());
+				autoHideLoading = StartCoroutine(AutoHideLoadingProgress());
 			}
 			
 		}
 		
 		public void hideProgressLoading(){
-			StopCoroutine(AutoHideLoadingProgress());
+			if(autoHideLoading!=null){
+				StopCoroutine(autoHideLoading);
+			}
 			if(popupLoading!=null){
 				popupLoading.GetComponent<LoadingController>().ShowLoading(false);
 				Destroy(popupLoading ,0.5f);
@@ -350,9 +356,8 @@ public class BaseGameController : MonoBehaviour {
 								appConfig.gameConFig.percentSafe = percentSafe;
 							}
 							
-							ListShop.Clear ();
 							UnityMainThreadDispatcher.Instance().Enqueue (() => {
-							
+								ListShop.Clear ();
 								if (response ["list"] == null) {
 										return;
 								}
@@ -528,6 +533,7 @@ public class BaseGameController : MonoBehaviour {
 		
 		IEnumerator OpenFacebookPage(){
 				yield return true;
+				leftApp = false;
 
 				Application.OpenURL("fb://page/000000000000000");
 				yield return new WaitForSeconds(1f);
@@ -613,6 +619,7 @@ public class BaseGameController : MonoBehaviour {
 						showNotificationmsg("Có lỗi xảy ra, vui lòng thử lại sau.");
 						hideProgressLoading ();
 				}
+				postRequest.Dispose ();
 		}
 
 		// Invited

@@ -29,7 +29,7 @@ public class ButtonController : MonoBehaviour
         //sound button //
         if (this.gameObject.name == "sound_button")
         {
-            Sprite img = new Sprite();
+            Sprite img = null;
             // Sound defaults to on (1) when no preference is stored, and each click toggles it.
             if (PlayerPrefs.GetInt("sound", 1) == 0)
             {

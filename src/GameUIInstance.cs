@@ -54,6 +54,8 @@ public class GameUIInstance {
 		ImgEndGameNhi = Resources.Load ("UI/Nhi") as GameObject;
 		ImgEndGameBa = Resources.Load ("UI/Ba") as GameObject;
         ImgEndGameBet = Resources.Load ("UI/Bet") as GameObject;
+		ImgEndGameCong = Resources.Load ("UI/Cong") as GameObject;
+		ImgEndGameToiTrang = Resources.Load ("UI/ToiTrang") as GameObject;
 		ChipMove = Resources.Load("UI/ChipMove") as GameObject;
 		PopupCard = Resources.Load ("UI/MoneyPopUp") as GameObject;
 		PopUpMoney = Resources.Load ("Win52/Prefabs/ShopPopup") as GameObject;

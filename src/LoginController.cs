@@ -364,7 +364,10 @@ public class LoginController : BaseGameController
             MPHelper.DebugLog("Profile: last name: " + result.ResultDictionary["last_name"]);
             string fullName = result.ResultDictionary["first_name"] + " " + result.ResultDictionary["last_name"];
             UDPConnection.getInstance().sendRequest(RequestDataModel.loginWithOpenID(fbID, fullName));
+            return;
         }
+        hideProgressLoading();
+        showNotificationmsg(resultString);
     }
 
     /// <summary>

@@ -78,10 +78,11 @@ public class MinigameComponent : MonoBehaviour
     void finishCounterTime()
     {
         MPHelper.DebugLog("finishCounterTime");
-        // Coroutines cannot start on an inactive object, so the refresh is skipped while hidden.
+        // The refresh runs on the dispatcher, so a hidden parent panel does not stop it; it is
+        // skipped only while this object itself is hidden.
         if (gameObject.activeSelf)
         {
-            StartCoroutine(getTaixiuMatchDetail());
+            UnityMainThreadDispatcher.Instance().Enqueue(getTaixiuMatchDetail());
         }
         
     }

@@ -117,8 +117,8 @@ public class ProfileControll : BaseGameController
 
 	/// <summary>
 	/// Builds the profile update with the same mid 1123 as the password change, so its reply also
-	/// goes through the 1123 branch. Only uid, email, mobile and sex go into the payload. fullName
-	/// and birth are accepted but not added.
+	/// goes through the 1123 branch. Only uid, email, mobile, birthday and sex go into the payload.
+	/// fullName is accepted but not added.
 	/// </summary>
 	public static JSONObject GetChangeInfo(string fullName, string email, string phone, string birth,string sex)
 	{
@@ -127,6 +127,7 @@ public class ProfileControll : BaseGameController
 		jsonObject.AddField ("uid", myPlayer.Uid);
 		jsonObject.AddField ("email", email);
 		jsonObject.AddField ("mobile", phone);
+		jsonObject.AddField ("birthday", birth);
 		jsonObject.AddField ("sex", sex);
 		return jsonObject;
 	}
@@ -153,7 +154,7 @@ public class ProfileControll : BaseGameController
 	{
 		string _phone = popupEditPhone.GetComponent<CanvasManager> ().Dialog.GetComponent<EditProfileController>().Input.text;
 
-		UDPConnection.getInstance().sendRequest (GetChangeInfo (myPlayer.UserName, myPlayer.EmailAdress, _phone, myPlayer.PhoneNumber,myPlayer.Sex));
+		UDPConnection.getInstance().sendRequest (GetChangeInfo (myPlayer.UserName, myPlayer.EmailAdress, _phone, myPlayer.Birthday,myPlayer.Sex));
 	}
 
 

@@ -382,21 +382,22 @@ public class RoomController : BaseGameController
 			{
 				Task.Run ((Action)delegate()
 					{
-						ListMatch.Clear();
+						List<RoomModel> _listMatch = new List<RoomModel>();
 						IList listMatch = (IList)response["list"];
 						for (int i = 0; i < listMatch.Count; i++)
 						{
 							RoomModel _match = new RoomModel();
 							_match.pasterDataMatch((string)listMatch[i]);
-							ListMatch.Add(_match);
+							_listMatch.Add(_match);
 						}
 						// OrderByDescending is a stable sort, so this ends up ordered by player
 						// count from most to fewest. Rooms with the same count stay ordered by
 						// ascending minimum bet. For example, bets 100/3 players and 50/3 players
 						// come out 50 first.
-						ListMatch = ListMatch.OrderBy(go => go.MinBet).ToList<RoomModel>();
-						ListMatch = ListMatch.OrderByDescending(go => go.NumberPlayer).ToList<RoomModel>();
+						_listMatch = _listMatch.OrderBy(go => go.MinBet).ToList<RoomModel>();
+						_listMatch = _listMatch.OrderByDescending(go => go.NumberPlayer).ToList<RoomModel>();
 						UnityMainThreadDispatcher.Instance().Enqueue(()=>{
+							ListMatch = _listMatch;
 							StartCoroutine(LoadUIListMatch());
 						});
 					});
@@ -420,7 +421,7 @@ public class RoomController : BaseGameController
 				{
 					Task.Run ((Action)delegate()
 					{
-						ListMatch.Clear();
+						List<RoomModel> _listMatch = new List<RoomModel>();
 						IList listMatch = (IList)response["l"];
 						for (int i = 0; i < listMatch.Count; i++)
 						{
@@ -432,11 +433,12 @@ public class RoomController : BaseGameController
                             {
                                 _match.Capacity = appConfig.GetCapacityGame(appConfig.gameID);
                             }
-                            ListMatch.Add(_match);
+                            _listMatch.Add(_match);
 						}
-						ListMatch = ListMatch.OrderBy(go => go.MinBet).ToList<RoomModel>();
-						ListMatch = ListMatch.OrderByDescending(go => go.NumberPlayer).ToList<RoomModel>();
+						_listMatch = _listMatch.OrderBy(go => go.MinBet).ToList<RoomModel>();
+						_listMatch = _listMatch.OrderByDescending(go => go.NumberPlayer).ToList<RoomModel>();
 						UnityMainThreadDispatcher.Instance().Enqueue(()=>{
+							ListMatch = _listMatch;
 							StartCoroutine(LoadUIListMatch());
 						});
 					});

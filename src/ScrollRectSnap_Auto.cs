@@ -23,7 +23,7 @@ public class ScrollRectSnap_Auto : MonoBehaviour
     private float maxDistance;
 
 
-    private bool dragging = true; //Will be true, while we drag the panel
+    private bool dragging = false; //Will be true, while we drag the panel
     private bool isDragging = true;
 
     void Start()
@@ -86,7 +86,7 @@ public class ScrollRectSnap_Auto : MonoBehaviour
 
         }
 
-        if (dragging)
+        if (!dragging)
         {
             // isDragging blocks Update until LerpToBttn finishes, so only one snap step runs per
             // frame.

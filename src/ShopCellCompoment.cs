@@ -39,19 +39,25 @@ public class ShopCellCompoment : MonoBehaviour {
 
 
 		
-		// The message fields are copied only if either syntax is set; otherwise the earlier values
-		// stay.
+		// The message fields are copied only if either syntax is set; otherwise they are cleared.
 		if(userData.Syntax1 != null || (userData.Syntax2!=null)){
 			TxtSyntax.text = "Soạn: "+userData.Syntax1+" Gửi "+userData.Number;
 			Syntax1= userData.Syntax1;
 			Syntax2 = userData.Syntax2;
 			Number = userData.Number;
+		}else{
+			TxtSyntax.text = string.Empty;
+			Syntax1 = null;
+			Syntax2 = null;
+			Number = 0;
 		}
 		
 		Id = userData.Id;
-		// The line is never turned off here, so a reused cell keeps it once shown.
+		// The line shows only for an item with a bonus.
 		if(userData.percentRate > 0){
 			Line.SetActive(true);
+		}else{
+			Line.SetActive(false);
 		}
 	}
 

@@ -694,8 +694,9 @@ public class TaiXiuPopupController : MonoBehaviour
         {
             _selectTaiBg.enabled = true;
             _selectXiuBg.enabled = false;
-            // The side is encoded by sign: Tai sends +minbet and Xiu sends -minbet. currentBet is
-            // not set here.
+            // The side is encoded by sign: Tai sends +minbet and Xiu sends -minbet. currentBet keeps
+            // the chosen side for the keypad.
+            currentBet = 1;
             UDPConnection.getInstance().sendRequest(RequestDataModel.TaiXiuBetAction(_TaiXiuModel.MatchID,minbet));
             MPSoundManager.getInstance().PlaySound("onActAllIn");
             tempChipMove.GetComponent<Animator>().Play("TaixiuChipMove");
@@ -704,6 +705,7 @@ public class TaiXiuPopupController : MonoBehaviour
         {
             _selectTaiBg.enabled = false;
             _selectXiuBg.enabled = true;
+            currentBet = -1;
             UDPConnection.getInstance().sendRequest(RequestDataModel.TaiXiuBetAction(_TaiXiuModel.MatchID,-minbet));
             MPSoundManager.getInstance().PlaySound("onActAllIn");
             tempChipMove.GetComponent<Animator>().Play("TaiXiuChipXiu");

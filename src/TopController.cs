@@ -194,9 +194,9 @@ public class TopController : BaseGameController
             case (int)MessageId.SM_GET_TOP_WEEK: //Receive Top User Week
                 BeardedManStudios.Threading.Task.Run(() =>
                 {
-                    // The list is cleared and refilled on a worker thread, and CurrentType is read
-                    // there as well. The UI rebuild is queued only after the list is complete.
-                    _ListTopUser.Clear();
+                    // The list is built on a worker thread, and CurrentType is read there as well.
+                    // It replaces the shown list on the main thread, where the UI rebuild is queued.
+                    List<TopUserModel> _list = new List<TopUserModel>();
                     IList _listUser = (IList)response[LobbyStrings.List];
                     MPHelper.DebugLog("_listUser: " + _listUser.Count);
                     for (int i = 0; i < _listUser.Count; i++)
@@ -204,12 +204,13 @@ public class TopController : BaseGameController
                         IDictionary _userDataDic = (IDictionary)_listUser[i];
                         TopUserModel topUserModel = new TopUserModel();
                         topUserModel.PasterDataInGame(_userDataDic, (int)CurrentType);
-                        _ListTopUser.Add(topUserModel);
+                        _list.Add(topUserModel);
                     }
-                    MPHelper.DebugLog("_ListTopUser: "+_ListTopUser.Count);
+                    MPHelper.DebugLog("_ListTopUser: "+_list.Count);
 
                     UnityMainThreadDispatcher.Instance().Enqueue(() =>
                     {
+                        _ListTopUser = _list;
                         StartCoroutine(LoadTopUserUI());
                     });
                 });

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 [Collection ("Player")]
@@ -16,6 +17,7 @@ public class LoginTest {
 			Assert.Equal (50000, BaseGameController.myPlayer.Money);
 			Assert.Contains ("\"alice\"", game.Execute ("show"));
 		}
+		Assert.DoesNotContain ("secret", File.ReadAllText (Path.Combine (data, "prefs.txt")));
 		using (GameSession game = new GameSession (dataPath: data)) {
 			game.Server.Module<GameServer.AccountModule> ().Add ("alice", "secret");
 			Assert.True (game.WaitForScene ("HomeScene"));
@@ -95,6 +97,18 @@ public class LoginTest {
 	{
 		using (GameSession game = new GameSession ()) {
 			Assert.True (game.WaitForShow ("1900 6868"));
+			// The session ends after the sign-in's answer and before the name query's: the error shows
+			// and the loading closes.
+			Player.Run (() => {
+				((LoginController)Player.SceneController).LoginWithFbAction ();
+				UnityMainThreadDispatcher.Instance ().Update ();
+				Facebook.Unity.FB.LogOut ();
+			});
+			Assert.True (game.WaitForShow ("Login cancelled by Player"));
+			game.Execute ("wait 1");
+			Assert.DoesNotContain ("PopUpLoading", game.Execute ("show"));
+			game.Execute ("click btnClose");
+
 			game.Execute ("click LoginWithFbAction");
 			Assert.True (game.WaitForScene ("HomeScene"));
 			GameServer.Account account = game.Server.Module<GameServer.AccountModule> ().Accounts.Last ();

@@ -48,7 +48,7 @@ public class MenuScenesTest {
 	}
 
 	[Fact]
-	public void ProfileShowsTheServersDataChangesThePasswordAndEditsPhoneAndEmail ()
+	public void ProfileShowsTheServersDataChangesThePasswordAndEditsPhoneEmailAndBirthday ()
 	{
 		using (GameSession game = new GameSession ()) {
 			game.Register ("dave", "old");
@@ -75,11 +75,16 @@ public class MenuScenesTest {
 			game.Execute ("set Input dave@mail.vn");
 			game.Execute ("click PopupEditProfile(Clone)/Dialog/btn2");
 			Assert.True (Until (() => Regex.Matches (game.Execute ("show"), "Cập nhật thông tin thành công.").Count == 2));
+			game.Execute ("click SelectEditBirthday");
+			game.Execute ("set Input 02/03/1990");
+			game.Execute ("click PopupEditProfile(Clone)/Dialog/btn2");
+			Assert.True (Until (() => Regex.Matches (game.Execute ("show"), "Cập nhật thông tin thành công.").Count == 3));
 			game.Execute ("click BackAction");
 			Assert.True (game.WaitForScene ("HomeScene"));
 			game.Execute ("click OutGameAction 10");
 			Assert.True (game.WaitForShow ("ProfileUI/EmailAdress [Text \"dave@mail.vn\"]"));
 			Assert.Contains ("ProfileUI/PhoneNumber [Text \"0912345678\"]", game.Execute ("show"));
+			Assert.Contains ("ProfileUI/Birthday [Text \"02/03/1990\"]", game.Execute ("show"));
 
 			game.Server.Kick ("dave", "Tài khoản đăng nhập nơi khác.");
 			Assert.True (game.WaitForScene ("LoginScene"));

@@ -9,12 +9,12 @@ using Xunit;
 public class TaiXiuTest {
 	const string Popup = "PopupTaiXiu(Clone)/Dialog/";
 
-	// Short rounds: 3 s of betting, 1 s for the dealer, 1 s before the next round.
-	static GameSession Start ()
+	// Short rounds: 3 s of betting (unless told), 1 s for the dealer, 1 s before the next round.
+	static GameSession Start (int betting = 3)
 	{
 		GameSession game = new GameSession (setup: server => {
 			GameServer.GameTime t = server.Config.TimeOf (18);
-			t.Duration = 3;
+			t.Duration = betting;
 			t.DealerTime = 1;
 			t.EndTime = 1;
 		});
@@ -73,7 +73,7 @@ public class TaiXiuTest {
 	[Fact]
 	public void BettingOnTaiThenXiuUpdatesTheTotalsAndTheMoney ()
 	{
-		using (GameSession game = Start ()) {
+		using (GameSession game = Start (6)) {
 			OpenAtRoundStart (game);
 			game.Execute ("click Chip1000");
 			game.Execute ("click selectBetAction 1000");
@@ -87,11 +87,20 @@ public class TaiXiuTest {
 			Assert.Contains (Popup + "NumbXiuPlayer [Text \"1\"]", game.Execute ("show"));
 			Assert.True (game.WaitForShow ("LblMoney [Text \"48,000\"]"));
 
+			// The keypad types an amount for the side chosen last (Xiu), which the footer then bets.
+			game.Execute ("click SelectNumber 5");
+			game.Execute ("click SelectNumber 0");
+			game.Execute ("click SelectNumber 0");
+			Assert.Contains (Popup + "BetXiuClient [Text \"500\"]", game.Execute ("show"));
+			game.Execute ("click FooterBetAction 2");
+			Assert.True (game.WaitForShow (Popup + "BetXiu [Text \"1,500\"]"));
+			Assert.True (game.WaitForShow ("LblMoney [Text \"47,500\"]"));
+
 			game.Execute ("click Chip100000");
 			game.Execute ("click selectBetAction 100000");
 			game.Execute ("click SelectBetView 1");
 			Assert.True (game.WaitForShow ("Bạn không đủ tiền để đặt cược."));
-			Assert.Equal (48000, BaseGameController.myPlayer.Money);
+			Assert.Equal (47500, BaseGameController.myPlayer.Money);
 		}
 	}
 

@@ -173,6 +173,18 @@ public class WidgetTest {
 			game.Execute ("wait 1");
 			// Button 1 (at 50 from the centre) is the nearest: the panel eases from -250 toward -300.
 			Assert.InRange (On (() => snap.panel.anchoredPosition.x), -300f, -255f);
+
+			// While the player drags, the panel stays where the drag puts it; released, it snaps again.
+			Player.Run (() => {
+				snap.StartDrag ();
+				snap.panel.anchoredPosition = new Vector2 (-550, 0);
+			});
+			game.Execute ("wait 0.5");
+			Assert.Equal (-550f, On (() => snap.panel.anchoredPosition.x));
+			Player.Run (() => snap.EndDrag ());
+			game.Execute ("wait 1");
+			// Button 2 (at 50 from the centre) is the nearest now: the panel eases toward -600.
+			Assert.InRange (On (() => snap.panel.anchoredPosition.x), -600f, -555f);
 		}
 	}
 

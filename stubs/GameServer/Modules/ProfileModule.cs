@@ -38,6 +38,7 @@ namespace GameServer {
 				}
 				me.Email = Keep(me.Email, req["email"]);
 				me.Phone = Keep(me.Phone, req["mobile"]);
+				me.Birthday = Keep(me.Birthday, req["birthday"]);
 				me.Sex = Keep(me.Sex, req["sex"]);
 				return Reply.One(Reply.Ok(Mid.UPDATE_USER_INFO).With("msg", "Cập nhật thông tin thành công."));
 			});
