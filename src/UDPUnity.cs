@@ -139,8 +139,8 @@ public class UDPUnity : UDPConnection
     {
 
         base.checkConnection();
-        // part1 is never set to true here, so every call ends in disconnectServer.
-        bool part1 = false;
+        // part1 stays true unless the poll finds the link closed, so a healthy link is kept.
+        bool part1 = true;
 
         if (tcpClient.Client.Poll(0, SelectMode.SelectRead))
         {

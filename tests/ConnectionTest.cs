@@ -27,6 +27,10 @@ public class ConnectionTest {
 		using (GameSession game = new GameSession ()) {
 			game.Register ("keeper", "pw");
 			Assert.Equal (0, Pings (game));
+			// The link check keeps a healthy link.
+			bool ready = false;
+			Player.Run (() => { UDPConnection.getInstance ().checkConnection (); ready = UDPConnection.getInstance ().Ready; });
+			Assert.True (ready);
 			MPHelper.isDebug = true;
 			try {
 				PingSoon ();
