@@ -11,6 +11,7 @@ using System.Collections.Generic;
 public class UDPUnity : UDPConnection
 {
     private System.Threading.Thread SocketThread;
+    private List<byte> mPending = new List<byte>();
 
     public UDPUnity()
     {
@@ -59,6 +60,8 @@ public class UDPUnity : UDPConnection
         mStream = tcpClient.GetStream();
         mStream.ReadTimeout = 200;
         mStream.WriteTimeout = 200;
+        // A new stream starts at a frame, so nothing is left over from the last link.
+        mPending.Clear();
 
         // Only one receive thread is started, so reconnecting does not add a second poller.
         if (SocketThread == null)
@@ -182,8 +185,8 @@ public class UDPUnity : UDPConnection
 
         try
         {
-            // At most one read is pending; the flag is cleared in the callback or when BeginRead
-            // throws.
+            // At most one read is pending; the flag is cleared at the end of the callback or when
+            // BeginRead throws.
             if (isWaitingReviceData)
             {
                 return;
@@ -209,25 +212,42 @@ public class UDPUnity : UDPConnection
 
     public override void HandleSocketReceiveData(System.IAsyncResult ar)
     {
-        isWaitingReviceData = false;
-
         StateObject so = (StateObject)ar.AsyncState;
         TcpClient s = so.workSocket;
 
-        int read = s.GetStream().EndRead(ar);
+        int read = 0;
+        try
+        {
+            read = s.GetStream().EndRead(ar);
+        }
+        catch (System.Exception ex)
+        {
+            // A reset link, or a client closed by disconnectServer, fails the read.
+            MPHelper.DebugLog("HandleSocketReceiveData Error:" + ex.Message);
+        }
 
-
-        // Reads under 2 bytes, including 0 on a closed stream, are dropped without processing.
-        if (read < 2)
+        // A read of 0 bytes, on a closed stream or a failed read, adds nothing.
+        if (read < 1)
         {
             so = null;
+            isWaitingReviceData = false;
             return;
         }
 
-        // The whole 1024-byte buffer is passed on, not only the bytes read.
-        processResponse(so.buffer);
+        // The bytes read follow those left from the last read; each whole frame, by its 2-byte
+        // length that counts itself (at least those 2 bytes), is passed on, and the rest waits
+        // for the next read.
+        mPending.AddRange(new System.ArraySegment<byte>(so.buffer, 0, read));
+        int size;
+        while (mPending.Count >= 2
+            && (size = System.Math.Max(SYSAZAClientUtil.byteArrayToShort(new byte[] { mPending[0], mPending[1] }), 2)) <= mPending.Count)
+        {
+            processResponse(mPending.GetRange(0, size).ToArray());
+            mPending.RemoveRange(0, size);
+        }
 
-
+        // Cleared only now, so the next read's bytes come after this one's.
+        isWaitingReviceData = false;
     }
 
 

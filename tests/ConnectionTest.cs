@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -41,6 +42,28 @@ public class ConnectionTest {
 			Assert.Equal (1, Pings (game));
 			Assert.Equal ("HomeScene", game.Scene ());
 		}
+	}
+
+	[Fact]
+	public void FramesJoinedInOneWriteSplitOverTwoOrOverTheReadSizeAreEachTaken ()
+	{
+		using (GameSession game = new GameSession ()) {
+			game.Register ("framed", "pw");
+			game.Execute ("wait 1");
+			string big = string.Concat (Enumerable.Range (0, 100).Select (i => Guid.NewGuid ().ToString ("N")));
+			byte[] split = Note ("split frame");
+			Assert.True (Note (big).Length > 1024);
+			game.Server.FindSession ("framed").Write (Note ("joined one").Concat (Note ("joined two")).ToArray (), Note (big), split.Take (1).ToArray (), split.Skip (1).ToArray ());
+			foreach (string text in new[] { "joined one", "joined two", big, "split frame" }) {
+				Assert.True (game.WaitForShow (text));
+			}
+		}
+	}
+
+	// A reply frame whose message the game shows.
+	static byte[] Note (string msg)
+	{
+		return GameServer.Frames.Reply ("{\"res\":[{\"mid\":97,\"code\":2,\"msg\":\"" + msg + "\"}]}");
 	}
 
 	[Fact]

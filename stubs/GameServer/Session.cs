@@ -52,6 +52,11 @@ namespace GameServer {
 			}
 		}
 
+		// A test's raw pieces, each sent as one write of its own: two frames joined, or a piece of one.
+		public void Write(params byte[][] pieces) {
+			lock (outbox) foreach (var p in pieces) outbox.Add(p);
+		}
+
 		public void Close(bool flush = false) {
 			lock (outbox) { if (!outbox.IsAddingCompleted) outbox.CompleteAdding(); }
 			if (!flush) Shutdown();
