@@ -256,8 +256,10 @@ public class UDPUnity : UDPConnection
 
         if (SocketThread != null)
         {
-            SocketThread.Abort();
+            // The field is cleared before the abort, which ends at once when the thread stops itself.
+            System.Threading.Thread thread = SocketThread;
             SocketThread = null;
+            thread.Abort();
         }
     }
 }
