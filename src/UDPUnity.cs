@@ -45,6 +45,7 @@ public class UDPUnity : UDPConnection
         catch (System.Exception e)
         {
             MPHelper.DebugLog("Socket error:" + e.Message);
+            tcpClient.Close();
             // A failed connect is reported through the same expired-message path that send
             // failures use.
             pasterDataResponse(EXPIRED_MSG);
