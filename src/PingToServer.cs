@@ -28,10 +28,11 @@ public class PingToServer : MonoBehaviour
             else
             {
 				Ping ping = new Ping(AppConfig.SERVER_IP);
+                float pingStartTime = Time.time;
                 // Each round waits at least 1 second, then polls every frame until the ping
-                // completes.
+                // completes or 2 seconds have passed without an answer.
                 yield return new WaitForSeconds(1);
-                while (!ping.isDone)
+                while (!ping.isDone && Time.time - pingStartTime < 2)
                 {
                     yield return null;
                 }

@@ -126,8 +126,14 @@ public class ConnectionTest {
 		const string Offline = "[Text \"Không có kết nối internet, vui lòng kiểm tra lại kết nối mạng.\"]";
 		using (GameSession game = new GameSession ()) {
 			game.Register ("offline", "pw");
-			Player.Run (() => Application.internetReachability = NetworkReachability.NotReachable);
-			Assert.True (game.WaitForScene ("LoginScene"));
+			// A ping to the server that gets no reply does not stop the check.
+			Ping.Answers = false;
+			try {
+				Player.Run (() => Application.internetReachability = NetworkReachability.NotReachable);
+				Assert.True (game.WaitForScene ("LoginScene"));
+			} finally {
+				Ping.Answers = true;
+			}
 			// PingToServer's notice (kept over the scene change) and SocketReceivedThread's, whose close reloads the login.
 			Assert.True (game.WaitForShow ("notification(Clone)/Dialog/contentText " + Offline));
 			Assert.True (game.WaitForShow ("Notification(Clone)/Dialog/contentText " + Offline));
