@@ -38,6 +38,7 @@ public class AsynchronousClient  {
 
 	public static void StartClient() {
 		// Connect to a remote device.
+		Socket client = null;
 		try {
 			// Establish the remote endpoint for the socket.
 			IPHostEntry ipHostInfo = Dns.GetHostEntry(AppConfig.SERVER_IP);
@@ -45,14 +46,14 @@ public class AsynchronousClient  {
 			IPEndPoint remoteEP = new IPEndPoint(ipAddress,port);
 
 			// Create a TCP/IP socket.
-			Socket client = new Socket(AddressFamily.InterNetwork,
+			client = new Socket(AddressFamily.InterNetwork,
 				SocketType.Stream, ProtocolType.Tcp );
 			
 			// Connect to the remote endpoint.
 			client.BeginConnect( remoteEP, 
 				new AsyncCallback(ConnectCallback), client);
 				// Each WaitOne blocks the caller until the matching callback sets the event; a
-				// failed callback never sets it and the wait hangs.
+				// failed callback sets it too, and the next step fails on the unconnected socket.
 				connectDone.WaitOne();
 
 			string string_="{ \"req\":[{\"0\":1,\"a\":\"demo_user\",\"c\":\"<password>\",\"e\":1,\"b\":1,\"f\":0,\"d\":\"1.0.0\",\"s\":\"<signature>\",\"t\":\"636086903165910955\"}]}";
@@ -73,6 +74,9 @@ public class AsynchronousClient  {
 
 		} catch (Exception e) {
 			MPHelper.DebugLog(e.ToString());
+			if (client != null) {
+				client.Close();
+			}
 		}
 	}
 
@@ -92,6 +96,7 @@ public class AsynchronousClient  {
 			connectDone.Set();
 		} catch (Exception e) {
 			MPHelper.DebugLog(e.ToString());
+			connectDone.Set();
 		}
 	}
 
@@ -139,6 +144,7 @@ public class AsynchronousClient  {
 			}
 		} catch (Exception e) {
 			MPHelper.DebugLog(e.ToString());
+			receiveDone.Set();
 		}
 	}
 
@@ -162,6 +168,7 @@ public class AsynchronousClient  {
 			sendDone.Set();
 		} catch (Exception e) {
 			MPHelper.DebugLog(e.ToString());
+			sendDone.Set();
 		}
 	}
 
