@@ -104,19 +104,26 @@ public class TCPConnection
 						saea.RemoteEndPoint = remoteEndPoint;
 						saea.UserToken = mSocket;
 						saea.Completed += (new EventHandler<SocketAsyncEventArgs>(onSocket_Connected));
-						mSocket.ConnectAsync(saea);
+						// A connect that completes at once raises no Completed event.
+						if (!mSocket.ConnectAsync(saea))
+								onSocket_Connected (mSocket, saea);
 				} catch (Exception e) {
 						UnityEngine.Debug.Log ("Socket error:" + e.Message);
 						instance = null;
 				}
 		}
 		/// <summary>
-		/// Runs on a thread-pool callback once ConnectAsync completes; the result is not inspected,
-		/// so status becomes CONNECTED even if the connect failed.
+		/// Runs on a thread-pool callback once ConnectAsync completes; a failed connect closes the
+		/// socket and drops the instance, as a failed setup does, so the next call retries.
 		/// </summary>
 		void onSocket_Connected (object sender, SocketAsyncEventArgs e)
 		{
-			UnityEngine.Debug.Log ("onSocket_Connected:" );
+			UnityEngine.Debug.Log ("onSocket_Connected:" + e.SocketError);
+			if (e.SocketError != SocketError.Success) {
+					mSocket.Close ();
+					instance = null;
+					return;
+			}
 						mStatus = TCPConnection.CONNECTED;
 			// Any earlier worker threads are aborted first so a reconnect never leaves two loops
 			// sharing the socket.
