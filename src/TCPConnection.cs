@@ -144,11 +144,11 @@ public class TCPConnection
 		}
 		
 		/// <summary>
-		/// Loops forever; while not CONNECTED it spins without sleeping.
+		/// Loops until mustClose; while not CONNECTED it spins without sleeping.
 		/// </summary>
 		void SendData ()
 		{
-		while (true) {
+		while (!mustClose) {
 				if(mStatus==TCPConnection.CONNECTED)
 				{
 						JSONObject reqArray = new JSONObject (JSONObject.Type.ARRAY);
@@ -182,8 +182,8 @@ public class TCPConnection
 		}
 		}
 	/// <summary>
-	/// Any send failure marks the connection dead and drops the singleton so getInstance builds a
-	/// fresh one.
+	/// Any send failure marks the connection dead, closes its socket, ends both loops and drops the
+	/// singleton so getInstance builds a fresh one.
 	/// </summary>
 	private bool sendataToServer(byte[] data)
 	{
@@ -194,6 +194,7 @@ public class TCPConnection
 		  UnityEngine.Debug.LogError("send data ex :" + e.ToString());
 			mStatus = TCPConnection.DIS_CONNECTED;
   		mustClose = true;
+			mSocket.Close ();
 			instance=null;
 			return false;
 		}
