@@ -174,10 +174,12 @@ class SYSAZAClientUtil
 						received += socket.Receive (buffer, offset + received, size - received, SocketFlags.None);
 					if(!flag)
 					{
-				// A first read of under 2 bytes returns 0 and discards those bytes, so the caller
-				// treats it as no data.
+				// A first read of 0 bytes returns 0, which the caller treats as no data; a single
+				// byte is kept and the next read completes the length.
 				if (received < 2) {
-						return  0;
+						if (received == 0)
+								return  0;
+						continue;
 						} else if (received >= 2) {
 						byte[] sizes = new byte[2];
 					sizes [0] = buffer [0];

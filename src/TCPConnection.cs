@@ -38,6 +38,8 @@ public class TCPConnection
 		
 		int mStatus;
 		private List<JSONObject> queueData= new List<JSONObject>();
+		// Bytes of a read after its last whole frame: the start of the next frame.
+		private byte[] mLeftover = new byte[0];
 		private readonly object _locker = new object();
 		public TCPConnection()
 		{
@@ -218,7 +220,8 @@ public class TCPConnection
 		}
 		/// <summary>
 		/// Response frame layout as read here: byte 0 unused, bytes 1-2 big-endian length, byte 3
-		/// gzip flag, then length-1 payload bytes.
+		/// gzip flag, then length-1 payload bytes. A frame may come over several reads, and a read may
+		/// hold several frames.
 		/// </summary>
 		void ReceiveData ()
 		{
@@ -227,10 +230,18 @@ public class TCPConnection
 			{
 						try {
 						byte[] buff = new byte[MAX_DATA_SIZE];
-						int dataLenght = SYSAZAClientUtil.ReceiveData (mSocket, buff, 0, buff.Length, myTimeOut);
-								// Fewer than 4 bytes cannot hold the header, so such reads are
-								// ignored.
-								if (dataLenght> 3) {
+						// A read that goes on with a frame begun takes the bytes that have come, since
+						// ReceiveData would take its first 2 bytes for a length.
+						int dataLenght = mLeftover.Length == 0 ? SYSAZAClientUtil.ReceiveData (mSocket, buff, 0, buff.Length, myTimeOut) : mSocket.Receive (buff);
+						// The bytes left from the last read go first, so a frame split over reads is joined.
+						byte[] joined = new byte[mLeftover.Length + dataLenght];
+						Buffer.BlockCopy(mLeftover, 0, joined, 0, mLeftover.Length);
+						Buffer.BlockCopy(buff, 0, joined, mLeftover.Length, dataLenght);
+						buff = mLeftover = joined;
+						dataLenght = buff.Length;
+								// Each whole frame is taken in turn; fewer than 4 bytes cannot hold the
+								// header, so they wait for the next read.
+								while (dataLenght> 3) {
 							MPHelper.DebugLog("ReceiveData : " + dataLenght);	
 									byte[] size = new byte[2];
 										size[0] = buff[1];
@@ -238,14 +249,25 @@ public class TCPConnection
 										int sizes = SYSAZAClientUtil.byteArrayToShort(size);
 										// The length counts the flag byte, so the payload is
 										// sizes-1 bytes; e.g. sizes 10 needs at least 13 bytes
-										// after the 4-byte header.
-										if (sizes < 1 || sizes - 1 > dataLenght - 4)
+										// after the 4-byte header. A frame not yet whole waits
+										// for the next read.
+										if (sizes - 1 > dataLenght - 4)
+												break;
+										if (sizes < 1) {
+												mLeftover = new byte[0];
 												throw new Exception("Invalid frame length: " + sizes);
+										}
 
 										byte[] buffUnpack = new byte[sizes - 1];
 										Buffer.BlockCopy(buff, 4, buffUnpack, 0, buffUnpack.Length);
 
 										byte gzipByte = buff[3];
+										// The bytes after the frame are kept before it is unpacked,
+										// so a frame that fails is not read again.
+										mLeftover = new byte[dataLenght - 3 - sizes];
+										Buffer.BlockCopy(buff, 3 + sizes, mLeftover, 0, mLeftover.Length);
+										buff = mLeftover;
+										dataLenght = buff.Length;
 										byte[] data = null;
 										if (gzipByte == 1) {
 												data = SYSAZAClientUtil.GzipDecompress (buffUnpack);
