@@ -274,9 +274,8 @@ public class TCPConnection
 										} else {
 												data = buffUnpack;
 										}
-										// Decoded with the platform default encoding, unlike the
-										// UTF-8 used for sending.
-										pasterDataResponse(Encoding.Default.GetString(data));
+										// Decoded as UTF-8, as used for sending.
+										pasterDataResponse(Encoding.UTF8.GetString(data));
 								}
 						} catch (Exception ex) {
 								UnityEngine.Debug.LogError("Get data ex :" + ex.ToString());
