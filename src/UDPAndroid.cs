@@ -68,6 +68,7 @@ public class UDPAndroid : UDPConnection
 				
 				} catch (System.Exception e) {
 						MPHelper.DebugLog ("Socket error:" + e.Message);
+						mIsSettupTingNetwok = false;
 					pasterDataResponse(EXPIRED_MSG);
 						
 				}
