@@ -115,8 +115,9 @@ public class TCPConnection
 				}
 		}
 		/// <summary>
-		/// Runs on a thread-pool callback once ConnectAsync completes; a failed connect closes the
-		/// socket and drops the instance, as a failed setup does, so the next call retries.
+		/// Runs once ConnectAsync completes, on a thread-pool callback or at once in setupSocket; a
+		/// failed connect closes the socket and drops the instance, as a failed setup does, so the
+		/// next call retries.
 		/// </summary>
 		void onSocket_Connected (object sender, SocketAsyncEventArgs e)
 		{
