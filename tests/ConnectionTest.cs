@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -27,6 +28,10 @@ public class ConnectionTest {
 		using (GameSession game = new GameSession ()) {
 			game.Register ("keeper", "pw");
 			Assert.Equal (0, Pings (game));
+			// The link check keeps a healthy link.
+			bool ready = false;
+			Player.Run (() => { UDPConnection.getInstance ().checkConnection (); ready = UDPConnection.getInstance ().Ready; });
+			Assert.True (ready);
 			MPHelper.isDebug = true;
 			try {
 				PingSoon ();
@@ -37,6 +42,28 @@ public class ConnectionTest {
 			Assert.Equal (1, Pings (game));
 			Assert.Equal ("HomeScene", game.Scene ());
 		}
+	}
+
+	[Fact]
+	public void FramesJoinedInOneWriteSplitOverTwoOrOverTheReadSizeAreEachTaken ()
+	{
+		using (GameSession game = new GameSession ()) {
+			game.Register ("framed", "pw");
+			game.Execute ("wait 1");
+			string big = string.Concat (Enumerable.Range (0, 100).Select (i => Guid.NewGuid ().ToString ("N")));
+			byte[] split = Note ("split frame");
+			Assert.True (Note (big).Length > 1024);
+			game.Server.FindSession ("framed").Write (Note ("joined one").Concat (Note ("joined two")).ToArray (), Note (big), split.Take (1).ToArray (), split.Skip (1).ToArray ());
+			foreach (string text in new[] { "joined one", "joined two", big, "split frame" }) {
+				Assert.True (game.WaitForShow (text));
+			}
+		}
+	}
+
+	// A reply frame whose message the game shows.
+	static byte[] Note (string msg)
+	{
+		return GameServer.Frames.Reply ("{\"res\":[{\"mid\":97,\"code\":2,\"msg\":\"" + msg + "\"}]}");
 	}
 
 	[Fact]
@@ -99,8 +126,14 @@ public class ConnectionTest {
 		const string Offline = "[Text \"Không có kết nối internet, vui lòng kiểm tra lại kết nối mạng.\"]";
 		using (GameSession game = new GameSession ()) {
 			game.Register ("offline", "pw");
-			Player.Run (() => Application.internetReachability = NetworkReachability.NotReachable);
-			Assert.True (game.WaitForScene ("LoginScene"));
+			// A ping to the server that gets no reply does not stop the check.
+			Ping.Answers = false;
+			try {
+				Player.Run (() => Application.internetReachability = NetworkReachability.NotReachable);
+				Assert.True (game.WaitForScene ("LoginScene"));
+			} finally {
+				Ping.Answers = true;
+			}
 			// PingToServer's notice (kept over the scene change) and SocketReceivedThread's, whose close reloads the login.
 			Assert.True (game.WaitForShow ("notification(Clone)/Dialog/contentText " + Offline));
 			Assert.True (game.WaitForShow ("Notification(Clone)/Dialog/contentText " + Offline));
