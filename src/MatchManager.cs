@@ -150,14 +150,14 @@ public class MatchManager
 
 
 
-			// For game id 10 the users are never filled from their dictionaries, so each Uid keeps
-			// its default and the owner check only matches if OwnerID equals that default.
+			// Game id 10 lists its players under "82" instead of "table_values".
 			if (GameId == 10) {
 				IList ListPlayerIng = (IList)respone ["82"];
 				ListPlayer.Clear ();
 				for (int i = 0; i < ListPlayerIng.Count; i++) {
 					IDictionary dic = (IDictionary)ListPlayerIng [i];
 					UserModel user = new UserModel ();
+					user.PasterDataInGame (dic);
 					if(user.Uid == this.OwnerID){
 						user.Ready = true;
 						user.Owner = true;
@@ -323,6 +323,10 @@ public class MatchManager
 				uid = int.Parse (dic["id"].ToString());
 			}
             UserModel user = this.GetPlayerByUid (uid);
+			// A uid missing from the list is skipped.
+			if (user == null) {
+				continue;
+			}
 			user.Seat = i;
 			user.IsObserve = false;
 			user.IsOutGame = false;

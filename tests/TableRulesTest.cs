@@ -21,7 +21,8 @@ public class TableRulesTest {
 			MatchManager match = new MatchManager { GameId = 8 };
 			match.ListPlayer.AddRange (new[] { 1, 2, 3, 4, 5 }.Select (Seated));
 			UserModel gone = match.ListPlayer [0];
-			IList order = new[] { 4, 2, 3, 5 }.Select (uid => (IDictionary)new Dictionary<string, object> { { "id", uid } }).ToList ();
+			// 9 has not joined yet: it gets no seat.
+			IList order = new[] { 4, 2, 9, 3, 5 }.Select (uid => (IDictionary)new Dictionary<string, object> { { "id", uid } }).ToList ();
 			match.ResortPlayerWithOrder (order);
 			Assert.Equal (new[] { 3, 5, 4, 2 }, match.ListPlayer.Select (p => p.Uid));
 			Assert.Equal (new[] { 0, 1, 2, 3 }, match.ListPlayer.Select (p => p.Seat));
@@ -29,6 +30,17 @@ public class TableRulesTest {
 		} finally {
 			BaseGameController.myPlayer = null;
 		}
+	}
+
+	[Fact]
+	public void AGameTenJoinReadsEachPlayerAndMarksTheOwner ()
+	{
+		MatchManager match = new MatchManager ();
+		match.pasterDataMatch ((IDictionary)MiniJSON.Json.Deserialize (("{'joinZone':10,'match_id':'7','28':100,'capacity':32,'isPlaying':false,'matchNum':0,"
+			+ "'roomOwner_id':5,'82':[{'uid':4,'a':'Hà','30':900,'level':2},{'uid':5,'a':'Quân','30':800,'level':3}]}").Replace ('\'', '"')));
+		Assert.Equal (new[] { "Hà", "Quân" }, match.ListPlayer.Select (p => p.UserName));
+		Assert.Equal (new[] { 900L, 800L }, match.ListPlayer.Select (p => p.Money));
+		Assert.Equal (new[] { false, true }, match.ListPlayer.Select (p => p.Owner));
 	}
 
 	[Fact]
