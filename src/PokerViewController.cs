@@ -239,7 +239,7 @@ public class PokerViewController : BaseGamePlayController<PokerPlayerControler>
                     long _potmonney = Int64.Parse(response["k"].ToString());
                     IList listPlayer = (IList)response["h"];
                     // One main-thread job is queued per result entry. Every job repeats the popup
-                    // close, pot text and button disabling, and every job resets pokerComponent.
+                    // close, pot text and button disabling; pokerComponent is reset after the last.
                     for (int i = 0; i < listPlayer.Count; i++)
                     {
                         PokerEndModel _endUserData = new PokerEndModel();
@@ -296,12 +296,12 @@ public class PokerViewController : BaseGamePlayController<PokerPlayerControler>
                                     _user.PlayerUI.GetComponent<PokerPlayerControler>().OnHandCardView.GetComponent<PokerOnhandCardController>().updateTypeCard(_endUserData.CardType);
                                 }
                             }
-                            _MatchManager.pokerComponent.reset();
                         });
 
                     }
                     UnityMainThreadDispatcher.Instance().Enqueue(delegate
                     {
+                        _MatchManager.pokerComponent.reset();
                         // The table reset waits 4 seconds inside UpdatePlayerEndMatch, which
                         // leaves the results on screen in the meantime.
                         StartCoroutine(UpdatePlayerEndMatch());
