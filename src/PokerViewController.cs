@@ -213,17 +213,23 @@ public class PokerViewController : BaseGamePlayController<PokerPlayerControler>
                     Int64 money = Int64.Parse(response["e"].ToString());// Thàng tiền ở vòng chơi này
                     Int64 moneyBet = Int64.Parse(response["d"].ToString());
                     UserModel player = _MatchManager.GetPlayerByUid(currentUserId);
-                    // player is not null-checked. A uid "c" missing from ListPlayer throws on this
-                    // background task.
-                    player.Money = money;
-                    player.MoneyBet = moneyBet;
+                    // A uid "c" missing from ListPlayer (a player who just left) has no seat to
+                    // update; the turn is still passed on.
+                    if (player != null)
+                    {
+                        player.Money = money;
+                        player.MoneyBet = moneyBet;
+                    }
                     UserModel playerTurn = _MatchManager.GetPlayerByUid(curTurnId);
                     UnityMainThreadDispatcher.Instance().Enqueue(delegate
                     {
                         checkMyTurn(playerTurn, MaxBet > MinBet);
-                        player.PlayerUI.GetComponent<PokerPlayerControler>().UpdateData(player);
-                        player.PlayerUI.GetComponent<PokerPlayerControler>().UpdateBetStatus(betType);
-                        moveChip(player.PlayerUI, TotalBet);
+                        if (player != null)
+                        {
+                            player.PlayerUI.GetComponent<PokerPlayerControler>().UpdateData(player);
+                            player.PlayerUI.GetComponent<PokerPlayerControler>().UpdateBetStatus(betType);
+                            moveChip(player.PlayerUI, TotalBet);
+                        }
                         if (currentUserId == BaseGameController.myPlayer.Uid)
                         {
                             // Closes the raise popup only when the action was our own.
@@ -459,7 +465,11 @@ public class PokerViewController : BaseGamePlayController<PokerPlayerControler>
             IDictionary item = (IDictionary)betMoneyList[i];
             int uid = Int32.Parse(item["3"].ToString());
             UserModel user = _MatchManager.GetPlayerByUid(uid);
-            // user is not null-checked, so every uid in the list must be seated.
+            // A uid missing from ListPlayer has no seat to update.
+            if (user == null)
+            {
+                continue;
+            }
             user.Money = Int64.Parse(item["n"].ToString());
             user.MoneyBet = Int64.Parse(item["i"].ToString());
             user.PlayerUI.GetComponent<PokerPlayerControler>().UpdateData(user);

@@ -144,6 +144,16 @@ public sealed class GameSession : IDisposable {
 		return t;
 	}
 
+	/// <summary>
+	/// Makes the server push a reply (JSON, single quotes allowed) to the players at the table, as its table flow does.
+	/// </summary>
+	public void Push (GameServer.Table t, string reply)
+	{
+		lock (Server.Sync) {
+			Server.Module<GameServer.TableModule> ().Push (t, Newtonsoft.Json.Linq.JObject.Parse (reply));
+		}
+	}
+
 	public string Captcha ()
 	{
 		return Regex.Match (Execute ("show"), "mã bảo mật (\\d+)").Groups [1].Value;

@@ -72,6 +72,21 @@ public class PokerTest {
 	}
 
 	[Fact]
+	public void ABetOfAPlayerWhoLeftStillPassesTheTurn ()
+	{
+		using (GameSession game = new GameSession ()) {
+			game.Server.Module<TableModule> ().StandInDelay = TimeSpan.FromSeconds (1);
+			Table t = game.Join (3, 0, "Poker");
+			Assert.True (game.WaitForShow ("BtnReady [Button]"));
+			game.Execute ("click BtnReady");
+			Assert.True (game.WaitForShow ("BtnXemBai [Button] [Text \"THEO 50\"]"));
+			// Uid 999 is no longer at the table when its raise comes; the turn comes back with 300 to call.
+			game.Push (t, "{'mid':1104,'code':1,'c':999,'k':" + BaseGameController.myPlayer.Uid + ",'g':300,'h':5000,'f':2,'m':false,'e':0,'d':300}");
+			Assert.True (game.WaitForShow ("BtnXemBai [Button] [Text \"THEO 300\"]"));
+		}
+	}
+
+	[Fact]
 	public void TheBoardAddsTheFlopThenEachCard ()
 	{
 		PokerComponent poker = new PokerComponent ();
