@@ -427,12 +427,15 @@ public class PlayTienLenController : BaseGamePlayController<IngamePlayerControll
             }
         }
 
-        // A give-up uses currPlayerTurn without a null check. When this client is observing, that
-        // player can be null at this point.
+        // When this client is observing, the player who gave up can be missing from the list; it
+        // then has no seat to mark.
         if (_turnModel.isGiveUp)
         {
             MPSoundManager.getInstance().PlaySound("fold");
-            currPlayerTurn.PlayerUI.GetComponent<IngamePlayerController>().UpdateBetStatus(5);
+            if (currPlayerTurn != null)
+            {
+                currPlayerTurn.PlayerUI.GetComponent<IngamePlayerController>().UpdateBetStatus(5);
+            }
         }
 
         // A new round clears all pass markers and restarts turnCount, which CheckCardPlaySound
@@ -569,6 +572,11 @@ public class PlayTienLenController : BaseGamePlayController<IngamePlayerControll
                 EndResultModel _endResult = _endModel.ListPlayerResult[i];
                 //NOTE: show END GAME CARD - Luôn mở bài
                 UserModel _userModel = _MatchManager.GetPlayerByUid((int)_endResult.uid);
+                // A player who already left the table has no seat to show a result on.
+                if (_userModel == null)
+                {
+                    continue;
+                }
                 Debug.Log("cards: " + _endResult.cards);
                 if (_endResult.uid == myPlayer.Uid)
                 {
@@ -624,6 +632,11 @@ public class PlayTienLenController : BaseGamePlayController<IngamePlayerControll
                 EndResultModel _endResult = _endModel.ListPlayerResult[i];
                 //NOTE: show END GAME CARD - Luôn mở bài
                 UserModel _userModel = _MatchManager.GetPlayerByUid((int)_endResult.uid);
+                // A player who already left the table has no seat to show a result on.
+                if (_userModel == null)
+                {
+                    continue;
+                }
                 Debug.Log("cards: " + _endResult.cards);
                 if (_endResult.uid == myPlayer.Uid)
                 {

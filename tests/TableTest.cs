@@ -10,7 +10,7 @@ public class TableTest {
 		return "ListPlayerUI[" + i + "]/UserUI/LblUserName [Text \"" + name + "\"]";
 	}
 
-	static bool WaitGone (GameSession game, string text)
+	internal static bool WaitGone (GameSession game, string text)
 	{
 		for (int i = 0; i < 100 && game.Execute ("show").Contains (text); i++) {
 			System.Threading.Thread.Sleep (100);

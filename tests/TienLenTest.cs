@@ -89,4 +89,31 @@ public class TienLenTest {
 			Assert.Equal (50100, BaseGameController.myPlayer.Money);
 		}
 	}
+
+	[Fact]
+	public void AnObserverFollowsAMatchWhoseTurnAndEndNameAPlayerWhoLeft ()
+	{
+		using (GameSession game = new GameSession ()) {
+			TableModule tables = game.Server.Module<TableModule> ();
+			tables.StandInDelay = TimeSpan.FromMinutes (1);
+			Table t = game.Server.Module<RoomModule> ().Tables.First (x => x.GameId == 8 && x.Tier == 1 && x.Seats.Count == 2);
+			lock (game.Server.Sync) {
+				tables.Start (t);
+			}
+			game.Join (8, 2, "PlayTienlenScene");
+			Assert.True (game.WaitForShow ("Bàn đang chơi vui lòng đợi hết ván."));
+			int a = t.Seats [0].Account.Uid, b = t.Seats [1].Account.Uid;
+			string turn = "{'mid':1104,'code':1,'match_id':" + t.MatchId + ",'numCards':12,'3':";
+			game.Push (t, turn + a + ",'nextID':" + b + ",'skip':false,'14':false,'11':'16'}");
+			Assert.True (game.WaitForShow (Pile + "16]"));
+			// Uid 999, not at the table for this observer, passes and the round starts again.
+			game.Push (t, turn + "999,'nextID':" + a + ",'skip':true,'14':true,'11':''}");
+			Assert.True (TableTest.WaitGone (game, Pile + "16]"));
+
+			game.Push (t, "{'mid':1114,'code':1,'winner':" + a + ",'perfect':0,'33':[{'uid':" + a + ",'30':200,'out':false,'win':200,'note':'Thắng'},"
+				+ "{'uid':999,'30':0,'out':true,'win':-100},{'uid':" + b + ",'30':900,'out':false,'win':-100,'note':'Thua'}]}");
+			Assert.True (game.WaitForShow ("ListPlayerUI[2]/LblMoneyChange [Text \"-100\"]"));
+			Assert.True (game.WaitForShow ("BtnReady [Button]"));
+		}
+	}
 }
