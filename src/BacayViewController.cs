@@ -214,11 +214,9 @@ public class BacayViewController : BaseGamePlayController<BacayPlayControler>
                     _MatchManager.curTurnId = int.Parse(response["uid"].ToString());
                     // MinBet and MaxBet are replaced by the server's values for this hand, and the
                     // raise popup, all-in and dealer bet all send these.
-                    MinBet = int.Parse(response["28"].ToString());
-                    MaxBet = int.Parse(response["29"].ToString());
+                    MinBet = long.Parse(response["28"].ToString());
+                    MaxBet = long.Parse(response["29"].ToString());
                     IList betMoneyList = (IList)(response["33"]);
-                    // Every uid in this list must already be in the player list, or updateBetMoney
-                    // will fail on a null player.
                     updateBetMoney(betMoneyList);
                     UnityMainThreadDispatcher.Instance().Enqueue(delegate ()
                     {
@@ -385,12 +383,16 @@ public class BacayViewController : BaseGamePlayController<BacayPlayControler>
     private void updateBetMoney(IList betMoneyList)
     {
         // Each entry carries a uid with its balance under "30" and its bet under "23"; a uid
-        // missing from the match gives a null player.
+        // missing from the match is skipped.
         for (int i = 0; i < betMoneyList.Count; i++)
         {
             IDictionary obj = (IDictionary)betMoneyList[i];
             int uid = int.Parse(obj["uid"].ToString());
             UserModel player = _MatchManager.GetPlayerByUid(uid);
+            if (player == null)
+            {
+                continue;
+            }
             player.Money = long.Parse(obj["30"].ToString());
             player.MoneyBet = long.Parse(obj["23"].ToString());
         }

@@ -62,6 +62,21 @@ public class BacayTest {
 	}
 
 	[Fact]
+	public void ADealListingAPlayerWhoLeftDealsTheOthers ()
+	{
+		using (GameSession game = new GameSession ()) {
+			game.Server.Module<TableModule> ().StandInDelay = TimeSpan.FromMinutes (1);
+			Table t = game.Join (1, 2, "Ba Cay");
+			int a = t.Seats [0].Account.Uid, b = t.Seats [1].Account.Uid, me = BaseGameController.myPlayer.Uid;
+			// Uid 999 left between the deal and its arrival.
+			game.Push (t, "{'mid':1112,'code':1,'matchNum':1,'11':'3#4#5','uid':" + me + ",'28':100,'29':5000,'order':[{'id':" + a + "},{'id':999},{'id':" + b
+				+ "},{'id':" + me + "}],'33':[{'uid':" + a + ",'30':900,'23':0},{'uid':999,'30':0,'23':0},{'uid':" + me + ",'30':50000,'23':0}]}");
+			Assert.True (game.WaitForShow ("MatchStatus [Text \"ĐẶT CƯỢC\"]"));
+			Assert.Equal (9, game.Execute ("show").Split ('\n').Count (l => l.Contains ("/OnHandCardView/card [Image card_default]")));
+		}
+	}
+
+	[Fact]
 	public void TheEndMarkShowsTheDealerWinningOrLosingAgainstEveryoneAndThePoints ()
 	{
 		BacayPlayControler seat = ((GameObject)Resources.Load ("test/BacaySeat")).GetComponent<BacayPlayControler> ();
