@@ -280,8 +280,8 @@ public class BaseGamePlayController<T> : BaseGameController where T : IngamePlay
 		UserModel player = _MatchManager.GetPlayerByUid (myPlayer.Uid);
 		if (player == null) {
 			MPHelper.DebugLog ("UpdateMyPlayerStatus: ==>>> nulll " + _MatchManager.ListPlayer.Count);
+			return;
 		}
-		// player is used below even when the lookup above returned null.
 		if (_MatchManager.GameId == 17) {
 		} else {
 			if (_MatchManager.IsPlaying) {
@@ -560,6 +560,7 @@ public class BaseGamePlayController<T> : BaseGameController where T : IngamePlay
 
 
 								if (newOwnerPlayer == null || quitPlayer == null) {
+									_MatchManager.RemovePlayerOut (playerQuit);
 									return;
 								}
 								newOwnerPlayer.Ready = true;
@@ -645,13 +646,14 @@ public class BaseGamePlayController<T> : BaseGameController where T : IngamePlay
 								} else if (_newOwner.Uid != _MatchManager.OwnerID) {
 									ShowNotificatonOnGame ("Người chơi " + _newOwner.UserName + " đã trở thành " + textTemp + ".");
 								}
-							});
 
-							// In game 1 OwnerID is not updated here, so the stored owner stays as
-							// it was.
-							if (_MatchManager.GameId != 1) {
-								_MatchManager.OwnerID = newOwner;
-							}
+								// OwnerID changes only after the checks above, which compare against
+								// the previous owner. In game 1 it is not updated here, so the stored
+								// owner stays as it was.
+								if (_MatchManager.GameId != 1) {
+									_MatchManager.OwnerID = newOwner;
+								}
+							});
 						}
 					}
 				}, 0);

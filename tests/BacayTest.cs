@@ -77,6 +77,24 @@ public class BacayTest {
 	}
 
 	[Fact]
+	public void ADealerWhoDoesNotStartIsPutOutWithoutAnError ()
+	{
+		using (GameSession game = new GameSession ()) {
+			TableModule tables = game.Server.Module<TableModule> ();
+			tables.OwnerWait = TimeSpan.FromSeconds (1);
+			Table t = game.Join (1, 2, "Ba Cay");
+			tables.Leave (t, t.Seats [0].Account.Uid);
+			tables.Leave (t, t.Seats [0].Account.Uid);
+			Assert.True (game.WaitForShow ("BtnStart [Button]"));
+			game.Server.Module<RoomModule> ().SeatStandIns (t, 1);
+			Assert.True (game.WaitForShow ("Bạn đã bị đuổi vì không bắt đầu trận đấu."));
+			game.Execute ("wait 1");
+			// The player's own seat is gone from the match, so its buttons are left as they are.
+			Assert.DoesNotContain (Player.GetLog (), l => l.Contains ("].UpdateMyPlayerStatus ("));
+		}
+	}
+
+	[Fact]
 	public void TheEndMarkShowsTheDealerWinningOrLosingAgainstEveryoneAndThePoints ()
 	{
 		BacayPlayControler seat = ((GameObject)Resources.Load ("test/BacaySeat")).GetComponent<BacayPlayControler> ();

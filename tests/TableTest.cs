@@ -141,4 +141,22 @@ public class TableTest {
 			Assert.False (BaseGameController.myPlayer.Owner);
 		}
 	}
+
+	[Fact]
+	public void AnOwnerLeavingForAPlayerNotSeatedHereFreesItsSeatAndAnOwnerIsToldWhenItLosesTheTable ()
+	{
+		using (GameSession game = new GameSession ()) {
+			Table t = game.Join (8, 2, "PlayTienlenScene");
+			Account first = t.Seats [0].Account;
+			Assert.True (game.WaitForShow (Seat (1, first.Name)));
+			// The owner leaves and its table passes to uid 999, whose join has not come yet.
+			game.Push (t, "{'mid':1103,'code':1,'uid':" + first.Uid + ",'newOwner':999}");
+			Assert.True (WaitGone (game, Seat (1, first.Name)));
+			game.Push (t, "{'mid':112,'code':1,'a':" + BaseGameController.myPlayer.Uid + "}");
+			Assert.True (game.WaitForShow ("Bạn trở thành chủ bàn mới."));
+			game.Push (t, "{'mid':112,'code':1,'a':" + t.Seats [1].Account.Uid + "}");
+			Assert.True (game.WaitForShow ("Bạn đã mất quyền chủ bàn."));
+			Assert.False (BaseGameController.myPlayer.Owner);
+		}
+	}
 }
