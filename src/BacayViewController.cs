@@ -242,12 +242,18 @@ public class BacayViewController : BaseGamePlayController<BacayPlayControler>
                     long moneyBet = long.Parse(response["23"].ToString());
                     var player = _MatchManager.GetPlayerByUid(currentUserId);
                     // A bet from a uid that is not in the player list means local state is stale,
-                    // so the match is reloaded instead of applied.
+                    // so the match is reloaded (on the main thread) instead of applied.
                     if (player == null)
                     {
-                        StopCoroutine(reloadMatch());
-                        StartCoroutine(reloadMatch());
-                        showProgressLoading("Đang tải dữ liệu ...");
+                        UnityMainThreadDispatcher.Instance().Enqueue(delegate ()
+                        {
+                            if (reloading != null)
+                            {
+                                StopCoroutine(reloading);
+                            }
+                            reloading = StartCoroutine(reloadMatch());
+                            showProgressLoading("Đang tải dữ liệu ...");
+                        });
                         return;
                     }
                     player.Money = callerBalance;

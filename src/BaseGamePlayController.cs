@@ -375,14 +375,18 @@ public class BaseGamePlayController<T> : BaseGameController where T : IngamePlay
 						});
 						// A ready event that arrives while the match is flagged as playing marks
 						// the local state as stale. The flag is cleared and the match is rejoined
-						// through reloadMatch to fetch fresh data.
-						if (_MatchManager.IsPlaying) {
-							_MatchManager.IsPlaying = false;
-							StopCoroutine (reloadMatch ());
-							StartCoroutine (reloadMatch ());
-							showProgressLoading ("Đang tải dữ liệu ...");
-						
-						} 
+						// through reloadMatch to fetch fresh data, on the main thread.
+						UnityMainThreadDispatcher.Instance().Enqueue(() => {
+							if (_MatchManager.IsPlaying) {
+								_MatchManager.IsPlaying = false;
+								if (reloading != null) {
+									StopCoroutine (reloading);
+								}
+								reloading = StartCoroutine (reloadMatch ());
+								showProgressLoading ("Đang tải dữ liệu ...");
+							
+							} 
+						});
 					}
 				}, 0);
 
@@ -976,6 +980,9 @@ public class BaseGamePlayController<T> : BaseGameController where T : IngamePlay
 			PopupInvited.GetComponent<CanvasManager> ().Dialog.GetComponent<DialogManager> ().showDialog (true);
 		}
 	}
+
+	// The reload started last; a new one stops it first.
+	protected Coroutine reloading;
 
 	public IEnumerator reloadMatch ()
 	{

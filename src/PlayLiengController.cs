@@ -265,7 +265,7 @@ public class PlayLiengController : BaseGamePlayController<IngamePlayerController
         // untouched.
         if (_turnModel.action == 10)
         {
-            RedrawLostCard(_turnModel);
+            UnityMainThreadDispatcher.Instance().Enqueue(() => RedrawLostCard(_turnModel));
             return;
         }
 
@@ -275,9 +275,15 @@ public class PlayLiengController : BaseGamePlayController<IngamePlayerController
         // is reloaded instead of applying this turn.
         if (_curPlayer == null)
         {
-            StopCoroutine(reloadMatch());
-            StartCoroutine(reloadMatch());
-            showProgressLoading("Đang tải dữ liệu ...");
+            UnityMainThreadDispatcher.Instance().Enqueue(() =>
+            {
+                if (reloading != null)
+                {
+                    StopCoroutine(reloading);
+                }
+                reloading = StartCoroutine(reloadMatch());
+                showProgressLoading("Đang tải dữ liệu ...");
+            });
             return;
         }
         // Turn owner and limits are stored right away on the calling thread. Everything that
@@ -594,8 +600,11 @@ public class PlayLiengController : BaseGamePlayController<IngamePlayerController
         if (cardinHand == 0)
         {
             showProgressLoading("Đang tải dữ liệu...");
-            StopCoroutine(reloadMatch());
-            StartCoroutine(reloadMatch());
+            if (reloading != null)
+            {
+                StopCoroutine(reloading);
+            }
+            reloading = StartCoroutine(reloadMatch());
             BtnStart.SetActive(false);
             BtnReady.SetActive(false);
         }

@@ -21,6 +21,9 @@ public class PlayTienLenController : BaseGamePlayController<IngamePlayerControll
 
     private int turnCount = 0;
 
+    // The seat reset started at the last match end.
+    private Coroutine resetMatchUI;
+
     /// <summary>
     /// While this is false, the base Update does not run. pasterDataResponse2 sets it to false for
     /// the length of the deal animation.
@@ -278,14 +281,16 @@ public class PlayTienLenController : BaseGamePlayController<IngamePlayerControll
                     int begin_uid = int.Parse(response["begin_uid"].ToString());
                     IList orderList = (IList)response["order"];
 
-                    // StopCoroutine is given a new enumerator instance here, so it stops nothing.
-                    // A ResetMatchUI run started at match end keeps running.
-                    StopCoroutine(ResetMatchUI());
                     // Order matters here. Players are reordered and IsPlaying and curTurnId are
                     // set before UpdateUI and dealing, and UpdateMatchStatus runs last so that it
                     // reads the new turn holder when it enables the buttons.
                     UnityMainThreadDispatcher.Instance().Enqueue(() =>
                     {
+                        // The seat reset started at the last match end must not clear the new deal.
+                        if (resetMatchUI != null)
+                        {
+                            StopCoroutine(resetMatchUI);
+                        }
                         MPSoundManager.getInstance().PlaySound("chiabai");
                         _MatchManager.ResortPlayerWithOrder(orderList);
                         _MatchManager.IsPlaying = true;
@@ -379,12 +384,15 @@ public class PlayTienLenController : BaseGamePlayController<IngamePlayerControll
         //Check mình có bị out game ko
         UserModel _myplayer = _MatchManager.GetPlayerByUid(myPlayer.Uid);
         // If the player who acted is not in the local list and this client is seated, the local
-        // table is out of step. A full reload is started and the rest of the turn is skipped.
-        // StopCoroutine with a new enumerator does not stop a reload that is already running.
+        // table is out of step. A full reload is started, stopping one still running, and the
+        // rest of the turn is skipped.
         if (currPlayerTurn == null && !_myplayer.IsObserve)
         {
-            StopCoroutine(reloadMatch());
-            StartCoroutine(reloadMatch());
+            if (reloading != null)
+            {
+                StopCoroutine(reloading);
+            }
+            reloading = StartCoroutine(reloadMatch());
             showProgressLoading("Đang tải dữ liệu ...");
             yield break;
         }
@@ -725,7 +733,7 @@ public class PlayTienLenController : BaseGamePlayController<IngamePlayerControll
 
         StartCoroutine(UpdatePlayerEnd());
 
-        StartCoroutine(ResetMatchUI());
+        resetMatchUI = StartCoroutine(ResetMatchUI());
 
         yield return true;
     }

@@ -339,8 +339,11 @@ public class PlayXiToViewController : BaseGamePlayController<IngamePlayerControl
         if (checkOpencard())
         {
             // Stops any running reload before starting a new one, so only one runs at a time.
-            StopCoroutine(reloadMatch());
-            StartCoroutine(reloadMatch());
+            if (reloading != null)
+            {
+                StopCoroutine(reloading);
+            }
+            reloading = StartCoroutine(reloadMatch());
             showProgressLoading("Đang tải dữ liệu ...");
             return;
         }
@@ -351,7 +354,7 @@ public class PlayXiToViewController : BaseGamePlayController<IngamePlayerControl
         // Key "34" says whether the new card is face up for everyone; when false, only the local
         // player sees it and others get a blind card.
         bool cardVisible = bool.Parse(response["34"].ToString());
-        // curTurnId is set off the main thread, before the queued UI work below runs.
+        // curTurnId is set before the queued UI work below runs.
         _MatchManager.curTurnId = nextId;
         UnityMainThreadDispatcher.Instance().Enqueue(() =>
         {
@@ -382,8 +385,11 @@ public class PlayXiToViewController : BaseGamePlayController<IngamePlayerControl
                 // round update.
                 if (_playerData == null)
                 {
-                    StopCoroutine(reloadMatch());
-                    StartCoroutine(reloadMatch());
+                    if (reloading != null)
+                    {
+                        StopCoroutine(reloading);
+                    }
+                    reloading = StartCoroutine(reloadMatch());
                     showProgressLoading("Đang tải dữ liệu ...");
                     return;
                 }
@@ -454,8 +460,11 @@ public class PlayXiToViewController : BaseGamePlayController<IngamePlayerControl
         if (CheckLostCard() && !_checkLostCard)
         {
             _checkLostCard = true;
-            StopCoroutine(reloadMatch());
-            StartCoroutine(reloadMatch());
+            if (reloading != null)
+            {
+                StopCoroutine(reloading);
+            }
+            reloading = StartCoroutine(reloadMatch());
             showProgressLoading("Đang tải dữ liệu ...");
             return;
         }
@@ -468,8 +477,11 @@ public class PlayXiToViewController : BaseGamePlayController<IngamePlayerControl
         // player is allowed and only loses its highlight.
         if (_curPlayer == null)
         {
-            StopCoroutine(reloadMatch());
-            StartCoroutine(reloadMatch());
+            if (reloading != null)
+            {
+                StopCoroutine(reloading);
+            }
+            reloading = StartCoroutine(reloadMatch());
             showProgressLoading("Đang tải dữ liệu ...");
             return;
         }
@@ -647,17 +659,22 @@ public class PlayXiToViewController : BaseGamePlayController<IngamePlayerControl
                 } else {
                         bool _isNewRound = bool.Parse(response["14"].ToString());
 
+                    // Both the new round and the bet turn check the seats' cards and may start a
+                    // reload, so they run on the main thread.
                     if (_isNewRound) {
-                        // The settle delay starts before XiToNewRound so base.Update is already
-                        // blocked while cards are added.
-                        StartCoroutine(pasterDataResponse2(0.5f));
-                        XiToNewRound(response);
-                        if (SelectCard.activeSelf)
+                        UnityMainThreadDispatcher.Instance().Enqueue(() =>
                         {
-                            SelectCard.SetActive(false);
-                        }
+                            // The settle delay starts before XiToNewRound so base.Update is already
+                            // blocked while cards are added.
+                            StartCoroutine(pasterDataResponse2(0.5f));
+                            XiToNewRound(response);
+                            if (SelectCard.activeSelf)
+                            {
+                                SelectCard.SetActive(false);
+                            }
+                        });
                     } else {
-                        XitoTurnAction(response);
+                        UnityMainThreadDispatcher.Instance().Enqueue(() => XitoTurnAction(response));
                     }
                 }
                 }, 0);
