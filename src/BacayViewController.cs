@@ -209,7 +209,6 @@ public class BacayViewController : BaseGamePlayController<BacayPlayControler>
                     string myCardStr = response["11"].ToString();
                     myCard = myCardStr;
                     IList context = (IList)(response["order"]);
-                    _MatchManager.ResortPlayerWithOrder(context);
                     _MatchManager.IsPlaying = true;
                     _MatchManager.curTurnId = int.Parse(response["uid"].ToString());
                     // MinBet and MaxBet are replaced by the server's values for this hand, and the
@@ -220,6 +219,7 @@ public class BacayViewController : BaseGamePlayController<BacayPlayControler>
                     updateBetMoney(betMoneyList);
                     UnityMainThreadDispatcher.Instance().Enqueue(delegate ()
                     {
+                        _MatchManager.ResortPlayerWithOrder(context);
                         UpdateMatchStatus((int)BaseGameController.MatchState.Started);
                         UpdateMessage(string.Empty);
                         UpdateUI(_MatchManager);

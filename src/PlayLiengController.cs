@@ -389,14 +389,14 @@ public class PlayLiengController : BaseGamePlayController<IngamePlayerController
                      }
 
                      IList _dataOrder = (IList)response["order"];
-                     // Seats are re-sorted by the server order before UpdateUI runs, so the panels
-                     // match the new order.
-                     _MatchManager.ResortPlayerWithOrder(_dataOrder);
                      _MatchManager.IsPlaying = true;
                      _MatchManager.curTurnId = beginUid;
 
                      UnityMainThreadDispatcher.Instance().Enqueue(() =>
                     {
+                        // Seats are re-sorted by the server order on the main thread, before
+                        // UpdateUI runs, so the panels match the new order.
+                        _MatchManager.ResortPlayerWithOrder(_dataOrder);
                         updateTotalBet(potMoney, true);
                         BtnXemBai.GetComponentInChildren<Text>().text = "XEM BÀI";
                         UpdateUI(_MatchManager);
@@ -485,6 +485,11 @@ public class PlayLiengController : BaseGamePlayController<IngamePlayerController
                         updateTotalBet(potMoney, true);
 
                         UserModel PlayerEnd = _MatchManager.GetPlayerByUid(_endUserData.Uid);
+                        // A player who already left has no seat to show a result on.
+                        if (PlayerEnd == null)
+                        {
+                            return;
+                        }
                         PlayerEnd.Money = _endUserData.Cash;
                         PlayerEnd.IsOutGame = _endUserData.OutGame;
                         PlayerEnd.PlayerUI.GetComponent<IngamePlayerController>().UpdateData(PlayerEnd);

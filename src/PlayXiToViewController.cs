@@ -585,12 +585,12 @@ public class PlayXiToViewController : BaseGamePlayController<IngamePlayerControl
                 long potMoney = long.Parse(response["22"].ToString());
                 string cards = response["11"].ToString();
                 IList _order = (IList)response["order"];
-                // Seats are reordered to the server's order before the UI is redrawn and the cards
-                // are dealt.
-                _MatchManager.ResortPlayerWithOrder(_order);
                 _MatchManager.IsPlaying = true;
                 UnityMainThreadDispatcher.Instance().Enqueue(() =>
                 {
+                    // Seats are reordered to the server's order, on the main thread, before the UI
+                    // is redrawn and the cards are dealt.
+                    _MatchManager.ResortPlayerWithOrder(_order);
                         TotalBet.text = "Tổng: " + MPHelper.FormatMoney(potMoney);
                     BtnXemBai.GetComponentInChildren<Text>().text = "XEM BÀI";
                     UpdateUI(_MatchManager);
@@ -724,6 +724,11 @@ public class PlayXiToViewController : BaseGamePlayController<IngamePlayerControl
                             UnityMainThreadDispatcher.Instance().Enqueue(() =>
                             {
                                 UserModel _playerData = _MatchManager.GetPlayerByUid(_endUserData.Uid);
+                                // A player who already left has no seat to show a result on.
+                                if (_playerData == null)
+                                {
+                                    return;
+                                }
                                 _playerData.Money = _endUserData.Cash;
                                 _playerData.IsOutGame = _endUserData.OutGame;
                                 _playerData.PlayerUI.GetComponent<IngamePlayerController>().UpdateData(_playerData);

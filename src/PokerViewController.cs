@@ -151,10 +151,6 @@ public class PokerViewController : BaseGamePlayController<PokerPlayerControler>
                     _MatchManager.MatchNumb = Int32.Parse(response["a"].ToString());//Số trận đấu
                     string Cards = response["b"].ToString();// Bài trên tay của mng chơi trong trận
                     IList _listPlayer = (IList)response["d"];
-                    // Reorders the seats from list "d" before anything else reads ListPlayer. The
-                    // reset loop and the dealing below walk that order.
-                    _MatchManager.ResortPlayerWithOrder(_listPlayer);
-
                     _MatchManager.IsPlaying = true;
                     int curTurnIDTurn = Int32.Parse(response["e"].ToString());//Trả uuid người đang tới lượt chơi nếu không phải người rút
                     _MatchManager.updateDataPoker(response);
@@ -165,6 +161,9 @@ public class PokerViewController : BaseGamePlayController<PokerPlayerControler>
                     UserModel playerTurn = _MatchManager.GetPlayerByUid(curTurnIDTurn);
                     UnityMainThreadDispatcher.Instance().Enqueue(delegate
                     {
+                        // Reorders the seats from list "d", on the main thread, before anything
+                        // else reads ListPlayer. The reset loop and the dealing below walk that order.
+                        _MatchManager.ResortPlayerWithOrder(_listPlayer);
                         // Clears the old community cards and each player's hand-type label before
                         // the new hand is dealt.
                         resetCardCenter();
