@@ -209,19 +209,17 @@ public class BacayViewController : BaseGamePlayController<BacayPlayControler>
                     string myCardStr = response["11"].ToString();
                     myCard = myCardStr;
                     IList context = (IList)(response["order"]);
-                    _MatchManager.ResortPlayerWithOrder(context);
                     _MatchManager.IsPlaying = true;
                     _MatchManager.curTurnId = int.Parse(response["uid"].ToString());
                     // MinBet and MaxBet are replaced by the server's values for this hand, and the
                     // raise popup, all-in and dealer bet all send these.
-                    MinBet = int.Parse(response["28"].ToString());
-                    MaxBet = int.Parse(response["29"].ToString());
+                    MinBet = long.Parse(response["28"].ToString());
+                    MaxBet = long.Parse(response["29"].ToString());
                     IList betMoneyList = (IList)(response["33"]);
-                    // Every uid in this list must already be in the player list, or updateBetMoney
-                    // will fail on a null player.
                     updateBetMoney(betMoneyList);
                     UnityMainThreadDispatcher.Instance().Enqueue(delegate ()
                     {
+                        _MatchManager.ResortPlayerWithOrder(context);
                         UpdateMatchStatus((int)BaseGameController.MatchState.Started);
                         UpdateMessage(string.Empty);
                         UpdateUI(_MatchManager);
@@ -244,12 +242,18 @@ public class BacayViewController : BaseGamePlayController<BacayPlayControler>
                     long moneyBet = long.Parse(response["23"].ToString());
                     var player = _MatchManager.GetPlayerByUid(currentUserId);
                     // A bet from a uid that is not in the player list means local state is stale,
-                    // so the match is reloaded instead of applied.
+                    // so the match is reloaded (on the main thread) instead of applied.
                     if (player == null)
                     {
-                        StopCoroutine(reloadMatch());
-                        StartCoroutine(reloadMatch());
-                        showProgressLoading("Đang tải dữ liệu ...");
+                        UnityMainThreadDispatcher.Instance().Enqueue(delegate ()
+                        {
+                            if (reloading != null)
+                            {
+                                StopCoroutine(reloading);
+                            }
+                            reloading = StartCoroutine(reloadMatch());
+                            showProgressLoading("Đang tải dữ liệu ...");
+                        });
                         return;
                     }
                     player.Money = callerBalance;
@@ -385,12 +389,16 @@ public class BacayViewController : BaseGamePlayController<BacayPlayControler>
     private void updateBetMoney(IList betMoneyList)
     {
         // Each entry carries a uid with its balance under "30" and its bet under "23"; a uid
-        // missing from the match gives a null player.
+        // missing from the match is skipped.
         for (int i = 0; i < betMoneyList.Count; i++)
         {
             IDictionary obj = (IDictionary)betMoneyList[i];
             int uid = int.Parse(obj["uid"].ToString());
             UserModel player = _MatchManager.GetPlayerByUid(uid);
+            if (player == null)
+            {
+                continue;
+            }
             player.Money = long.Parse(obj["30"].ToString());
             player.MoneyBet = long.Parse(obj["23"].ToString());
         }

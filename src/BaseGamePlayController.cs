@@ -280,8 +280,8 @@ public class BaseGamePlayController<T> : BaseGameController where T : IngamePlay
 		UserModel player = _MatchManager.GetPlayerByUid (myPlayer.Uid);
 		if (player == null) {
 			MPHelper.DebugLog ("UpdateMyPlayerStatus: ==>>> nulll " + _MatchManager.ListPlayer.Count);
+			return;
 		}
-		// player is used below even when the lookup above returned null.
 		if (_MatchManager.GameId == 17) {
 		} else {
 			if (_MatchManager.IsPlaying) {
@@ -375,14 +375,18 @@ public class BaseGamePlayController<T> : BaseGameController where T : IngamePlay
 						});
 						// A ready event that arrives while the match is flagged as playing marks
 						// the local state as stale. The flag is cleared and the match is rejoined
-						// through reloadMatch to fetch fresh data.
-						if (_MatchManager.IsPlaying) {
-							_MatchManager.IsPlaying = false;
-							StopCoroutine (reloadMatch ());
-							StartCoroutine (reloadMatch ());
-							showProgressLoading ("Đang tải dữ liệu ...");
-						
-						} 
+						// through reloadMatch to fetch fresh data, on the main thread.
+						UnityMainThreadDispatcher.Instance().Enqueue(() => {
+							if (_MatchManager.IsPlaying) {
+								_MatchManager.IsPlaying = false;
+								if (reloading != null) {
+									StopCoroutine (reloading);
+								}
+								reloading = StartCoroutine (reloadMatch ());
+								showProgressLoading ("Đang tải dữ liệu ...");
+							
+							} 
+						});
 					}
 				}, 0);
 
@@ -560,6 +564,7 @@ public class BaseGamePlayController<T> : BaseGameController where T : IngamePlay
 
 
 								if (newOwnerPlayer == null || quitPlayer == null) {
+									_MatchManager.RemovePlayerOut (playerQuit);
 									return;
 								}
 								newOwnerPlayer.Ready = true;
@@ -645,13 +650,14 @@ public class BaseGamePlayController<T> : BaseGameController where T : IngamePlay
 								} else if (_newOwner.Uid != _MatchManager.OwnerID) {
 									ShowNotificatonOnGame ("Người chơi " + _newOwner.UserName + " đã trở thành " + textTemp + ".");
 								}
-							});
 
-							// In game 1 OwnerID is not updated here, so the stored owner stays as
-							// it was.
-							if (_MatchManager.GameId != 1) {
-								_MatchManager.OwnerID = newOwner;
-							}
+								// OwnerID changes only after the checks above, which compare against
+								// the previous owner. In game 1 it is not updated here, so the stored
+								// owner stays as it was.
+								if (_MatchManager.GameId != 1) {
+									_MatchManager.OwnerID = newOwner;
+								}
+							});
 						}
 					}
 				}, 0);
@@ -974,6 +980,9 @@ public class BaseGamePlayController<T> : BaseGameController where T : IngamePlay
 			PopupInvited.GetComponent<CanvasManager> ().Dialog.GetComponent<DialogManager> ().showDialog (true);
 		}
 	}
+
+	// The reload started last; a new one stops it first.
+	protected Coroutine reloading;
 
 	public IEnumerator reloadMatch ()
 	{

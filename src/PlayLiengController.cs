@@ -265,7 +265,7 @@ public class PlayLiengController : BaseGamePlayController<IngamePlayerController
         // untouched.
         if (_turnModel.action == 10)
         {
-            RedrawLostCard(_turnModel);
+            UnityMainThreadDispatcher.Instance().Enqueue(() => RedrawLostCard(_turnModel));
             return;
         }
 
@@ -275,9 +275,15 @@ public class PlayLiengController : BaseGamePlayController<IngamePlayerController
         // is reloaded instead of applying this turn.
         if (_curPlayer == null)
         {
-            StopCoroutine(reloadMatch());
-            StartCoroutine(reloadMatch());
-            showProgressLoading("Đang tải dữ liệu ...");
+            UnityMainThreadDispatcher.Instance().Enqueue(() =>
+            {
+                if (reloading != null)
+                {
+                    StopCoroutine(reloading);
+                }
+                reloading = StartCoroutine(reloadMatch());
+                showProgressLoading("Đang tải dữ liệu ...");
+            });
             return;
         }
         // Turn owner and limits are stored right away on the calling thread. Everything that
@@ -383,14 +389,14 @@ public class PlayLiengController : BaseGamePlayController<IngamePlayerController
                      }
 
                      IList _dataOrder = (IList)response["order"];
-                     // Seats are re-sorted by the server order before UpdateUI runs, so the panels
-                     // match the new order.
-                     _MatchManager.ResortPlayerWithOrder(_dataOrder);
                      _MatchManager.IsPlaying = true;
                      _MatchManager.curTurnId = beginUid;
 
                      UnityMainThreadDispatcher.Instance().Enqueue(() =>
                     {
+                        // Seats are re-sorted by the server order on the main thread, before
+                        // UpdateUI runs, so the panels match the new order.
+                        _MatchManager.ResortPlayerWithOrder(_dataOrder);
                         updateTotalBet(potMoney, true);
                         BtnXemBai.GetComponentInChildren<Text>().text = "XEM BÀI";
                         UpdateUI(_MatchManager);
@@ -479,6 +485,11 @@ public class PlayLiengController : BaseGamePlayController<IngamePlayerController
                         updateTotalBet(potMoney, true);
 
                         UserModel PlayerEnd = _MatchManager.GetPlayerByUid(_endUserData.Uid);
+                        // A player who already left has no seat to show a result on.
+                        if (PlayerEnd == null)
+                        {
+                            return;
+                        }
                         PlayerEnd.Money = _endUserData.Cash;
                         PlayerEnd.IsOutGame = _endUserData.OutGame;
                         PlayerEnd.PlayerUI.GetComponent<IngamePlayerController>().UpdateData(PlayerEnd);
@@ -594,8 +605,11 @@ public class PlayLiengController : BaseGamePlayController<IngamePlayerController
         if (cardinHand == 0)
         {
             showProgressLoading("Đang tải dữ liệu...");
-            StopCoroutine(reloadMatch());
-            StartCoroutine(reloadMatch());
+            if (reloading != null)
+            {
+                StopCoroutine(reloading);
+            }
+            reloading = StartCoroutine(reloadMatch());
             BtnStart.SetActive(false);
             BtnReady.SetActive(false);
         }

@@ -151,10 +151,6 @@ public class PokerViewController : BaseGamePlayController<PokerPlayerControler>
                     _MatchManager.MatchNumb = Int32.Parse(response["a"].ToString());//Số trận đấu
                     string Cards = response["b"].ToString();// Bài trên tay của mng chơi trong trận
                     IList _listPlayer = (IList)response["d"];
-                    // Reorders the seats from list "d" before anything else reads ListPlayer. The
-                    // reset loop and the dealing below walk that order.
-                    _MatchManager.ResortPlayerWithOrder(_listPlayer);
-
                     _MatchManager.IsPlaying = true;
                     int curTurnIDTurn = Int32.Parse(response["e"].ToString());//Trả uuid người đang tới lượt chơi nếu không phải người rút
                     _MatchManager.updateDataPoker(response);
@@ -165,6 +161,9 @@ public class PokerViewController : BaseGamePlayController<PokerPlayerControler>
                     UserModel playerTurn = _MatchManager.GetPlayerByUid(curTurnIDTurn);
                     UnityMainThreadDispatcher.Instance().Enqueue(delegate
                     {
+                        // Reorders the seats from list "d", on the main thread, before anything
+                        // else reads ListPlayer. The reset loop and the dealing below walk that order.
+                        _MatchManager.ResortPlayerWithOrder(_listPlayer);
                         // Clears the old community cards and each player's hand-type label before
                         // the new hand is dealt.
                         resetCardCenter();
@@ -213,17 +212,23 @@ public class PokerViewController : BaseGamePlayController<PokerPlayerControler>
                     Int64 money = Int64.Parse(response["e"].ToString());// Thàng tiền ở vòng chơi này
                     Int64 moneyBet = Int64.Parse(response["d"].ToString());
                     UserModel player = _MatchManager.GetPlayerByUid(currentUserId);
-                    // player is not null-checked. A uid "c" missing from ListPlayer throws on this
-                    // background task.
-                    player.Money = money;
-                    player.MoneyBet = moneyBet;
+                    // A uid "c" missing from ListPlayer (a player who just left) has no seat to
+                    // update; the turn is still passed on.
+                    if (player != null)
+                    {
+                        player.Money = money;
+                        player.MoneyBet = moneyBet;
+                    }
                     UserModel playerTurn = _MatchManager.GetPlayerByUid(curTurnId);
                     UnityMainThreadDispatcher.Instance().Enqueue(delegate
                     {
                         checkMyTurn(playerTurn, MaxBet > MinBet);
-                        player.PlayerUI.GetComponent<PokerPlayerControler>().UpdateData(player);
-                        player.PlayerUI.GetComponent<PokerPlayerControler>().UpdateBetStatus(betType);
-                        moveChip(player.PlayerUI, TotalBet);
+                        if (player != null)
+                        {
+                            player.PlayerUI.GetComponent<PokerPlayerControler>().UpdateData(player);
+                            player.PlayerUI.GetComponent<PokerPlayerControler>().UpdateBetStatus(betType);
+                            moveChip(player.PlayerUI, TotalBet);
+                        }
                         if (currentUserId == BaseGameController.myPlayer.Uid)
                         {
                             // Closes the raise popup only when the action was our own.
@@ -239,7 +244,7 @@ public class PokerViewController : BaseGamePlayController<PokerPlayerControler>
                     long _potmonney = Int64.Parse(response["k"].ToString());
                     IList listPlayer = (IList)response["h"];
                     // One main-thread job is queued per result entry. Every job repeats the popup
-                    // close, pot text and button disabling, and every job resets pokerComponent.
+                    // close, pot text and button disabling; pokerComponent is reset after the last.
                     for (int i = 0; i < listPlayer.Count; i++)
                     {
                         PokerEndModel _endUserData = new PokerEndModel();
@@ -296,12 +301,12 @@ public class PokerViewController : BaseGamePlayController<PokerPlayerControler>
                                     _user.PlayerUI.GetComponent<PokerPlayerControler>().OnHandCardView.GetComponent<PokerOnhandCardController>().updateTypeCard(_endUserData.CardType);
                                 }
                             }
-                            _MatchManager.pokerComponent.reset();
                         });
 
                     }
                     UnityMainThreadDispatcher.Instance().Enqueue(delegate
                     {
+                        _MatchManager.pokerComponent.reset();
                         // The table reset waits 4 seconds inside UpdatePlayerEndMatch, which
                         // leaves the results on screen in the meantime.
                         StartCoroutine(UpdatePlayerEndMatch());
@@ -459,7 +464,11 @@ public class PokerViewController : BaseGamePlayController<PokerPlayerControler>
             IDictionary item = (IDictionary)betMoneyList[i];
             int uid = Int32.Parse(item["3"].ToString());
             UserModel user = _MatchManager.GetPlayerByUid(uid);
-            // user is not null-checked, so every uid in the list must be seated.
+            // A uid missing from ListPlayer has no seat to update.
+            if (user == null)
+            {
+                continue;
+            }
             user.Money = Int64.Parse(item["n"].ToString());
             user.MoneyBet = Int64.Parse(item["i"].ToString());
             user.PlayerUI.GetComponent<PokerPlayerControler>().UpdateData(user);

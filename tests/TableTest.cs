@@ -10,7 +10,7 @@ public class TableTest {
 		return "ListPlayerUI[" + i + "]/UserUI/LblUserName [Text \"" + name + "\"]";
 	}
 
-	static bool WaitGone (GameSession game, string text)
+	internal static bool WaitGone (GameSession game, string text)
 	{
 		for (int i = 0; i < 100 && game.Execute ("show").Contains (text); i++) {
 			System.Threading.Thread.Sleep (100);
@@ -138,6 +138,24 @@ public class TableTest {
 			Assert.True (game.WaitForShow ("Bạn đã mất quyền chủ bàn vì không bắt đầu trận đấu."));
 			Assert.True (game.WaitForShow ("BtnReady [Button]"));
 			Assert.Equal (t.Seats [1].Account.Uid, game.Match ().OwnerID);
+			Assert.False (BaseGameController.myPlayer.Owner);
+		}
+	}
+
+	[Fact]
+	public void AnOwnerLeavingForAPlayerNotSeatedHereFreesItsSeatAndAnOwnerIsToldWhenItLosesTheTable ()
+	{
+		using (GameSession game = new GameSession ()) {
+			Table t = game.Join (8, 2, "PlayTienlenScene");
+			Account first = t.Seats [0].Account;
+			Assert.True (game.WaitForShow (Seat (1, first.Name)));
+			// The owner leaves and its table passes to uid 999, whose join has not come yet.
+			game.Push (t, "{'mid':1103,'code':1,'uid':" + first.Uid + ",'newOwner':999}");
+			Assert.True (WaitGone (game, Seat (1, first.Name)));
+			game.Push (t, "{'mid':112,'code':1,'a':" + BaseGameController.myPlayer.Uid + "}");
+			Assert.True (game.WaitForShow ("Bạn trở thành chủ bàn mới."));
+			game.Push (t, "{'mid':112,'code':1,'a':" + t.Seats [1].Account.Uid + "}");
+			Assert.True (game.WaitForShow ("Bạn đã mất quyền chủ bàn."));
 			Assert.False (BaseGameController.myPlayer.Owner);
 		}
 	}
