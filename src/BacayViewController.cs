@@ -247,11 +247,7 @@ public class BacayViewController : BaseGamePlayController<BacayPlayControler>
                     {
                         UnityMainThreadDispatcher.Instance().Enqueue(delegate ()
                         {
-                            if (reloading != null)
-                            {
-                                StopCoroutine(reloading);
-                            }
-                            reloading = StartCoroutine(reloadMatch());
+                            RestartReload();
                             showProgressLoading("Đang tải dữ liệu ...");
                         });
                         return;

@@ -148,7 +148,6 @@ public class BaseGameController : MonoBehaviour {
 			if(popupLoading!=null){
 				popupLoading.SetActive(true);
 				popupLoading.GetComponent<LoadingController>().Content.text = msg;
-				autoHideLoading = StartCoroutine(AutoHideLoadingProgress());
 			}else{
 				GameObject popup = (GameObject)Resources.Load("UI/PopUpLoading");
 				popupLoading = (GameObject) Instantiate(popup);
@@ -159,8 +158,8 @@ public class BaseGameController : MonoBehaviour {
 					popupLoading.GetComponent<CanvasGroup>().alpha = 1;
 				}
 				DontDestroyOnLoad(popupLoading);
-				autoHideLoading = StartCoroutine(AutoHideLoadingProgress());
 			}
+			autoHideLoading = StartCoroutine(AutoHideLoadingProgress());
 			
 		}
 		

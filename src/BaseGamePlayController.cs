@@ -379,10 +379,7 @@ public class BaseGamePlayController<T> : BaseGameController where T : IngamePlay
 						UnityMainThreadDispatcher.Instance().Enqueue(() => {
 							if (_MatchManager.IsPlaying) {
 								_MatchManager.IsPlaying = false;
-								if (reloading != null) {
-									StopCoroutine (reloading);
-								}
-								reloading = StartCoroutine (reloadMatch ());
+								RestartReload ();
 								showProgressLoading ("Đang tải dữ liệu ...");
 							
 							} 
@@ -982,7 +979,15 @@ public class BaseGamePlayController<T> : BaseGameController where T : IngamePlay
 	}
 
 	// The reload started last; a new one stops it first.
-	protected Coroutine reloading;
+	private Coroutine reloading;
+
+	protected void RestartReload ()
+	{
+		if (reloading != null) {
+			StopCoroutine (reloading);
+		}
+		reloading = StartCoroutine (reloadMatch ());
+	}
 
 	public IEnumerator reloadMatch ()
 	{

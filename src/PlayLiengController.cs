@@ -277,11 +277,7 @@ public class PlayLiengController : BaseGamePlayController<IngamePlayerController
         {
             UnityMainThreadDispatcher.Instance().Enqueue(() =>
             {
-                if (reloading != null)
-                {
-                    StopCoroutine(reloading);
-                }
-                reloading = StartCoroutine(reloadMatch());
+                RestartReload();
                 showProgressLoading("Đang tải dữ liệu ...");
             });
             return;
@@ -605,11 +601,7 @@ public class PlayLiengController : BaseGamePlayController<IngamePlayerController
         if (cardinHand == 0)
         {
             showProgressLoading("Đang tải dữ liệu...");
-            if (reloading != null)
-            {
-                StopCoroutine(reloading);
-            }
-            reloading = StartCoroutine(reloadMatch());
+            RestartReload();
             BtnStart.SetActive(false);
             BtnReady.SetActive(false);
         }

@@ -388,11 +388,7 @@ public class PlayTienLenController : BaseGamePlayController<IngamePlayerControll
         // rest of the turn is skipped.
         if (currPlayerTurn == null && !_myplayer.IsObserve)
         {
-            if (reloading != null)
-            {
-                StopCoroutine(reloading);
-            }
-            reloading = StartCoroutine(reloadMatch());
+            RestartReload();
             showProgressLoading("Đang tải dữ liệu ...");
             yield break;
         }

@@ -339,11 +339,7 @@ public class PlayXiToViewController : BaseGamePlayController<IngamePlayerControl
         if (checkOpencard())
         {
             // Stops any running reload before starting a new one, so only one runs at a time.
-            if (reloading != null)
-            {
-                StopCoroutine(reloading);
-            }
-            reloading = StartCoroutine(reloadMatch());
+            RestartReload();
             showProgressLoading("Đang tải dữ liệu ...");
             return;
         }
@@ -385,11 +381,7 @@ public class PlayXiToViewController : BaseGamePlayController<IngamePlayerControl
                 // round update.
                 if (_playerData == null)
                 {
-                    if (reloading != null)
-                    {
-                        StopCoroutine(reloading);
-                    }
-                    reloading = StartCoroutine(reloadMatch());
+                    RestartReload();
                     showProgressLoading("Đang tải dữ liệu ...");
                     return;
                 }
@@ -460,11 +452,7 @@ public class PlayXiToViewController : BaseGamePlayController<IngamePlayerControl
         if (CheckLostCard() && !_checkLostCard)
         {
             _checkLostCard = true;
-            if (reloading != null)
-            {
-                StopCoroutine(reloading);
-            }
-            reloading = StartCoroutine(reloadMatch());
+            RestartReload();
             showProgressLoading("Đang tải dữ liệu ...");
             return;
         }
@@ -477,11 +465,7 @@ public class PlayXiToViewController : BaseGamePlayController<IngamePlayerControl
         // player is allowed and only loses its highlight.
         if (_curPlayer == null)
         {
-            if (reloading != null)
-            {
-                StopCoroutine(reloading);
-            }
-            reloading = StartCoroutine(reloadMatch());
+            RestartReload();
             showProgressLoading("Đang tải dữ liệu ...");
             return;
         }
