@@ -553,14 +553,19 @@ namespace UnityEngine {
 			}
 		}
 
-		internal static void Frame() {
-			Time.Advance();
+		// Calls Start on the enabled behaviours that have not started yet.
+		internal static void StartPending() {
 			foreach (MonoBehaviour mb in Running()) {
 				if (mb.m_Started || !mb.m_OnEnabled || mb.m_Destroyed) continue;
 				mb.m_Started = true;
 				IEnumerator routine = Call(CallbacksOf(mb.GetType()).Start, mb) as IEnumerator;
 				if (routine != null && mb.m_OnEnabled) StartCoroutine(mb, routine);
 			}
+		}
+
+		internal static void Frame() {
+			Time.Advance();
+			StartPending();
 			CallAll(c => c.FixedUpdate);
 			RunCoroutines(Phase.Fixed);
 			CallAll(c => c.Update);

@@ -147,6 +147,7 @@ namespace UnityEngine {
 			DateTime next = DateTime.UtcNow;
 			while (!quitRequested) {
 				try {
+					Engine.StartPending();
 					RunWork();
 					Engine.Frame();
 				} catch (Exception e) {
