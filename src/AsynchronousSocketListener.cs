@@ -56,9 +56,9 @@ public class AsynchronousClient  {
 				// failed callback sets it too, and the next step fails on the unconnected socket.
 				connectDone.WaitOne();
 
-			string string_="{ \"req\":[{\"0\":1,\"a\":\"demo_user\",\"c\":\"<password>\",\"e\":1,\"b\":1,\"f\":0,\"d\":\"1.0.0\",\"s\":\"<signature>\",\"t\":\"636086903165910955\"}]}";
+			string request="{ \"req\":[{\"0\":1,\"a\":\"demo_user\",\"c\":\"<password>\",\"e\":1,\"b\":1,\"f\":0,\"d\":\"1.0.0\",\"s\":\"<signature>\",\"t\":\"636086903165910955\"}]}";
 			// Send test data to the remote device.
-			Send( client,string_);
+			Send( client,request);
 			sendDone.WaitOne();
 			
 			// Receive the response from the remote device.

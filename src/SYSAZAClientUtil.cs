@@ -166,13 +166,13 @@ class SYSAZAClientUtil
 
 		int startTickCount = Environment.TickCount;
 		int received = 0;  // how many bytes is already received
-		bool flag = false;
+		bool frameSizeRead = false;
 		do {
 				if (Environment.TickCount > startTickCount + timeout)
 						throw new Exception ("Timeout.");
 				try {
 						received += socket.Receive (buffer, offset + received, size - received, SocketFlags.None);
-					if(!flag)
+					if(!frameSizeRead)
 					{
 				// A first read of 0 bytes returns 0, which the caller treats as no data; a single
 				// byte is kept and the next read completes the length.
@@ -190,7 +190,7 @@ class SYSAZAClientUtil
 						throw new Exception ("Frame size exceeds buffer.");
 					size = frameSize;
 					}
-					flag = true;
+					frameSizeRead = true;
 					}
 				} catch (SocketException ex) {
 						if (ex.SocketErrorCode == SocketError.WouldBlock ||

@@ -178,8 +178,8 @@ public class TCPConnection
 						
 						// Frame is a 2-byte big-endian length followed by UTF-8 JSON, e.g. 300
 						// bytes of JSON give prefix 0x01 0x2C.
-						byte[] data__ = SYSAZAClientUtil.packRequest (reqString);
-				sendataToServer(data__);
+						byte[] packet = SYSAZAClientUtil.packRequest (reqString);
+				sendataToServer(packet);
 				Thread.Sleep(50);
 				}
 		}
@@ -204,9 +204,9 @@ public class TCPConnection
 	}	
 	private bool SocketConnected(Socket s)
 	{
-		bool part1 = s.Poll(1000, SelectMode.SelectRead);
-		bool part2 = (s.Available == 0);
-		if (part1 && part2)
+		bool readable = s.Poll(1000, SelectMode.SelectRead);
+		bool noData = (s.Available == 0);
+		if (readable && noData)
 			return false;
 		else
 			return true;
