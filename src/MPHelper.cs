@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Globalization;
-using System.Globalization;
 
 public class MPHelper : MonoBehaviour
 {
@@ -29,7 +28,7 @@ public class MPHelper : MonoBehaviour
         }
         if (num >= 1000000)
         {
-            return ((double)(num / 1000000)).ToString("0.#") + "M";
+            return (num / 1000000).ToString("0.#") + "M";
         }
         return num.ToString("#,0");
     }
@@ -44,7 +43,7 @@ public class MPHelper : MonoBehaviour
         }
         if (num >= 1000000)
         {
-            return ((double)(num / 1000000)).ToString("0.#") + "M";
+            return (num / 1000000).ToString("0.#") + "M";
         }
         return num.ToString("#,0");
     }
@@ -58,7 +57,7 @@ public class MPHelper : MonoBehaviour
         }
         if (num >= 1000000)
         {
-            return ((double)(num / 1000000)).ToString("0.#") + "M";
+            return (num / 1000000).ToString("0.#") + "M";
         }
         return num.ToString("#,0");
     }
@@ -74,7 +73,7 @@ public class MPHelper : MonoBehaviour
     }
     public static float getGameScale()
     {
-       return (float) 1.0;
+       return 1f;
     }
 
     public static string ForMatTimeCounter(int seconds)

@@ -12,8 +12,7 @@ public class SocketReceivedThread : MonoBehaviour {
 	/// created.
 	/// </summary>
 	public void Start() {
-        bool isInternetAvail = SYSAZAClientUtil.checkInternetAvail();
-        if(!isInternetAvail) {
+        if(!SYSAZAClientUtil.checkInternetAvail()) {
             InternetIsNotAvailable();
             return;
         }

@@ -188,7 +188,7 @@ public class UDPConnection : MonoBehaviour
 					// mid 97 does not refresh the idle timer and is dropped until the user is
 					// logged in.
 					int mid = int.Parse (stMid);
-					if (mid != 97) {
+					if (mid != MessageID.PING) {
 							this.mLast_Request_Time = DateTime.Now;							
 					} else {
 						if(!mUserLogged)

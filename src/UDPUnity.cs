@@ -98,8 +98,7 @@ public class UDPUnity : UDPConnection
     public override void StartSendToServer(byte[] buff)
     {
         // While the link is down, the packet is queued and a single setup is started.
-        bool _socketReady = socketReady;
-        if (!_socketReady)
+        if (!socketReady)
         {
             // Contains compares array references, so the same buffer instance is never queued
             // twice, but an identical copy can be.
@@ -143,14 +142,14 @@ public class UDPUnity : UDPConnection
     {
 
         base.checkConnection();
-        // part1 stays true unless the poll finds the link closed, so a healthy link is kept.
-        bool part1 = true;
+        // connected stays true unless the poll finds the link closed, so a healthy link is kept.
+        bool connected = true;
 
         if (tcpClient.Client.Poll(0, SelectMode.SelectRead))
         {
             if (!tcpClient.Connected)
             {
-                part1 = false;
+                connected = false;
             }
             else
             {
@@ -159,18 +158,18 @@ public class UDPUnity : UDPConnection
                 {
                     if (tcpClient.Client.Receive(buff, SocketFlags.Peek) == 0)
                     {
-                        part1 = false;
+                        connected = false;
                     }
                 }
                 catch
                 {
-                    part1 = false;
+                    connected = false;
                 }
             }
         }
 
         // check connection
-        if (!part1)
+        if (!connected)
         {
             disconnectServer();
         }
@@ -199,7 +198,7 @@ public class UDPUnity : UDPConnection
             lock (mStream)
             {
                 // Each read fills at most 1024 bytes into a fresh StateObject buffer.
-                mStream.BeginRead(so.buffer, 0, 1024, new System.AsyncCallback(HandleSocketReceiveData), so);
+                mStream.BeginRead(so.buffer, 0, StateObject.BUFFER_SIZE, new System.AsyncCallback(HandleSocketReceiveData), so);
             }
 
         }
