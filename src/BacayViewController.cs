@@ -181,8 +181,8 @@ public class BacayViewController : BaseGamePlayController<BacayPlayControler>
         {
             // Both message ids take the same path; the dealer only changes here when the reported
             // uid is another player.
-            case 1117:
-            case 1103:
+            case MessageID.KICK_OUT:
+            case MessageID.MATCH_CANCEL:
                 //up bo thanh cong
                 int uid = int.Parse(response["uid"].ToString());
                 if (uid != myPlayer.Uid)
@@ -199,7 +199,7 @@ public class BacayViewController : BaseGamePlayController<BacayPlayControler>
                 }
                 break;
             //chia bài cho mình
-            case 1112:
+            case MessageID.GET_POKER:
                 Task.Run(delegate ()
                 {
                     // Cleared at the deal so BackAction refuses to open the quit dialog during the
@@ -232,7 +232,7 @@ public class BacayViewController : BaseGamePlayController<BacayPlayControler>
                     });
                 }, 0);
                 break;
-            case 1104:
+            case MessageID.MATCH_TURN:
                 Task.Run(delegate ()
                 {
                     int currentUserId = int.Parse(response["3"].ToString());
@@ -269,7 +269,7 @@ public class BacayViewController : BaseGamePlayController<BacayPlayControler>
                     });
                 }, 0);
                 break;
-            case 1114:
+            case MessageID.MATCH_END:
                 Debug.Log ("chia bài cho mình end match");
                 Task.Run(delegate ()
                 {
@@ -353,7 +353,7 @@ public class BacayViewController : BaseGamePlayController<BacayPlayControler>
                 }, 0);
                 break;
             //doi chuong
-            case 2002:
+            case MessageID.BACAY_CHANGE_DEALER:
                 Task.Run(delegate () {
                     int ownerId = int.Parse(response["ownerId"].ToString());
                     _MatchManager.OwnerID = ownerId;

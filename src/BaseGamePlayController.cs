@@ -342,7 +342,7 @@ public class BaseGamePlayController<T> : BaseGameController where T : IngamePlay
 
 		// Every message except mid 97 hides the in-game loading overlay. The overlay change goes
 		// through the main-thread dispatcher because Unity objects may only be touched there.
-		if (int.Parse (mid) != 97) {
+		if (int.Parse (mid) != MessageID.PING) {
 			UnityMainThreadDispatcher.Instance ().Enqueue (() => {
 				LoadingIngame.SetActive(false);
 			});
@@ -353,7 +353,7 @@ public class BaseGamePlayController<T> : BaseGameController where T : IngamePlay
 		}
 	
 		switch (int.Parse (mid)) {
-		case 1110:
+		case MessageID.MATCH_READY:
 			{
 
 				// The worker task only parses and looks up players. Every change to UI objects is
@@ -390,7 +390,7 @@ public class BaseGamePlayController<T> : BaseGameController where T : IngamePlay
 				break;
 			}
 
-		case 1106:
+		case MessageID.MATCH_JOINED:
 			{
 				// If the joining uid is already listed, only the out-of-game flag is cleared and
 				// the seat is kept, so a rejoin never adds a duplicate entry.
@@ -421,7 +421,7 @@ public class BaseGamePlayController<T> : BaseGameController where T : IngamePlay
 				break;
 			}
 
-		case 1117:
+		case MessageID.KICK_OUT:
 			{
 				Task.Run (()=> {
 					// check match đuổi
@@ -517,7 +517,7 @@ public class BaseGamePlayController<T> : BaseGameController where T : IngamePlay
 				}, 0);
 				break;
 			}
-		case 1103:
+		case MessageID.MATCH_CANCEL:
 			{
 				Task.Run (()=> {
 					string textTemp = "chủ bàn";
@@ -601,8 +601,8 @@ public class BaseGamePlayController<T> : BaseGameController where T : IngamePlay
 				break;
 			}
 
-		case 1114:
-		case 112:
+		case MessageID.MATCH_END:
+		case MessageID.POKER_MATCH_END:
 			{
 				Task.Run (() => {
 					string textTemp = "chủ bàn";
@@ -615,7 +615,7 @@ public class BaseGamePlayController<T> : BaseGameController where T : IngamePlay
 					string newOwnerKey = "newOwner";
 					// Message 112 carries the new owner under key "a". Message 1114 uses
 					// "newOwner".
-					if (int.Parse (mid) == 112) {
+					if (int.Parse (mid) == MessageID.POKER_MATCH_END) {
 						newOwnerKey = "a";
 					}
 					if (response [newOwnerKey] != null) {
@@ -661,7 +661,7 @@ public class BaseGamePlayController<T> : BaseGameController where T : IngamePlay
 
 				break;
 			}
-		case 1300:
+		case MessageID.CHAT:
 			{
 				Task.Run (() => {
 					// paster data model
@@ -683,7 +683,7 @@ public class BaseGamePlayController<T> : BaseGameController where T : IngamePlay
 				}, 0);
 				break;
 			}
-		case 99:
+		case MessageID.MONEY_NOTIFICATION:
 			{
 				Task.Run (()=> {
 					long cash = long.Parse (response ["5"].ToString ());
@@ -710,7 +710,7 @@ public class BaseGamePlayController<T> : BaseGameController where T : IngamePlay
 				break;
 			}
 
-		case 1210:
+		case MessageID.GET_USER_INFO:
 			{
 				Task.Run (()=> {
 					// paster data model
@@ -734,7 +734,7 @@ public class BaseGamePlayController<T> : BaseGameController where T : IngamePlay
 				break;
 			}
 
-		case 1310:
+		case MessageID.LIST_INVITED_PLAY:
 			{
 				if (PopupInvited != null) {
 					PopupInvited.GetComponent<PopupMoichoiController> ().PasterDataRespone (response, _MatchManager.Match_id);

@@ -350,7 +350,7 @@ public class PlayLiengController : BaseGamePlayController<IngamePlayerController
         // 1112 starts a round, 1104 is a turn, and 1114 ends the round.
         switch (int.Parse(_mid))
         {
-            case 1112:
+            case MessageID.GET_POKER:
                 //Begin
                 Task.Run(() =>
                  {
@@ -415,7 +415,7 @@ public class PlayLiengController : BaseGamePlayController<IngamePlayerController
 
                 break;
 
-            case 1104:
+            case MessageID.MATCH_TURN:
                 //Turn
                 Task.Run(() =>
                  {
@@ -433,7 +433,7 @@ public class PlayLiengController : BaseGamePlayController<IngamePlayerController
                 break;
 
 
-            case 1114:
+            case MessageID.MATCH_END:
                 //End game
                 UnityMainThreadDispatcher.Instance().Enqueue(() =>
                {

@@ -257,7 +257,7 @@ public class PlayTienLenController : BaseGamePlayController<IngamePlayerControll
         {
             // For any mid other than 97, a reply with a non-success code clears sendData; a 97
             // reply leaves it as it was.
-            if (int.Parse(mid) != 97)
+            if (int.Parse(mid) != MessageID.PING)
             {
                 sendData = false;
             }

@@ -134,7 +134,7 @@ public class PlayXiToViewController : BaseGamePlayController<IngamePlayerControl
 							var separators = new[] { "#" };											
 							string[] _onhand = _userData.Cards.Split(separators, StringSplitOptions.RemoveEmptyEntries);
                             _userData.PlayerUI.GetComponent<IngamePlayerController>().OnHandCardView.GetComponent<OnhandCardController>().DrawXitoBlindCard(CenterCard, _onhand.Length);
-                            _userData.PlayerUI.GetComponent<IngamePlayerController>().UpdateBetStatus(-1);
+                            _userData.PlayerUI.GetComponent<IngamePlayerController>().UpdateBetStatus(IngamePlayerController.BET_TYPE_FOLD);
                         } else if (_userData.Uid == BaseGameController.myPlayer.Uid) {
                             // The call button reads "THEO <amount>" when there is a bet to match,
                             // otherwise "XEM BÀI".
@@ -561,7 +561,7 @@ public class PlayXiToViewController : BaseGamePlayController<IngamePlayerControl
         switch (int.Parse(mid))
         {
             // Bắt đầu ván
-            case 1112:
+            case MessageID.GET_POKER:
                 // Parsing and match-state changes run on a worker task; UI work is queued back to
                 // the main thread.
                 BeardedManStudios.Threading.Task.Run(() => {
@@ -591,7 +591,7 @@ public class PlayXiToViewController : BaseGamePlayController<IngamePlayerControl
                     }, 0);
                 break;
             // Trả kết quả ván
-            case 1104:
+            case MessageID.MATCH_TURN:
                 BeardedManStudios.Threading.Task.Run(() => {
                     // Results for another match id are ignored; a missing id is accepted.
                     if (response["match_id"] != null && int.Parse(response["match_id"].ToString()) != int.Parse(_MatchManager.Match_id))
@@ -664,7 +664,7 @@ public class PlayXiToViewController : BaseGamePlayController<IngamePlayerControl
                 }, 0);
                 break;
             // Trả kết quả tính toán ván chơi
-            case 1114:                
+            case MessageID.MATCH_END:                
                 // End of match: clears turn highlights and the popup, then applies each player's
                 // result.
                 UnityMainThreadDispatcher.Instance().Enqueue(() =>

@@ -111,7 +111,7 @@ public class PokerViewController : BaseGamePlayController<PokerPlayerControler>
         }
         switch (Int32.Parse(_mid))
         {
-            case 1106:
+            case MessageID.MATCH_JOINED:
                 // Looks up the player on the background task. A uid not at the table ends quietly,
                 // with no main-thread work queued.
                 BeardedManStudios.Threading.Task.Run(delegate
@@ -128,7 +128,7 @@ public class PokerViewController : BaseGamePlayController<PokerPlayerControler>
                     });
                 }, 0);
                 break;
-            case 1103: case 1117: // Có người châu vào hoăc out khỏi phòng
+            case MessageID.MATCH_CANCEL: case MessageID.KICK_OUT: // Có người châu vào hoăc out khỏi phòng
                 int uidChau = Int32.Parse(response["uid"].ToString());
                 // Our own join or leave is skipped. Anyone else's changes the player count, and
                 // the waiting text depends on that count.
@@ -143,7 +143,7 @@ public class PokerViewController : BaseGamePlayController<PokerPlayerControler>
                     }, 0);
                 }
                 break;
-            case 1112: // Start match marxix
+            case MessageID.GET_POKER: // Start match marxix
                 BeardedManStudios.Threading.Task.Run(delegate
                 {
                     // The fields parsed here are plain assignments on the background thread. The
@@ -189,7 +189,7 @@ public class PokerViewController : BaseGamePlayController<PokerPlayerControler>
                     });
                 }, 0);
                 break;
-            case 1104: // Trạng thái đặt tiền
+            case MessageID.MATCH_TURN: // Trạng thái đặt tiền
                 BeardedManStudios.Threading.Task.Run(delegate
                 {
                     int currentUserId = Int32.Parse(response["c"].ToString());
@@ -206,7 +206,7 @@ public class PokerViewController : BaseGamePlayController<PokerPlayerControler>
                     }
                     if (isFold)
                     {
-                        betType = -1;
+                        betType = IngamePlayerController.BET_TYPE_FOLD;
                     }
                     Debug.Log("Type bet bet: " + betType + " Max :" + MaxBet);
                     Int64 money = Int64.Parse(response["e"].ToString());// Thàng tiền ở vòng chơi này
@@ -237,7 +237,7 @@ public class PokerViewController : BaseGamePlayController<PokerPlayerControler>
                     });
                 }, 0);
                 break;
-            case 112: // kết thúc ván
+            case MessageID.POKER_MATCH_END: // kết thúc ván
                 BeardedManStudios.Threading.Task.Run(delegate
                 {
                     _MatchManager.IsPlaying = false;
@@ -315,7 +315,7 @@ public class PokerViewController : BaseGamePlayController<PokerPlayerControler>
                     });
                 }, 0);
                 break;
-            case 2003:
+            case MessageID.POKER_NEW_ROUND:
                 BeardedManStudios.Threading.Task.Run(delegate
                 {
                     // Draw cards action.

@@ -62,7 +62,7 @@ public class PopupMoichoiController : MonoBehaviour {
         string _mid = response["mid"].ToString();
         switch (Int32.Parse(_mid))
         {
-            case 1310:
+            case MessageID.LIST_INVITED_PLAY:
 
                 // The list is rebuilt from scratch on each response. Every entry is tagged with
                 // the match id passed in, for use when inviting.
