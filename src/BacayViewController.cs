@@ -206,9 +206,8 @@ public class BacayViewController : BaseGamePlayController<BacayPlayControler>
                     // hand.
                     isFinishUpdateEndMatch = false;
                     _MatchManager.MatchNumb = int.Parse(response["matchNum"].ToString());
-                    string myCardStr = response["11"].ToString();
-                    myCard = myCardStr;
-                    IList context = (IList)(response["order"]);
+                    myCard = response["11"].ToString();
+                    IList orderList = (IList)(response["order"]);
                     _MatchManager.IsPlaying = true;
                     _MatchManager.curTurnId = int.Parse(response["uid"].ToString());
                     // MinBet and MaxBet are replaced by the server's values for this hand, and the
@@ -219,7 +218,7 @@ public class BacayViewController : BaseGamePlayController<BacayPlayControler>
                     updateBetMoney(betMoneyList);
                     UnityMainThreadDispatcher.Instance().Enqueue(delegate ()
                     {
-                        _MatchManager.ResortPlayerWithOrder(context);
+                        _MatchManager.ResortPlayerWithOrder(orderList);
                         UpdateMatchStatus((int)BaseGameController.MatchState.Started);
                         UpdateMessage(string.Empty);
                         UpdateUI(_MatchManager);
@@ -359,7 +358,7 @@ public class BacayViewController : BaseGamePlayController<BacayPlayControler>
                     _MatchManager.OwnerID = ownerId;
                     // The dealer flag is set on myPlayer and on every listed player, so exactly
                     // the seat with ownerId is marked dealer.
-                    myPlayer.Owner = myPlayer.Uid == ownerId ? true : false;
+                    myPlayer.Owner = myPlayer.Uid == ownerId;
                     for (int i = 0; i < _MatchManager.ListPlayer.Count; i++)
                     {
                         _MatchManager.ListPlayer[i].Owner = _MatchManager.ListPlayer[i].Uid == ownerId;
@@ -625,7 +624,7 @@ public class BacayViewController : BaseGamePlayController<BacayPlayControler>
             return;
         }
         _MatchManager.OwnerID = newId;
-        myPlayer.Owner = myPlayer.Uid == newId ? true : false;
+        myPlayer.Owner = myPlayer.Uid == newId;
         for (int i = 0; i < _MatchManager.ListPlayer.Count; i++)
         {
             _MatchManager.ListPlayer[i].Owner = _MatchManager.ListPlayer[i].Uid == newId;

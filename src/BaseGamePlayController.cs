@@ -532,11 +532,9 @@ public class BaseGamePlayController<T> : BaseGameController where T : IngamePlay
 							
 						UnityMainThreadDispatcher.Instance ().Enqueue (() => {
 							if (response ["30"] != null) {
-								long userWallet = long.Parse (response ["30"].ToString ());
-								myPlayer.Money = userWallet;
+								myPlayer.Money = long.Parse (response ["30"].ToString ());
 							} else {
-								long userCash = long.Parse (response ["8"].ToString ());
-								myPlayer.Money = userCash;
+								myPlayer.Money = long.Parse (response ["8"].ToString ());
 							}
 							SceneManager.LoadScene ("RoomScene");
 						});

@@ -77,17 +77,17 @@ public class BauCuaComponent : MonoBehaviour {
         {
             for (int i = 0; i < _Data.Length; i++)
             {
-                int num = Int16.Parse(_Data[i]) - 1;
+                int faceIndex = Int16.Parse(_Data[i]) - 1;
                 switch (i)
                 {
                     case 0:
-                        Dice1.GetComponent<Image>().sprite = ListImgBC[num];
+                        Dice1.GetComponent<Image>().sprite = ListImgBC[faceIndex];
                         break;
                     case 1:
-                        Dice2.GetComponent<Image>().sprite = ListImgBC[num];
+                        Dice2.GetComponent<Image>().sprite = ListImgBC[faceIndex];
                         break;
                     default:
-                        Dice3.GetComponent<Image>().sprite = ListImgBC[num];
+                        Dice3.GetComponent<Image>().sprite = ListImgBC[faceIndex];
                         break;
                 }
             }

@@ -50,10 +50,10 @@ public class CardController : MonoBehaviour
     }
     public void DrawCardToHand(GameObject OnhandCard, string cardValue, Vector2 size)
     {
-        Vector3 size2 = OnhandCard.transform.position;
+        Vector3 handPos = OnhandCard.transform.position;
         
         MPHelper.DebugLog("pos1: " + this.gameObject.transform.position.ToString());
-        MPHelper.DebugLog("pos2: " + size2.ToString());
+        MPHelper.DebugLog("pos2: " + handPos.ToString());
         RectTransform _rectTransform = this.gameObject.GetComponent<RectTransform>();
         _rectTransform.sizeDelta = size;
 

@@ -20,9 +20,9 @@ public class EndMatchImageComponent : MonoBehaviour {
     /// An empty path hides both icons. Any other path is loaded into the Win image, and Lose is
     /// hidden.
     /// </summary>
-    public void updateIcon(string sprite)
+    public void updateIcon(string spritePath)
     {
-        if (sprite.Length <= 0)
+        if (spritePath.Length <= 0)
         {
             Win.SetActive(false);
             Lose.SetActive(false);
@@ -31,7 +31,7 @@ public class EndMatchImageComponent : MonoBehaviour {
         {
             Lose.SetActive(false);
             Win.SetActive(true);
-            Sprite img = Resources.Load(sprite, typeof(Sprite)) as Sprite;
+            Sprite img = Resources.Load(spritePath, typeof(Sprite)) as Sprite;
             Win.GetComponentInChildren<Image>().enabled = true;
             Win.GetComponentInChildren<Image>().sprite = img;
         }

@@ -165,23 +165,23 @@ public class MatchManager
 					ListPlayer.Add (user);
 				}
 			} else {
-				IList ListPlayerIng2 = (IList)respone ["table_values"];
+				IList ListPlayerIng = (IList)respone ["table_values"];
 				ListPlayer.Clear ();
-				for (int j = 0; j < ListPlayerIng2.Count; j++) {
-					IDictionary dic2 = (IDictionary)ListPlayerIng2 [j];
-					UserModel user2 = new UserModel ();
-					user2.PasterDataInGame (dic2);
+				for (int j = 0; j < ListPlayerIng.Count; j++) {
+					IDictionary dic = (IDictionary)ListPlayerIng [j];
+					UserModel user = new UserModel ();
+					user.PasterDataInGame (dic);
 
-					if(user2.Uid == this.OwnerID){
-						user2.Ready = true;
-						user2.Owner = true;
+					if(user.Uid == this.OwnerID){
+						user.Ready = true;
+						user.Owner = true;
 					}
 					// Game id 1 between hands shows no bets, so a stale bet from the server is
 					// zeroed.
 					if(!this.IsPlaying && GameId == 1 ){
-						user2.MoneyBet = 0;
+						user.MoneyBet = 0;
 					}
-					ListPlayer.Add (user2);
+					ListPlayer.Add (user);
 				}
 			}
 		}
@@ -363,13 +363,13 @@ public class MatchManager
 	*/
 	public void UpdateMoneyPlayerEnd(List<EndPlayerModel> _ListEndPlayer){
 		for (int i = 0; i < _ListEndPlayer.Count; i++) {
-			EndPlayerModel loser = _ListEndPlayer [i];
+			EndPlayerModel endPlayer = _ListEndPlayer [i];
 			// Uids not at the table are skipped; the local player's global copy is kept in step.
-			UserModel user = GetPlayerByUid((int)loser.uid);
+			UserModel user = GetPlayerByUid((int)endPlayer.uid);
 
 			if (user != null) {
-				user.IsOutGame = loser.outGame;
-				user.Money = (long)loser.cash;
+				user.IsOutGame = endPlayer.outGame;
+				user.Money = (long)endPlayer.cash;
 				if (user.Uid == BaseGameController.myPlayer.Uid) {
 					BaseGameController.myPlayer.Money = user.Money;
 					BaseGameController.myPlayer.IsOutGame = user.IsOutGame;
@@ -399,20 +399,20 @@ public class MatchManager
 			List<int> _list = new List<int>();
 			
 			for(int i=0; i<arrCards.Length; i++){
-				_list.Add((int)Int16.Parse (arrCards [i]));
+				_list.Add(Int16.Parse (arrCards [i]));
 			}
 			_list.Sort();
-			bool flag = true;
+			bool isTuQuy = true;
 			for(int i=0; i< _list.Count-1; i++){
 				
 				if(_list[i+1] - _list[i] != 13){
-					flag = false;
+					isTuQuy = false;
 					break;
 				}
 			}
 			
 			
-			if (flag == true) {
+			if (isTuQuy == true) {
 				MPSoundManager.getInstance().PlaySound("tuquy");
 			}else{
 				MPSoundManager.getInstance().PlaySound("myturn");

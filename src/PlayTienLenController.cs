@@ -335,7 +335,7 @@ public class PlayTienLenController : BaseGamePlayController<IngamePlayerControll
 
                 }, 0);
 
-                break; ;
+                break;
 
 
         }
@@ -505,46 +505,46 @@ public class PlayTienLenController : BaseGamePlayController<IngamePlayerControll
     IEnumerator TienLenMatchEnd(TienLenMatchEndModel _endModel)
     {
         //Update card for lastCard
-        UserModel currPlayerTurn = _MatchManager.GetPlayerByUid((int)_endModel.uidWin);
-        if (currPlayerTurn != null)
+        UserModel winner = _MatchManager.GetPlayerByUid((int)_endModel.uidWin);
+        if (winner != null)
         {
 
             //hide thinking
-            currPlayerTurn.PlayerUI.GetComponent<IngamePlayerController>().PlayerThingking(false);
+            winner.PlayerUI.GetComponent<IngamePlayerController>().PlayerThingking(false);
 
             if (_endModel.lastCards.Length > 0)
             {
                 if (_endModel.uidTurn > 0)
                 {
-                    UserModel currPlayerTurn2 = _MatchManager.GetPlayerByUid(_endModel.uidTurn);
+                    UserModel lastTurnPlayer = _MatchManager.GetPlayerByUid(_endModel.uidTurn);
                     if (_endModel.uidTurn == myPlayer.Uid)
                     {
-                        List<GameObject> _listCardPlaying = currPlayerTurn2.PlayerUI.GetComponent<IngamePlayerController>().OnHandCardView.GetComponent<OnhandCardController>()
+                        List<GameObject> _listCardPlaying = lastTurnPlayer.PlayerUI.GetComponent<IngamePlayerController>().OnHandCardView.GetComponent<OnhandCardController>()
                                 .GetListCardPlay(_endModel.lastCards);
 
                         CenterPlayingCard.GetComponent<CenterCardPlaying>()
-                                .SetPlayingCard(_endModel.lastCards, _listCardPlaying, currPlayerTurn2.PlayerUI.GetComponent<IngamePlayerController>().OnHandCardView.transform.position);
+                                .SetPlayingCard(_endModel.lastCards, _listCardPlaying, lastTurnPlayer.PlayerUI.GetComponent<IngamePlayerController>().OnHandCardView.transform.position);
                     }
                     else
                     {
                         CenterPlayingCard.GetComponent<CenterCardPlaying>()
-                                    .SetPlayingCard(_endModel.lastCards, null, currPlayerTurn2.PlayerUI.GetComponent<IngamePlayerController>().OnHandCardView.transform.position);
+                                    .SetPlayingCard(_endModel.lastCards, null, lastTurnPlayer.PlayerUI.GetComponent<IngamePlayerController>().OnHandCardView.transform.position);
                     }
                 }
                 else
                 {
                     if (_endModel.uidWin == myPlayer.Uid)
                     {
-                        List<GameObject> _listCardPlaying = currPlayerTurn.PlayerUI.GetComponent<IngamePlayerController>().OnHandCardView.GetComponent<OnhandCardController>()
+                        List<GameObject> _listCardPlaying = winner.PlayerUI.GetComponent<IngamePlayerController>().OnHandCardView.GetComponent<OnhandCardController>()
                                 .GetListCardPlay(_endModel.lastCards);
 
                         CenterPlayingCard.GetComponent<CenterCardPlaying>()
-                            .SetPlayingCard(_endModel.lastCards, _listCardPlaying, currPlayerTurn.PlayerUI.GetComponent<IngamePlayerController>().OnHandCardView.transform.position);
+                            .SetPlayingCard(_endModel.lastCards, _listCardPlaying, winner.PlayerUI.GetComponent<IngamePlayerController>().OnHandCardView.transform.position);
                     }
                     else
                     {
                         CenterPlayingCard.GetComponent<CenterCardPlaying>()
-                                    .SetPlayingCard(_endModel.lastCards, null, currPlayerTurn.PlayerUI.GetComponent<IngamePlayerController>().OnHandCardView.transform.position);
+                                    .SetPlayingCard(_endModel.lastCards, null, winner.PlayerUI.GetComponent<IngamePlayerController>().OnHandCardView.transform.position);
                     }
                 }
             }

@@ -105,8 +105,6 @@ public class PlayXiToViewController : BaseGamePlayController<IngamePlayerControl
                     }
 				}
 			}
-			// temd gets each player's card string length but is never read afterwards.
-			int temd = 0;
 			for(int i = 0; i < _MatchManager.ListPlayer.Count; i++){
 				UserModel _userData = _MatchManager.ListPlayer[i];
                 if (!_userData.IsObserve) {
@@ -127,7 +125,6 @@ public class PlayXiToViewController : BaseGamePlayController<IngamePlayerControl
 						if(_userData.Cards.Equals("-1#")){
 							_userData.Cards = "-1#-1";
 						}						
-                        temd = _userData.Cards.Length;
                         // Folded players get face-down cards, one per "#"-separated entry; e.g.
                         // "3#17#-1" draws three blind cards.
                         if (_userData.IsFold) {

@@ -42,11 +42,11 @@ public class XocDiaComponent
         ListPot.Clear();
         for (int i = 0; i < listPot.Count; i++)
         {
-            IDictionary potModel = (IDictionary)listPot[i];
+            IDictionary potData = (IDictionary)listPot[i];
             PotModel _pot = new PotModel();
-            _pot.PotID = int.Parse(potModel["7"].ToString());
-            _pot.PotTotalBet = long.Parse(potModel["6"].ToString());
-            _pot.PotPlayerBet = long.Parse(potModel["5"].ToString());
+            _pot.PotID = int.Parse(potData["7"].ToString());
+            _pot.PotTotalBet = long.Parse(potData["6"].ToString());
+            _pot.PotPlayerBet = long.Parse(potData["5"].ToString());
             ListPot[_pot.PotID] = _pot;
         }
     }
@@ -57,11 +57,11 @@ public class XocDiaComponent
         ListPot.Clear();
         for (int i = 0; i < listPot.Count; i++)
         {
-            IDictionary potModel = (IDictionary)listPot[i];
+            IDictionary potData = (IDictionary)listPot[i];
             PotModel _pot = new PotModel();
-            _pot.PotID = int.Parse(potModel["7"].ToString());
-            _pot.PotTotalBet = long.Parse(potModel["6"].ToString());
-            _pot.PotPlayerBet = long.Parse(potModel["5"].ToString());
+            _pot.PotID = int.Parse(potData["7"].ToString());
+            _pot.PotTotalBet = long.Parse(potData["6"].ToString());
+            _pot.PotPlayerBet = long.Parse(potData["5"].ToString());
             ListPot[_pot.PotID] = _pot;
         }
     }
