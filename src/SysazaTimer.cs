@@ -7,7 +7,7 @@ using UnityEngine;
 public class SysazaTimer : MonoBehaviour
 {
     [SerializeField]
-    public float timeRemaining = 15;
+    public float timeRemaining = AppConfig.PING_INTER_VAL;
     [SerializeField]
 	public bool isRepeat = true;
     [SerializeField]
@@ -15,7 +15,7 @@ public class SysazaTimer : MonoBehaviour
 
     void Start()
     {
-        timeRemaining = 15;
+        timeRemaining = AppConfig.PING_INTER_VAL;
     }
 
     void Update()
@@ -30,7 +30,7 @@ public class SysazaTimer : MonoBehaviour
 	void DoSendData () {
         // With no payload the countdown is not reset, so this check runs again every frame.
         if(dataSend == null) return;
-        timeRemaining = 15;
+        timeRemaining = AppConfig.PING_INTER_VAL;
         UDPConnection.getInstance ().sendRequest (dataSend);
 	}
 }
