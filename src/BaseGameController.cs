@@ -202,9 +202,9 @@ public class BaseGameController : MonoBehaviour {
 		public virtual void pasterDataResponse(IDictionary response){
 				MPHelper.DebugLog("pasterDataResponse: "+(response));
 				string mid = response["mid"].ToString();	
-				pingServer.timeRemaining = 15;
+				pingServer.timeRemaining = AppConfig.PING_INTER_VAL;
 				//disconnect with server
-				if (int.Parse (mid) == 9999) {
+				if (int.Parse (mid) == MessageID.DIS_CONNECT_SERVER) {
 						string msg = response ["error_msg"].ToString ();
 						UnityMainThreadDispatcher.Instance().Enqueue (() => {
 								GameObject PopUp = (GameObject)Instantiate (GameUIInstance.GetNotificationOutGame ());	
@@ -218,7 +218,7 @@ public class BaseGameController : MonoBehaviour {
 
 				//get status respone
 				int status = Convert.ToInt32 (response ["code"].ToString ());
-				if (status == 0 && int.Parse (mid) != 97) {
+				if (status == 0 && int.Parse (mid) != MessageID.PING) {
 						UnityMainThreadDispatcher.Instance().Enqueue (() => {
 								hideProgressLoading ();
 								if (response ["msg"] != null && response ["msg"].ToString ().Length > 0) {
@@ -234,14 +234,14 @@ public class BaseGameController : MonoBehaviour {
 								}
 						});
 						return;
-				} else if (int.Parse (mid) != 97) {
+				} else if (int.Parse (mid) != MessageID.PING) {
 						UnityMainThreadDispatcher.Instance().Enqueue (() => {
 								hideProgressLoading ();
 						});
 				}
 			
 				switch (int.Parse (mid)) {
-				case 1000:
+				case MessageID.LOGIN:
 						if (myPlayer == null) {
 								myPlayer = new UserModel ();
 						}
@@ -254,7 +254,7 @@ public class BaseGameController : MonoBehaviour {
 						});
 						break;
 
-				case 1100:
+				case MessageID.MATCH_NEW:
 						Task.Run(() => { 
 							NewGameModel matchGame = new NewGameModel ();
 							matchGame.pasterData (response);
@@ -272,7 +272,7 @@ public class BaseGameController : MonoBehaviour {
 						},0);
 
 						break;		
-				case 1105:
+				case MessageID.MATCH_JOIN:
 							Task.Run(() => { 
 								//Popup Tai xiu
 								if(response["v"]!=null && short.Parse(response["v"].ToString()) == 18){
@@ -317,7 +317,7 @@ public class BaseGameController : MonoBehaviour {
 								});
 						},0);
 						break;
-				case 96:
+				case MessageID.MATCH_JOIN_NEW:
 						//load List Player Join
 							Task.Run(() => { 
 								if(appConfig.gameID == 18)return;
@@ -346,7 +346,7 @@ public class BaseGameController : MonoBehaviour {
 						},0);
 				
 						break;
-				case 1001:
+				case MessageID.INAPP_EXCHANGE_RATE:
 						Task.Run(() => { 
 							if (response ["x"] != null) {
 								string msgPercentSafe = response ["msg"].ToString ();
@@ -360,9 +360,9 @@ public class BaseGameController : MonoBehaviour {
 								if (response ["list"] == null) {
 										return;
 								}
-								IList List = (IList)response ["list"];
-								for (int i = 0; i < List.Count; i++) {
-										IDictionary info = (IDictionary)List [i];
+								IList list = (IList)response ["list"];
+								for (int i = 0; i < list.Count; i++) {
+										IDictionary info = (IDictionary)list [i];
 										ShopModel shopItem = new ShopModel ();
 										shopItem.PasterDataInGame (info);
 										ListShop.Add (shopItem);
@@ -371,7 +371,7 @@ public class BaseGameController : MonoBehaviour {
 							});
 						},0);
 						break;
-				case 1002:
+				case MessageID.ADD_MONEY:
 						Task.Run(() => { 
 								long cash = long.Parse (response ["30"].ToString ());
 								string msg = response ["msg"].ToString ();
@@ -392,7 +392,7 @@ public class BaseGameController : MonoBehaviour {
 								});
 						},0);
 						break;
-				case 1810:
+				case MessageID.FREE_COIN:
 						UnityMainThreadDispatcher.Instance().Enqueue (() => {
 								long cash = long.Parse (response ["30"].ToString ());
 								myPlayer.Money = cash;
@@ -406,7 +406,7 @@ public class BaseGameController : MonoBehaviour {
 						});
 
 						break;
-				case 99:		//add money apple
+				case MessageID.MONEY_NOTIFICATION:		//add money apple
 						Task.Run(() => { 
 								long cash = long.Parse (response ["5"].ToString ());
 								long MoneyAdd = long.Parse (response ["6"].ToString ());
@@ -425,26 +425,26 @@ public class BaseGameController : MonoBehaviour {
 								});
 						},0);
 								break;
-				case 33:
+				case MessageID.NOTIFI_CASH_OUT:
 						if (response ["msg"] != null) {
 								appConfig.gameConFig.CashOutText = response ["msg"].ToString ();
 						}
 						break;
 		//TAI XIU
-				case 100:
-				case 101:
-				case 102:
-				case 106:
-				case 108:
-				case 1103:
-				case 48:
+				case MessageID.TAI_XIU_BET:
+				case MessageID.TAI_XIU_GET_POKER:
+				case MessageID.TAI_XIU_END_BET:
+				case MessageID.TOP_USER_IN_GAME:
+				case MessageID.HISTORY_TAI_XIU:
+				case MessageID.MATCH_CANCEL:
+				case MessageID.TAI_XIU_MATCH_INFO:
 						if (PopupTaiXiu != null && PopupTaiXiu.activeSelf) {
 							UnityMainThreadDispatcher.Instance().Enqueue (() => {
 								PopupTaiXiu.GetComponent<CanvasManager>().Dialog.GetComponent<TaiXiuPopupController>().pasterDataResponse(response);
 							});
 						} 
 						break; 
-				case 103:	// Start game / or show cho dat
+				case MessageID.TAI_XIU_END_MATCH:	// Start game / or show cho dat
 						if (PopupTaiXiu != null && PopupTaiXiu.activeSelf) {
 								UnityMainThreadDispatcher.Instance().Enqueue (() => {
 									PopupTaiXiu.GetComponent<CanvasManager>().Dialog.GetComponent<TaiXiuPopupController>().pasterDataResponse(response);
@@ -459,7 +459,7 @@ public class BaseGameController : MonoBehaviour {
 								});
 						}
 						break;
-				case 12:
+				case MessageID.TAI_XIU_DETAIL_MATCH:
 						if (MiniGame != null) {
 								 MiniGame.GetComponent<MinigameComponent>().PasterDataTimeTaiXiu(response);
 						}

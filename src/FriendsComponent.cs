@@ -86,7 +86,7 @@ public class FriendsComponent : MonoBehaviour
 
 		JSONObject requestData = new JSONObject (JSONObject.Type.OBJECT);
 		// 1204 is the message ID. Field "1" carries the action.
-		requestData.AddField ("mid", 1204);
+		requestData.AddField ("mid", MessageID.ADD_FRIEND);
 		requestData.AddField ("dest_uid", Id);
 		if (makefriends) {
 			requestData.AddField ("1", "add");

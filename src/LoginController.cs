@@ -485,7 +485,7 @@ public class LoginController : BaseGameController
 
         switch (Int32.Parse(mid))
         {
-            case 1000:
+            case MessageID.LOGIN:
                 UnityMainThreadDispatcher.Instance().Enqueue(() =>
                 {
                     UDPConnection.getInstance().setLogged(true);
@@ -523,7 +523,7 @@ public class LoginController : BaseGameController
                 });
                 break;
 
-            case 98:
+            case MessageID.GET_CAPCHA:
                 //pupop ma bao mat
                 string capChaTemp = response["a"].ToString();
                 appConfig.CapCha = capChaTemp;

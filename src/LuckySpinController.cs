@@ -115,10 +115,10 @@ public class LuckySpinController : BaseGameController
 
         switch (Int32.Parse(mid))
         {
-            case 1810:
+            case MessageID.FREE_COIN:
                 break;
             
-            case 1811:
+            case MessageID.GET_SPIN_COUNT:
                 UnityMainThreadDispatcher.Instance().Enqueue(() =>
                 {
                     spinRemain = (Int16.Parse(response["round"].ToString()));

@@ -138,7 +138,7 @@ public class ProfileCompoment : MonoBehaviour {
     public static JSONObject GetMakeFriend(int Id, bool makefriends, Text Banbe)
     {
         JSONObject jsonObj = new JSONObject(JSONObject.Type.OBJECT);
-        jsonObj.AddField("mid", 1204);
+        jsonObj.AddField("mid", MessageID.ADD_FRIEND);
         jsonObj.AddField("dest_uid", Id);
         if (makefriends)
         {
@@ -158,7 +158,7 @@ public class ProfileCompoment : MonoBehaviour {
     public JSONObject GetKickPlayer()
     {
         JSONObject jsonObj = new JSONObject(JSONObject.Type.OBJECT);
-        jsonObj.AddField("mid", 1117);
+        jsonObj.AddField("mid", MessageID.KICK_OUT);
         jsonObj.AddField("uid",_userData.Uid);
         jsonObj.AddField("match_id", this._matchID);
         return jsonObj;

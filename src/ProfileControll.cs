@@ -109,7 +109,7 @@ public class ProfileControll : BaseGameController
 	public static JSONObject GetChangePass(string oldPass, string newPass)
 	{
 		JSONObject jsonObject = new JSONObject (JSONObject.Type.OBJECT);
-		jsonObject.AddField ("mid", 1123);
+		jsonObject.AddField ("mid", MessageID.UPDATE_USER_INFO);
 		jsonObject.AddField ("password", oldPass);
 		jsonObject.AddField ("new_password", newPass);
 		return jsonObject;
@@ -123,7 +123,7 @@ public class ProfileControll : BaseGameController
 	public static JSONObject GetChangeInfo(string fullName, string email, string phone, string birth,string sex)
 	{
 		JSONObject jsonObject = new JSONObject (JSONObject.Type.OBJECT);
-		jsonObject.AddField ("mid", 1123);
+		jsonObject.AddField ("mid", MessageID.UPDATE_USER_INFO);
 		jsonObject.AddField ("uid", myPlayer.Uid);
 		jsonObject.AddField ("email", email);
 		jsonObject.AddField ("mobile", phone);
@@ -221,7 +221,7 @@ public class ProfileControll : BaseGameController
 		}
 		switch(int.Parse(mid))
 		{
-		case 1210: 
+		case MessageID.GET_USER_INFO: 
 			{
 				// Parsing runs off the main thread. Starting the coroutine that touches the UI is
 				// queued back onto the main thread, because Unity objects must only be used there.
@@ -234,7 +234,7 @@ public class ProfileControll : BaseGameController
 					});
 				break;
 			}
-		case 1123: 
+		case MessageID.UPDATE_USER_INFO: 
 			{
 				Task.Run ((Action)delegate()
 					{

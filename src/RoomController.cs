@@ -364,9 +364,9 @@ public class RoomController : BaseGameController
         {
             switch (int.Parse(mid))
             {
-                case 1100:
-                case 1105:
-                case 96:
+                case MessageID.MATCH_NEW:
+                case MessageID.MATCH_JOIN:
+                case MessageID.MATCH_JOIN_NEW:
                     {
                         StopAutoHideLoadingScene();
                         if (LoadingScene.activeSelf)
@@ -378,7 +378,7 @@ public class RoomController : BaseGameController
         }
 		switch(int.Parse(mid))
 		{
-		case 1201:
+		case MessageID.GET_WAITING_LIST:
 			{
 				Task.Run ((Action)delegate()
 					{
@@ -403,7 +403,7 @@ public class RoomController : BaseGameController
 					});
 				break;
             }
-            case 1101:
+            case MessageID.MATCH_INVITED:
                 {
                     Task.Run((Action)delegate ()
                     {
@@ -417,7 +417,7 @@ public class RoomController : BaseGameController
                     });
                     break;
                 }
-                case 30: 
+                case MessageID.GET_LIST_ADMIN_ROOM: 
 				{
 					Task.Run ((Action)delegate()
 					{
@@ -444,7 +444,7 @@ public class RoomController : BaseGameController
 					});
 					break;
 				}
-			case 31:
+			case MessageID.GET_DETAIL_MATCH_ADMIN:
 				{
 					Task.Run ((Action)delegate()
 					{
@@ -459,7 +459,7 @@ public class RoomController : BaseGameController
 					});
 				break;
 			}
-			case 32:
+			case MessageID.CANCEL_MATCH_ADMIN:
 				{
 					if(detailMatchPopup != null)
 					{

@@ -222,7 +222,7 @@ public class TaiXiuPopupController : MonoBehaviour
 		if(code == 0) return;
 		
 		switch (Int32.Parse(mid)) {
-			case 1105:
+			case MessageID.MATCH_JOIN:
 			{
 				// Parsing runs off the main thread. Every Unity object touched here must go
 				// through UnityMainThreadDispatcher, which is why the UI work is queued at the end
@@ -305,7 +305,7 @@ public class TaiXiuPopupController : MonoBehaviour
 				}, 0);
 			}
             break;
-			case 101:
+			case MessageID.TAI_XIU_GET_POKER:
 			{
         		// This handler writes the model on the calling thread, not the main thread. The
         		// same fields are also written from Task.Run in other cases, so the order of these
@@ -351,7 +351,7 @@ public class TaiXiuPopupController : MonoBehaviour
 				});
 			}
             break;
-			case 100:
+			case MessageID.TAI_XIU_BET:
 			{
 				BeardedManStudios.Threading.Task.Run(() => {
 				// This uses the same sign rule as 1105: a positive amount is a Tai stake and a
@@ -409,7 +409,7 @@ public class TaiXiuPopupController : MonoBehaviour
 				}, 0);
 			}
             break;
-			case 102:
+			case MessageID.TAI_XIU_END_BET:
 			{
 				_TaiXiuModel.MatchStatus = 1;
                 TaiXiuEndBetModel _endBetModel = new TaiXiuEndBetModel();
@@ -477,7 +477,7 @@ public class TaiXiuPopupController : MonoBehaviour
 				});
 			}
             break;
-			case 103:
+			case MessageID.TAI_XIU_END_MATCH:
 			{
 				BeardedManStudios.Threading.Task.Run(() => {
 				_TaiXiuModel.TotalTaiBet = 0;
@@ -583,11 +583,11 @@ public class TaiXiuPopupController : MonoBehaviour
 				}, 0);
 			}
             break;
-			case 106:
+			case MessageID.TOP_USER_IN_GAME:
 			{
 				break;
 			}
-			case 108:
+			case MessageID.HISTORY_TAI_XIU:
 			{
 				if(PopupHistory.activeSelf)
 				{
@@ -595,7 +595,7 @@ public class TaiXiuPopupController : MonoBehaviour
 				}
 				break;
 			}
-			case 48:
+			case MessageID.TAI_XIU_MATCH_INFO:
 			{
 				short r = 0;
 				

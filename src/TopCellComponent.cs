@@ -51,11 +51,11 @@ public class TopCellComponent : MonoBehaviour
             ImgRank.GetComponent<Image>().sprite = bgImg;
             // Type 2 picks a star sprite and type 1 a money icon; any other type reuses whatever
             // imgStar held before.
-            if (userData.Type == 2)
+            if (userData.Type == MessageID.TOP_LEVEL)
             {
                 imgStar = Resources.Load<Sprite>("Image/top/gr_4_star");
             }
-            else if (userData.Type == 1)
+            else if (userData.Type == MessageID.TOP_MONEY)
             {
                 imgStar = Resources.Load<Sprite>("Image/top/ico_money_1");
             }
@@ -65,11 +65,11 @@ public class TopCellComponent : MonoBehaviour
         {
             Sprite bgImg = Resources.Load<Sprite>("Image/top/bg_id_top");
             ImgRank.GetComponent<Image>().sprite = bgImg;
-            if (userData.Type == 2)
+            if (userData.Type == MessageID.TOP_LEVEL)
             {
                 imgStar = Resources.Load<Sprite>("Image/top/gr_3_star");
             }
-            else if (userData.Type == 1)
+            else if (userData.Type == MessageID.TOP_MONEY)
             {
                 imgStar = Resources.Load<Sprite>("Image/top/ico_money_1");
             }
@@ -79,11 +79,11 @@ public class TopCellComponent : MonoBehaviour
         else if (userData.Rank == 3)
         {
 
-            if (userData.Type == 2)
+            if (userData.Type == MessageID.TOP_LEVEL)
             {
                 imgStar = Resources.Load<Sprite>("Image/top/ico_star_yellow");
             }
-            else if (userData.Type == 1)
+            else if (userData.Type == MessageID.TOP_MONEY)
             {
                 imgStar = Resources.Load<Sprite>("Image/top/ico_money_1");
             }
@@ -96,11 +96,11 @@ public class TopCellComponent : MonoBehaviour
         }
         else
         {
-            if (userData.Type == 2)
+            if (userData.Type == MessageID.TOP_LEVEL)
             {
                 imgStar = Resources.Load<Sprite>("Image/top/ico_star_black");
             }
-            else if (userData.Type == 1)
+            else if (userData.Type == MessageID.TOP_MONEY)
             {
                 imgStar = Resources.Load<Sprite>("Image/top/ico_money_2");
             }

@@ -7,7 +7,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using BeardedManStudios.Threading;
 using System.Linq;
-using MessageId = MessageID;
 
 
 public class TopController : BaseGameController
@@ -147,7 +146,7 @@ public class TopController : BaseGameController
     {
         // The "a" field carries the TopType as an int, and "3" carries the local player's uid.
         JSONObject jsonModel = new JSONObject(JSONObject.Type.OBJECT);
-        jsonModel.AddField("mid", (int)MessageId.SM_GET_TOP_WEEK);
+        jsonModel.AddField("mid", MessageID.SM_GET_TOP_WEEK);
         jsonModel.AddField("a", type); //TOP FIND TYPE 1|2 
         jsonModel.AddField("3", myPlayer.Uid);
         return jsonModel;
@@ -178,7 +177,7 @@ public class TopController : BaseGameController
         }
         switch (int.Parse(_mid))
         {
-            case (int)MessageId.SM_GET_PROFILE:
+            case MessageID.SM_GET_PROFILE:
                 // Parsing runs off the main thread. Showing the popup is queued back to the main
                 // thread because Unity objects may only be created there.
                 BeardedManStudios.Threading.Task.Run(() =>
@@ -191,7 +190,7 @@ public class TopController : BaseGameController
                     });
                 });
                 break;
-            case (int)MessageId.SM_GET_TOP_WEEK: //Receive Top User Week
+            case MessageID.SM_GET_TOP_WEEK: //Receive Top User Week
                 BeardedManStudios.Threading.Task.Run(() =>
                 {
                     // The list is built on a worker thread, and CurrentType is read there as well.
