@@ -42,18 +42,17 @@ public class AppConfig {
 		PlayerPrefs.SetInt("BackGroundSound",Convert.ToInt32 (BackGroundSound));
 		PlayerPrefs.SetInt("InGameSound",Convert.ToInt32 (InGameSound));
 		PlayerPrefs.SetInt("AppVibrate",Convert.ToInt32 (Vibrate));
-		PlayerPrefs.SetInt("ServerDay",Convert.ToInt32(serverDay));
+		PlayerPrefs.SetInt("ServerDay",serverDay);
 		PlayerPrefs.SetString("SaveUserName",SaveUserName);
 		// The password is kept protected for this user, never as plain text.
 		PlayerPrefs.SetString("SavePass",Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(SavePass), null, DataProtectionScope.CurrentUser)));
 		PlayerPrefs.SetInt("FirstAppRunning",Convert.ToInt32(FirstAppRunning));
-		PlayerPrefs.SetInt("LastChanelLogin",Convert.ToInt32(LastChanelLogin));
+		PlayerPrefs.SetInt("LastChanelLogin",LastChanelLogin);
 	}
 	public void saveDevicetoken(){
 		PlayerPrefs.SetString ("Devicetoken",devicetoken);
 	}
 	public void GetAppConfig(){
-        ClientType = 1;
         ClientType = 1;
 		if (PlayerPrefs.HasKey ("SaveUserName")) {
 			SaveUserName = PlayerPrefs.GetString ("SaveUserName");

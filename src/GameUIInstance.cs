@@ -69,8 +69,8 @@ public class GameUIInstance {
 		chip4 = Resources.Load<Sprite>("Win52/chip_red");
 		return true;
 	}
-	public static Sprite GetChipSprite(int _sprite){
-		switch (_sprite) {
+	public static Sprite GetChipSprite(int chip){
+		switch (chip) {
 		case 1:
 			return chip1;
 		case 2:

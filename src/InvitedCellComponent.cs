@@ -9,10 +9,10 @@ public class InvitedCellComponent : MonoBehaviour {
     private InvitedModel _InvitedModel;
 	private InvitedController invitedController;
 
-    public void SetInvitedCellData(InvitedModel _invited, InvitedController gameController)
+    public void SetInvitedCellData(InvitedModel _invited, InvitedController controller)
     {
         _InvitedModel = _invited;
-		invitedController = gameController;
+		invitedController = controller;
         TxtMatchID.text = _InvitedModel.matchId;
         Txtcontent.text = _InvitedModel.content;
        

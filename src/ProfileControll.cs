@@ -56,8 +56,8 @@ public class ProfileControll : BaseGameController
 		popupChanegePass = Instantiate (GameUIInstance.GetPopupChangePassword ()) as GameObject;
 		popupChanegePass.GetComponent<CanvasManager> ().Dialog.GetComponent<DialogManager> ().showDialog (true);
 
-		var _btnCfmBanPlayer  = popupChanegePass.GetComponent<CanvasManager> ().Dialog.GetComponent<DialogManager>().btn2.GetComponent<Button>();
-		_btnCfmBanPlayer.onClick.AddListener (() => {
+		var _btnConfirm  = popupChanegePass.GetComponent<CanvasManager> ().Dialog.GetComponent<DialogManager>().btn2.GetComponent<Button>();
+		_btnConfirm.onClick.AddListener (() => {
 			SubmitPassword(popupChanegePass);
 		});
 	}
@@ -140,8 +140,8 @@ public class ProfileControll : BaseGameController
 		popupEdit.GetComponent<CanvasManager> ().Dialog.GetComponent<EditProfileController>().Placeholder.text = "Nhập số điện thoại của bạn";
 		popupEdit.GetComponent<CanvasManager> ().Dialog.GetComponent<EditProfileController> ().Note.text = "Số điện thoại dùng để lấy lại mật khẩu và để xác nhận tài khoản khi nhận phần thưởng trong các sự kiện được WIN52 tổ chức ";
 
-		var _btnCfmBanPlayer  = popupEdit.GetComponent<CanvasManager> ().Dialog.GetComponent<DialogManager>().btn2.GetComponent<Button>();
-		_btnCfmBanPlayer.onClick.AddListener (() => {
+		var _btnConfirm  = popupEdit.GetComponent<CanvasManager> ().Dialog.GetComponent<DialogManager>().btn2.GetComponent<Button>();
+		_btnConfirm.onClick.AddListener (() => {
 			SubmitPhone(popupEdit);
 		});
 	}
@@ -167,8 +167,8 @@ public class ProfileControll : BaseGameController
 		popupEdit.GetComponent<CanvasManager> ().Dialog.GetComponent<EditProfileController>().Placeholder.text = "Nhập Email của bạn";
 		popupEdit.GetComponent<CanvasManager> ().Dialog.GetComponent<EditProfileController>().Note.text = "E-mail dùng để lấy lại mật khẩu và để xác nhận tài khoản khi nhận phần thưởng trong các sự kiện được WIN52 tổ chức";
 
-		var _btnCfmBanPlayer  = popupEdit.GetComponent<CanvasManager> ().Dialog.GetComponent<DialogManager>().btn2.GetComponent<Button>();
-		_btnCfmBanPlayer.onClick.AddListener (() => {
+		var _btnConfirm  = popupEdit.GetComponent<CanvasManager> ().Dialog.GetComponent<DialogManager>().btn2.GetComponent<Button>();
+		_btnConfirm.onClick.AddListener (() => {
 			SubmitEmial(popupEdit);
 		});
 	}
@@ -189,8 +189,8 @@ public class ProfileControll : BaseGameController
 		popupEdit.GetComponent<CanvasManager> ().Dialog.GetComponent<EditProfileController>().Placeholder.text = "Nhập ngày sinh của bạn";
 		popupEdit.GetComponent<CanvasManager> ().Dialog.GetComponent<EditProfileController>().Note.text = " ";
 
-		var _btnCfmBanPlayer  = popupEdit.GetComponent<CanvasManager> ().Dialog.GetComponent<DialogManager>().btn2.GetComponent<Button>();
-		_btnCfmBanPlayer.onClick.AddListener (() => {
+		var _btnConfirm  = popupEdit.GetComponent<CanvasManager> ().Dialog.GetComponent<DialogManager>().btn2.GetComponent<Button>();
+		_btnConfirm.onClick.AddListener (() => {
 			SubmitBirthday(popupEdit);
 		});
 	}
@@ -225,7 +225,7 @@ public class ProfileControll : BaseGameController
 			{
 				// Parsing runs off the main thread. Starting the coroutine that touches the UI is
 				// queued back onto the main thread, because Unity objects must only be used there.
-				Task.Run ((Action)delegate()
+				Task.Run (delegate()
 					{
 						profileModel.PasterDataInGame (response);
 						UnityMainThreadDispatcher.Instance().Enqueue(()=>{
@@ -236,7 +236,7 @@ public class ProfileControll : BaseGameController
 			}
 		case MessageID.UPDATE_USER_INFO: 
 			{
-				Task.Run ((Action)delegate()
+				Task.Run (delegate()
 					{
 						// The message is read on the worker thread. Showing it and destroying the
 						// popup are queued to the main thread. If the popup was already destroyed,

@@ -66,8 +66,8 @@ public class RoomController : BaseGameController
 			GameObject pNotification = Instantiate (GameUIInstance.GetPopup ()) as GameObject;
 			pNotification.GetComponent<CanvasManager> ().Dialog.GetComponent<DialogManager> ().setNotificationText ("Bạn bị kick ra vì hết tiền, bạn có muốn nạp thêm tiền không?");
 			pNotification.GetComponent<CanvasManager> ().Dialog.GetComponent<DialogManager> ().showDialog (true);
-			var _btnCfmBanPlayer  = pNotification.GetComponent<CanvasManager> ().Dialog.GetComponent<DialogManager>().btn1.GetComponent<Button>();
-			_btnCfmBanPlayer.onClick.AddListener (() => {
+			var _btnConfirm  = pNotification.GetComponent<CanvasManager> ().Dialog.GetComponent<DialogManager>().btn1.GetComponent<Button>();
+			_btnConfirm.onClick.AddListener (() => {
 				MoneyPopupAction();
 			});
 			myPlayer.IsOutGame = false;
@@ -105,7 +105,7 @@ public class RoomController : BaseGameController
     private IEnumerator PrepareLoadScene()
     {
         yield return new WaitForSeconds(0.5f);
-        Task.Run((Action)delegate() {
+        Task.Run(delegate() {
             Debug.Log("PrepareLoadScene");
             string nameScene = MPHelper.getNameScenePlay(appConfig.gameID);
             loadSceneAsync = SceneManager.LoadSceneAsync(nameScene);
@@ -129,11 +129,11 @@ public class RoomController : BaseGameController
     /// </summary>
     public void SelectType()
     {
-        string _roomType = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name;
+        string _btnName = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name;
         GameObject _selectedBtn = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
         RoomType _selectedType = RoomType.TypeTapSu;
-        Debug.Log ("roomType" + _roomType);
-        switch (_roomType) {
+        Debug.Log ("roomType" + _btnName);
+        switch (_btnName) {
             case "BtnTapSu":
             {
                 _selectedType   =   RoomType.TypeTapSu;
@@ -265,11 +265,11 @@ public class RoomController : BaseGameController
                 // The match id is copied into a local for each cell so each listener keeps its own
                 // id. The button is also named after the id, because selectCell reads the name of
                 // the clicked object rather than its argument.
-                int temp = _matchData.MatchID;
-                bt.name = temp.ToString();
+                int cellMatchID = _matchData.MatchID;
+                bt.name = cellMatchID.ToString();
                 bt.onClick.AddListener(() =>
                 {
-                    selectCell(temp.ToString());
+                    selectCell(cellMatchID.ToString());
                 });
             }
         }
@@ -380,7 +380,7 @@ public class RoomController : BaseGameController
 		{
 		case MessageID.GET_WAITING_LIST:
 			{
-				Task.Run ((Action)delegate()
+				Task.Run (delegate()
 					{
 						List<RoomModel> _listMatch = new List<RoomModel>();
 						IList listMatch = (IList)response["list"];
@@ -405,7 +405,7 @@ public class RoomController : BaseGameController
             }
             case MessageID.MATCH_INVITED:
                 {
-                    Task.Run((Action)delegate ()
+                    Task.Run(delegate ()
                     {
                         
                         InvitedModel _invited = new InvitedModel();
@@ -419,7 +419,7 @@ public class RoomController : BaseGameController
                 }
                 case MessageID.GET_LIST_ADMIN_ROOM: 
 				{
-					Task.Run ((Action)delegate()
+					Task.Run (delegate()
 					{
 						List<RoomModel> _listMatch = new List<RoomModel>();
 						IList listMatch = (IList)response["l"];
@@ -446,7 +446,7 @@ public class RoomController : BaseGameController
 				}
 			case MessageID.GET_DETAIL_MATCH_ADMIN:
 				{
-					Task.Run ((Action)delegate()
+					Task.Run (delegate()
 					{
 						UnityMainThreadDispatcher.Instance().Enqueue(()=>{
 							if(detailMatchPopup != null)

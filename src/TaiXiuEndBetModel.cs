@@ -17,13 +17,13 @@ public class TaiXiuEndBetModel {
 
 	public void PasterData (IDictionary response)
 	{
-		string[] a = {"#"};
-		string[] tai = response ["a"].ToString ().Split (a, StringSplitOptions.RemoveEmptyEntries);
+		string[] separator = {"#"};
+		string[] tai = response ["a"].ToString ().Split (separator, StringSplitOptions.RemoveEmptyEntries);
 		if (tai.Length == 2) {
 			NumbTaiBet = int.Parse (tai [0]);
 			TotalTaiBet = double.Parse (tai [1]);
 		}
-		string[] xiu = response ["b"].ToString ().Split (a, StringSplitOptions.RemoveEmptyEntries);
+		string[] xiu = response ["b"].ToString ().Split (separator, StringSplitOptions.RemoveEmptyEntries);
 		if (xiu.Length == 2) {
 			NumbXiuBet = int.Parse (xiu [0]);
 			TotalXiuBet = double.Parse (xiu [1]);

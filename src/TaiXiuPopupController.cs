@@ -122,7 +122,7 @@ public class TaiXiuPopupController : MonoBehaviour
     private Image _selectXiuBg;
 
 	private int Tai = 1; private int Xiu = 2; private int time_wait = 10;
-	private int _GameTime = 30; private int minbet = 100; private GameObject _temdHistory;
+	private int _GameTime = 30; private int minbet = 100; private GameObject _lastHistoryItem;
 
 	private int isBet = 0;
 	private int currentBet = 0;
@@ -192,8 +192,8 @@ public class TaiXiuPopupController : MonoBehaviour
 
 		if (_TaiXiuModel.History.Length > 0)
 		{
-			string[] a = { "#" };
-			string[] vals = _TaiXiuModel.History.Split(a, StringSplitOptions.RemoveEmptyEntries);
+			string[] separator = { "#" };
+			string[] vals = _TaiXiuModel.History.Split(separator, StringSplitOptions.RemoveEmptyEntries);
 			for (int i = 0; i < vals.Length; i++)
 			{
 				StartCoroutine(UpdateHistoryMatch(short.Parse(vals[i])));
@@ -248,7 +248,7 @@ public class TaiXiuPopupController : MonoBehaviour
 					}
 
 					
-					string[] a = {"#"};
+					string[] separator = {"#"};
 
 					// The server sends one signed amount for the player's own stake: positive
 					// means Tai and negative means Xiu. For example, -500 gives XiuBet 500 and
@@ -266,13 +266,13 @@ public class TaiXiuPopupController : MonoBehaviour
 
 					// Each side arrives as "count#total", for example "12#35000" gives 12 players
 					// and 35000 staked. Any other shape leaves the previous values in place.
-					string[] vals = playerTai.Split(a, StringSplitOptions.RemoveEmptyEntries);
+					string[] vals = playerTai.Split(separator, StringSplitOptions.RemoveEmptyEntries);
 					if( vals.Length == 2)
 					{
 						_TaiXiuModel.NumbTai = Int32.Parse(vals[0]);
 						_TaiXiuModel.TotalTaiBet = Double.Parse(vals[1]);
 					}
-					string[] vals1 = playerXiu.Split(a, StringSplitOptions.RemoveEmptyEntries);
+					string[] vals1 = playerXiu.Split(separator, StringSplitOptions.RemoveEmptyEntries);
 					if( vals1.Length == 2)
 					{
 						_TaiXiuModel.NumbXiu = Int32.Parse(vals1[0]);
@@ -372,15 +372,15 @@ public class TaiXiuPopupController : MonoBehaviour
 				string playerXiu = response ["c"].ToString ();
 
 				
-				string[] a = {"#"};
+				string[] separator = {"#"};
 
-				string[] vals = playerTai.Split(a, StringSplitOptions.RemoveEmptyEntries);
+				string[] vals = playerTai.Split(separator, StringSplitOptions.RemoveEmptyEntries);
 				if( vals.Length == 2)
 				{
 					_TaiXiuModel.NumbTai = Int32.Parse(vals[0]);
 					_TaiXiuModel.TotalTaiBet = Double.Parse(vals[1]);
 				}
-				string[] vals1 = playerXiu.Split(a, StringSplitOptions.RemoveEmptyEntries);
+				string[] vals1 = playerXiu.Split(separator, StringSplitOptions.RemoveEmptyEntries);
 				if( vals1.Length == 2)
 				{
 					_TaiXiuModel.NumbXiu = Int32.Parse(vals1[0]);
@@ -399,8 +399,8 @@ public class TaiXiuPopupController : MonoBehaviour
 
 					// Key "5" carries the player's balance after the bet. It replaces the local
 					// Money outright instead of subtracting the stake.
-					long v3 = long.Parse(response ["5"].ToString ());
-					BaseGameController.myPlayer.Money = v3;
+					long cash = long.Parse(response ["5"].ToString ());
+					BaseGameController.myPlayer.Money = cash;
 					if(BaseGameController.topController.PlayerUI != null && BaseGameController.myPlayer!= null)
 					{
 						BaseGameController.topController.PlayerUI.GetComponent<OutGamePlayerController>().UpdatePlayerMoney(BaseGameController.myPlayer);
@@ -492,11 +492,11 @@ public class TaiXiuPopupController : MonoBehaviour
 				// stay visible while the dice and winnings are shown.
 				_TaiXiuModel.MatchStatus = 1;
 
-				long v4 = long.Parse(response ["5"].ToString ());
+				long cash = long.Parse(response ["5"].ToString ());
 				string results = response ["a"].ToString ();
-				long v2 = long.Parse(response ["c"].ToString ());
+				long winMoney = long.Parse(response ["c"].ToString ());
 
-				int kt = short.Parse(response ["b"].ToString ());
+				int winSide = short.Parse(response ["b"].ToString ());
 
 				UnityMainThreadDispatcher.Instance().Enqueue(() => {
 					curTotalBet = 0;
@@ -508,8 +508,8 @@ public class TaiXiuPopupController : MonoBehaviour
 					CounterGameTime.SetActive(false);
 					KetQua.SetActive(true);
 
-					string[] a = {"#"};
-					string[] vals = results.Split(a, StringSplitOptions.RemoveEmptyEntries);
+					string[] separator = {"#"};
+					string[] vals = results.Split(separator, StringSplitOptions.RemoveEmptyEntries);
 					// Dice results arrive as three "#"-separated faces, for example "3#5#6". If
 					// any other count arrives, the dice are not drawn and no win animation plays.
 					if(vals.Length == 3) 
@@ -518,7 +518,7 @@ public class TaiXiuPopupController : MonoBehaviour
 						ShowXiNgau(XiNgau2,Int16.Parse(vals[1]));
 						ShowXiNgau(XiNgau3,Int16.Parse(vals[2]));
 
-						if (kt == Tai)
+						if (winSide == Tai)
 						{
 							StartCoroutine(delay(2f,()=>{
 								WinTai.GetComponent<Animator>().enabled = true;
@@ -537,7 +537,7 @@ public class TaiXiuPopupController : MonoBehaviour
                                 }
 							}));
 						}
-						else if (kt == Xiu)
+						else if (winSide == Xiu)
 						{
 							StartCoroutine(delay(2f,()=>{
 								WinXiu.GetComponent<Animator>().enabled = true;
@@ -553,15 +553,15 @@ public class TaiXiuPopupController : MonoBehaviour
 						}
 					}
 
-					BaseGameController.myPlayer.Money = v4;
+					BaseGameController.myPlayer.Money = cash;
 					if(BaseGameController.topController.PlayerUI != null && BaseGameController.myPlayer!= null)
 					{
 						BaseGameController.topController.PlayerUI.GetComponent<OutGamePlayerController>().UpdatePlayerMoney(BaseGameController.myPlayer);
 					}
                     // The payout text appears 2s later and the history entry 3s later. This
                     // staggers them after the dice are shown.
-                    StartCoroutine(showWinMoney(v2));
-					StartCoroutine(UpdateHistoryMatch(kt));
+                    StartCoroutine(showWinMoney(winMoney));
+					StartCoroutine(UpdateHistoryMatch(winSide));
 
 					_selectTaiBg.enabled = false;
 					_selectXiuBg.enabled = false;
@@ -597,16 +597,16 @@ public class TaiXiuPopupController : MonoBehaviour
 			}
 			case MessageID.TAI_XIU_MATCH_INFO:
 			{
-				short r = 0;
+				short winSide = 0;
 				
 				if(response["a"] != null)
 				{
-					r = short.Parse(response["a"].ToString());
+					winSide = short.Parse(response["a"].ToString());
 				}
-				if (r == Xiu)
+				if (winSide == Xiu)
 				{
 					// This plays the same win animation as case 103, with a 3s delay. Neither
-					// branch runs when "a" is missing (r stays 0).
+					// branch runs when "a" is missing (winSide stays 0).
 					StartCoroutine(delay(3,()=>{
 						WinTai.GetComponent<Animator>().enabled = false;
 						WinXiu.GetComponent<Animator>().enabled = true;
@@ -615,7 +615,7 @@ public class TaiXiuPopupController : MonoBehaviour
 					}));
 
 				}
-				else if (r == Tai)
+				else if (winSide == Tai)
 				{
 					StartCoroutine(delay(3,()=>{
 						WinTai.GetComponent<Animator>().enabled = true;
@@ -889,9 +889,9 @@ public class TaiXiuPopupController : MonoBehaviour
 	
         // Only the newest history item stays marked as selected. The previous one is deselected
         // before the new one is added.
-        if (_temdHistory != null)
+        if (_lastHistoryItem != null)
         {
-            _temdHistory.GetComponent<TaiXiuHistoryItem>().SetSelect(false);
+            _lastHistoryItem.GetComponent<TaiXiuHistoryItem>().SetSelect(false);
         }
 
 		GameObject historyItem = Instantiate(ItemHistoryXD);
@@ -901,8 +901,8 @@ public class TaiXiuPopupController : MonoBehaviour
 		historyItem.SetActive(true);
 		historyItem.transform.localPosition = new Vector3(historyItem.transform.localPosition.x, historyItem.transform.localPosition.y, 0);
 
-        _temdHistory = historyItem;
-        _temdHistory.GetComponent<TaiXiuHistoryItem>().SetSelect(true);
+        _lastHistoryItem = historyItem;
+        _lastHistoryItem.GetComponent<TaiXiuHistoryItem>().SetSelect(true);
 
         // The scrollbar is pushed to the end one short wait later, so the layout can include the
         // new item first.

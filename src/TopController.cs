@@ -126,8 +126,8 @@ public class TopController : BaseGameController
     {
         // The clicked cell is the currently selected object. The profile reply comes back through
         // pasterDataResponse as SM_GET_PROFILE, which calls ShowProfile.
-        GameObject gameObject = EventSystem.current.currentSelectedGameObject;
-        TopCellComponent selectedCell = gameObject.GetComponent<TopCellComponent>();
+        GameObject selectedObject = EventSystem.current.currentSelectedGameObject;
+        TopCellComponent selectedCell = selectedObject.GetComponent<TopCellComponent>();
         UDPConnection.getInstance().sendRequest(RequestDataModel.GetProfile(selectedCell.Id));
     }
 
