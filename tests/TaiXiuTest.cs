@@ -73,8 +73,10 @@ public class TaiXiuTest {
 	[Fact]
 	public void BettingOnTaiThenXiuUpdatesTheTotalsAndTheMoney ()
 	{
-		using (GameSession game = Start (6)) {
-			OpenAtRoundStart (game);
+		// Opened in the running first round: no round start has set the keypad's labels yet.
+		using (GameSession game = Start (60)) {
+			game.Execute ("click Game18");
+			Assert.True (game.WaitForShow (Popup + "MatchID [Text \"#1\"]"));
 			game.Execute ("click Chip1000");
 			game.Execute ("click selectBetAction 1000");
 			game.Execute ("click SelectBetView 1");

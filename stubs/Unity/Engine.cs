@@ -198,6 +198,8 @@ namespace UnityEngine {
 				if (!IsSerialized(f) || f.GetValue(c) != null || Player.EmptyFields.Contains(f.DeclaringType.Name + "." + f.Name)) continue;
 				object v = MakeValue(f.FieldType, f.Name, FieldOwner(c, f));
 				if (v != null) f.SetValue(c, v);
+				string text;
+				if (v is Text && Player.FieldTexts.TryGetValue(f.DeclaringType.Name + "." + f.Name, out text)) ((Text)v).text = text;
 				Wire(c, f, v);
 				if (Player.InactiveFields.Contains(f.DeclaringType.Name + "." + f.Name)) {
 					GameObject g = v as GameObject ?? (v is Component ? ((Component)v).m_GameObject : null);
