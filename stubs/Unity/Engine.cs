@@ -195,13 +195,14 @@ namespace UnityEngine {
 			GameObject go = c.m_GameObject;
 			if (go.m_FillDepth >= FillDepthLimit) return;
 			foreach (FieldInfo f in InstanceFields(c.GetType())) {
-				if (!IsSerialized(f) || f.GetValue(c) != null || Player.EmptyFields.Contains(f.DeclaringType.Name + "." + f.Name)) continue;
+				if (!IsSerialized(f) || f.GetValue(c) != null) continue;
+				string key = f.DeclaringType.Name + "." + f.Name, text;
+				if (Player.EmptyFields.Contains(key)) continue;
 				object v = MakeValue(f.FieldType, f.Name, FieldOwner(c, f));
 				if (v != null) f.SetValue(c, v);
-				string text;
-				if (v is Text && Player.FieldTexts.TryGetValue(f.DeclaringType.Name + "." + f.Name, out text)) ((Text)v).text = text;
+				if (v is Text && Player.FieldTexts.TryGetValue(key, out text)) ((Text)v).text = text;
 				Wire(c, f, v);
-				if (Player.InactiveFields.Contains(f.DeclaringType.Name + "." + f.Name)) {
+				if (Player.InactiveFields.Contains(key)) {
 					GameObject g = v as GameObject ?? (v is Component ? ((Component)v).m_GameObject : null);
 					if (g != null) g.SetActive(false);
 				}
